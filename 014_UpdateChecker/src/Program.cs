@@ -1,0 +1,154 @@
+using log4net;
+using SolriTia.UserManager;
+using System;
+using Helpers = ElreRia.Helpers;
+using FileHelpers = VeldeVo.FileHelpers;
+using FileDownloader = VeldeVo.FileDownloader;
+using ProdLibVersion = VeldeVo.ProdLibVersion;
+using RegistryHelpers = VeldeVo.RegistryHelpers;
+using System.IO;
+
+namespace UpdateChecker
+{
+    internal static class Program
+    {
+        private static readonly ILog _log = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
+
+        [STAThread]
+        public static void Main(string[] args)
+        {
+
+            try
+            {
+                // The proxy is set before any branch so every download uses the user's configured
+                // proxy.
+                System.Net.WebRequest.DefaultWebProxy = UserManagerHelpers.GetWebProxyFromSettings();
+                if (args.Length > 0)
+                {
+                    // The argument is case-insensitive; unknown arguments do nothing and print
+                    // nothing.
+                    var arg = args[0].ToLower();
+                    switch (arg)
+                    {
+                        case "libraries":
+                            getLibraryVersionsFile();
+                            break;
+                        case "software":
+                            getSoftwareVersionFile();
+                            break;
+                        case "datafiles":
+                            updateDataFiles();
+                            break;
+                        default:
+                            break;
+                    }
+                }
+
+            }
+            catch
+            {
+                _log.Error("Failed to update files");
+            }
+
+        }
+
+        private static void getSoftwareVersionFile()
+        {
+            try
+            {
+                var webaddress = Helpers.GetWebAddress(Helpers.WebMethods.versionfile);
+                // With no configured address, nothing is downloaded and the existing file stays in
+                // place.
+                if (webaddress == "")
+                {
+                    return;
+                }
+                var softwareFile = FileHelpers.PathCombine(Helpers.GetPublicProdlibDataFolderPath(), "LatestSoftwareVersion.xml");
+                var downloaderName = "prodlib";
+                // On a 32-bit OS the version info comes from the prodlibx86 folder instead of
+                // prodlib.
+                if (!System.Environment.Is64BitOperatingSystem)
+                {
+                    downloaderName = "prodlibx86";
+                }
+                FileDownloader downloader = new FileDownloader(ProdLibVersion.GetVersionString());
+                downloader.DownloadFileDirectly(webaddress + "/" + downloaderName + "/" + "versioninfo.xml", softwareFile);
+            }
+            catch
+            { }
+        }
+        private static void getLibraryVersionsFile()
+        {
+            try
+            {
+                Helpers.GetAddressFile();
+                bool workFolder = false;
+                // The registry value must be an int; any other type makes the cast throw, which
+                // skips the whole check but still reports data files.
+                if ((int) RegistryHelpers.ReadRegistryValue("hkey_local_machine\\SOFTWARE\\ProdLib\\ProdLib", "download_workingfolder", 0) == 1)
+                {
+                    workFolder = true;
+                }
+                var userlevel = "";
+                UserManagerHelpers.GetCurrentUser(ref userlevel);
+                bool needRedownload = false;
+                var infoaddress = Helpers.GetProdLibDatasetPath();
+                if (!File.Exists(infoaddress))
+                {
+                    needRedownload = true;
+                }
+                else
+                {
+                    var md5OnWeb = FileDownloader.DownloadFileContentAsString("https://www.vendor-downloads.example/downloads/prodlib/prodlibdatahash.txt");
+                    var md5InPlace = FileHelpers.GetMD5HashFromFile(infoaddress);
+                    // Any difference in the hash text, including case or trailing whitespace from
+                    // the web file, counts as a mismatch and forces a download.
+                    if (md5InPlace != md5OnWeb)
+                    {
+                        needRedownload = true;
+                    }
+                }
+                if (needRedownload)
+                {
+                    // The fetch and parse are tried up to 5 times; a parse that throws leads to
+                    // another download, and after 5 failures the file is left as the last attempt
+                    // wrote it.
+                    for (int i = 0; i < 5; i++)
+                    {
+                        Helpers.GetDatabaseFile("ProdLib", "ProdLib", workFolder, true, userlevel, null, "");
+                        var dataset = new ElreRia.ProdLibDataset();
+
+                        try
+                        {
+                            dataset.SafeReadXml(infoaddress);
+                            break;
+                        }
+                        catch
+                        {
+                            continue;
+                        }
+                    }
+                }
+            }
+            catch
+            { }
+            // This call is outside the try, so the data-file report is always written, even when
+            // the check or download failed.
+            updateDataFiles();
+        }
+
+        private static void updateDataFiles()
+        {
+            try
+            {
+                // The caller reads stdout: "True" or "False" is printed with no newline, and any
+                // exception is reported as "False".
+                Console.Write(SolriTia.ClientUI.UpdateManager.updateDataFiles().ToString());
+            }
+            catch
+            {
+                Console.Write("False");
+            }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+namespace MyLibrary
+{
+    public class ReturnMessage
+    {
+        /// <summary>
+        /// A new instance reports Succeeded and Path until set, because both are zero-valued
+        /// defaults.
+        /// </summary>
+        public ResponseStatus Status { get; set; }
+        public string Message { get; set; }
+        public ErrorType Type { get; set; }
+        
+        public enum ResponseStatus
+        {
+            Succeeded,
+            Failed
+        }
+
+        public enum ErrorType
+        {
+            Path,
+            Name
+        }
+
+    }
+}
