@@ -46,6 +46,7 @@ namespace VeldeVo
             SketchUp = 64,
             BricsCAD = 128,
             Tekla = 256,
+            BricsCADStructural = 512,
             All = 0x7FFFFFFF
         }
 
@@ -71,7 +72,14 @@ namespace VeldeVo
             Curtainwall = 7,
             CurtainWallPanel = 8,
             CurtainWallMullion = 9,
-            Shedule = 10
+            Shedule = 10,
+            Concrete = 11,
+            Steel = 12,
+            Timber = 13,
+            Glass = 14,
+            Mullion = 15,
+            DVW = 16,
+            Unclassified = 17
         }
 
         public enum MaterialCrossSectionTypes

@@ -257,7 +257,7 @@ namespace VeldeVo
 				shape.Area = discretized.Area;
 				// Shapes facing the observer add material and all other shapes subtract it, so
 				// holes are modelled as shapes with the opposite normal.
-				if (shape.FaceNormalDirection == Shape2D.ShapeFaceNormalDirectionEnum.ObserverOutOfPlane)
+				if (shape.FaceNormalDirection == Shape2D.FaceNormalDirections.Outside)
 				{
 					this.Area += discretized.Area;
 				}
@@ -271,7 +271,7 @@ namespace VeldeVo
 			double momentY = 0.0;
 			foreach (Shape2D shape in this.Shapes)
 			{
-				if (shape.FaceNormalDirection == Shape2D.ShapeFaceNormalDirectionEnum.ObserverOutOfPlane)
+				if (shape.FaceNormalDirection == Shape2D.FaceNormalDirections.Outside)
 				{
 					momentX += shape.Area * shape.CenterOfGravity.x;
 					momentY += shape.Area * shape.CenterOfGravity.y;
@@ -313,7 +313,7 @@ namespace VeldeVo
 				{
 					discretized.SolveStiffnessProperties();
 				}
-				if (discretized.FaceNormalDirection == Shape2D.ShapeFaceNormalDirectionEnum.ObserverOutOfPlane)
+				if (discretized.FaceNormalDirection == Shape2D.FaceNormalDirections.Outside)
 				{
 					// The shape's x-axis values map to the section's y-axis and its y-axis values
 					// map to z, so Iy takes Ix and Iz takes Iy.

@@ -1,4 +1,3 @@
-using Documents.Drawing;
 using VeldeVo.Drawing;
 using System;
 using System.Collections.Generic;

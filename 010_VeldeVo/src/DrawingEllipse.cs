@@ -1,4 +1,3 @@
-using Documents.Drawing;
 
 namespace VeldeVo
 {

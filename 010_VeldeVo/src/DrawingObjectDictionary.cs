@@ -1,4 +1,3 @@
-using Documents.Drawing;
 using System.Collections.Generic;
 
 namespace VeldeVo

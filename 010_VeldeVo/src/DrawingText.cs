@@ -65,7 +65,8 @@ namespace VeldeVo
         {
             Normal,
             Italic,
-            Oblique
+            Oblique,
+            Bold
         }
         public double RotationAngle { get; set; }
 

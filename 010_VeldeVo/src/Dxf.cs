@@ -47,9 +47,10 @@ namespace VeldeVo
                                     lastType = "POLYLINE";
                                     List<Point2D> lstPoints = new List<Point2D>();
                                     Point2D tmpPoint2D = new Point2D();
-                                    // The loop ends only at a SEQEND that follows at least one
-                                    // VERTEX, so a SEQEND seen earlier does not end the polyline.
-                                    while ((readLine = sr.ReadLine()) != "SEQEND" || lastType != "VERTEX")
+                                    // The loop ends at a SEQEND that follows at least one VERTEX,
+                                    // so a SEQEND seen earlier does not end the polyline, or at the
+                                    // end of the file.
+                                    while ((readLine = sr.ReadLine()) != null && (readLine != "SEQEND" || lastType != "VERTEX"))
                                     {
                                         if (readLine == "VERTEX")
                                         {
@@ -102,7 +103,7 @@ namespace VeldeVo
                                             tmpPointLineEnd.y = double.Parse(sr.ReadLine(), CultureInfo.InvariantCulture);
                                         }
                                     }
-                                    while (readLine != " 21");
+                                    while (readLine != null && readLine != " 21");
                                     lstPrimitives.Add(new DrawingLine(tmpPointLineStart, tmpPointLineEnd));
                                     continue;
                                 }

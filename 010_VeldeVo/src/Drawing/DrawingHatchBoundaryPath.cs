@@ -107,11 +107,11 @@ namespace VeldeVo.Drawing
 
             foreach (DrawingPrimitiveBase edge in this.Edges)
             {
-                double minX = edge.GetMinX();
-                double minY = edge.GetMinY();
+                double minX = edge.GetMinX(1.0);
+                double minY = edge.GetMinY(1.0);
 
-                double maxX = edge.GetMaxX();
-                double maxY = edge.GetMaxY();
+                double maxX = edge.GetMaxX(1.0);
+                double maxY = edge.GetMaxY(1.0);
 
                 if (minX < min.m_x)
                     min.m_x = minX;
@@ -148,7 +148,7 @@ namespace VeldeVo.Drawing
             }
 
             // This hatch is built only to read the length tolerance used for point matching.
-            DrawingHatch dummyHatchForGettingEpsilonLength = new DrawingHatch(this);
+            DrawingHatch dummyHatchForGettingEpsilonLength = new DrawingHatch(this, null);
             List<List<DrawingLine>> splitEdges = new List<List<DrawingLine>>();
 
             // Radime hrany do (separovanych) vrstev, pokud konci bodem hrana v teto vrstve, pridava se do teto vrstvy
@@ -294,7 +294,7 @@ namespace VeldeVo.Drawing
                 return false;
             }
             maxDistanceInPath = extentsMin.distanceTo(extentsMax);
-            DrawingHatch dummyHatchForGettingEpsilonLength = new DrawingHatch(this);
+            DrawingHatch dummyHatchForGettingEpsilonLength = new DrawingHatch(this, null);
 
             // Determination of the boundary edge order
             DrawingLine outerBoundaryFirstEdge = (DrawingLine)this.Edges[0];

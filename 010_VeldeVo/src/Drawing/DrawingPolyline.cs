@@ -27,7 +27,7 @@ namespace VeldeVo.Drawing
         /// n points give n-1 consecutive lines. A list with fewer than two points gives an empty
         /// polyline.
         /// </summary>
-        public DrawingPolyline(List<VeldeVo.Drawing.Point2D> points) : this() {
+        public DrawingPolyline(List<VeldeVo.Point2D> points) : this() {
             for (int i = 0; i < points.Count-1; i++) {
                 var startpoint = points[i];
                 var endpoint = points[i + 1];
@@ -75,14 +75,14 @@ namespace VeldeVo.Drawing
         /// cutside names the side that is removed. Segments lying wholly on that side are dropped,
         /// and the rest are shortened to the cut.
         /// </summary>
-        public List<VeldeVo.Drawing.Point2D> TrimWithVerticalLine(double xposition, OffsetDirection cutside)
+        public List<VeldeVo.Point2D> TrimWithVerticalLine(double xposition, OffsetDirection cutside)
         {
             List<DrawingPrimitiveBase> trimmedsegments = new List<DrawingPrimitiveBase>();
-            List<VeldeVo.Drawing.Point2D> otherendpoints = new List<VeldeVo.Drawing.Point2D>();
+            List<VeldeVo.Point2D> otherendpoints = new List<VeldeVo.Point2D>();
 
             foreach (var segment in _segments)
             {
-                VeldeVo.Drawing.Point2D otherendpoint = null;
+                VeldeVo.Point2D otherendpoint = null;
                 if (segment is DrawingLine)
                 {
                     DrawingLine line = trimLineWithVerticalLine((DrawingLine)segment, xposition, cutside, out otherendpoint);
@@ -103,7 +103,7 @@ namespace VeldeVo.Drawing
 
 
 
-        private DrawingLine trimLineWithVerticalLine(DrawingLine line, double xposition, OffsetDirection cutside, out VeldeVo.Drawing.Point2D intersectionpoint)
+        private DrawingLine trimLineWithVerticalLine(DrawingLine line, double xposition, OffsetDirection cutside, out VeldeVo.Point2D intersectionpoint)
         {
             intersectionpoint = null;
 
@@ -121,10 +121,10 @@ namespace VeldeVo.Drawing
 
             // The cutting line spans y from -1000000 to 1000000, so only geometry within that
             // range is cut.
-            VeldeVo.Drawing.clsLine2D verticalline = new VeldeVo.Drawing.clsLine2D(new VeldeVo.Drawing.Point2D(xposition, -1000000.0), new VeldeVo.Drawing.Point2D(xposition, 1000000.0));
-            VeldeVo.Drawing.clsLine2D mylinetemp = new VeldeVo.Drawing.clsLine2D(line.StartPoint, line.EndPoint);
+            VeldeVo.clsLine2D verticalline = new VeldeVo.clsLine2D(new VeldeVo.Point2D(xposition, -1000000.0), new VeldeVo.Point2D(xposition, 1000000.0));
+            VeldeVo.clsLine2D mylinetemp = new VeldeVo.clsLine2D(line.StartPoint, line.EndPoint);
 
-            VeldeVo.Drawing.Point2D pInt = verticalline.getIntersectionWith(mylinetemp, false, false);  // Check if the contours intersect
+            VeldeVo.Point2D pInt = verticalline.getIntersectionWith(mylinetemp, false, false);  // Check if the contours intersect
             if (pInt==null)
             {
                 //no intersection. Should not happen
@@ -132,7 +132,7 @@ namespace VeldeVo.Drawing
             }
 
             intersectionpoint = pInt;
-            VeldeVo.Drawing.Point2D anotherEndPoint = null;
+            VeldeVo.Point2D anotherEndPoint = null;
 
             if (cutside == OffsetDirection.Left)
             {
@@ -152,13 +152,13 @@ namespace VeldeVo.Drawing
         }
 
 
-        private DrawingArc trimArcWithVerticalLine(DrawingArc arc, double xposition, OffsetDirection cutside, out VeldeVo.Drawing.Point2D intersectionpoint)
+        private DrawingArc trimArcWithVerticalLine(DrawingArc arc, double xposition, OffsetDirection cutside, out VeldeVo.Point2D intersectionpoint)
         {
             intersectionpoint = null;
             Vector2D v1 = new Vector2D(Math.Cos(arc.StartAngle), Math.Sin(arc.StartAngle));
-            VeldeVo.Drawing.Point2D arcstartpoint = arc.CenterPoint + v1 * arc.Radius;
+            VeldeVo.Point2D arcstartpoint = arc.CenterPoint + v1 * arc.Radius;
             Vector2D v2 = new Vector2D(Math.Cos(arc.EndAngle), Math.Sin(arc.EndAngle));
-            VeldeVo.Drawing.Point2D arcendpoint = arc.CenterPoint + v2 * arc.Radius;
+            VeldeVo.Point2D arcendpoint = arc.CenterPoint + v2 * arc.Radius;
 
             //is both points in the side not to be cut off? no trimming needed
             if (cutside == OffsetDirection.Left)
@@ -197,7 +197,7 @@ namespace VeldeVo.Drawing
                         arc.StartAngle = -inRadAngle; else arc.EndAngle = -inRadAngle;
                 }
 
-                intersectionpoint = arc.CenterPoint + new VeldeVo.Drawing.Point2D(Math.Cos(inRadAngle) * arc.Radius, Math.Sin(inRadAngle) * arc.Radius);
+                intersectionpoint = arc.CenterPoint + new VeldeVo.Point2D(Math.Cos(inRadAngle) * arc.Radius, Math.Sin(inRadAngle) * arc.Radius);
             }
             return arc;
         }
@@ -236,17 +236,17 @@ namespace VeldeVo.Drawing
                 Vector2D offsetfornextline = null;
                 if (islefthandside) offsetfornextline = v2.GetLeftSidePerpendicularVector(); else offsetfornextline = v2.GetRightSidePerpendicularVector();
 
-                VeldeVo.Drawing.clsLine2D l1translated = new VeldeVo.Drawing.clsLine2D(thisline.StartPoint + offsetforthisline * radiustouse, thisline.EndPoint + offsetforthisline * radiustouse);
-                VeldeVo.Drawing.clsLine2D l2translated = new VeldeVo.Drawing.clsLine2D(nextline.StartPoint + offsetfornextline * radiustouse, nextline.EndPoint + offsetfornextline * radiustouse);
-                VeldeVo.Drawing.Point2D centerpointfornewarc = l1translated.getIntersectionPointOnRay(l2translated);
+                VeldeVo.clsLine2D l1translated = new VeldeVo.clsLine2D(thisline.StartPoint + offsetforthisline * radiustouse, thisline.EndPoint + offsetforthisline * radiustouse);
+                VeldeVo.clsLine2D l2translated = new VeldeVo.clsLine2D(nextline.StartPoint + offsetfornextline * radiustouse, nextline.EndPoint + offsetfornextline * radiustouse);
+                VeldeVo.Point2D centerpointfornewarc = l1translated.getIntersectionPointOnRay(l2translated);
                 if (centerpointfornewarc == null) return "Line geometry is not valid";
 
                 // Stepping back from the centre by one radius against each offset gives the
                 // tangent points where the lines now end and begin.
                 Vector2D voffset1 = offsetforthisline * -radiustouse;
-                VeldeVo.Drawing.Point2D newpoint1 = centerpointfornewarc + voffset1;
+                VeldeVo.Point2D newpoint1 = centerpointfornewarc + voffset1;
                 Vector2D voffset2 = offsetfornextline * -radiustouse;
-                VeldeVo.Drawing.Point2D newpoint2 = centerpointfornewarc + voffset2;
+                VeldeVo.Point2D newpoint2 = centerpointfornewarc + voffset2;
                 // The existing line objects are shortened in place. The next corner then reads
                 // nextline with its new start point as thisline.
                 thisline.EndPoint = newpoint1;
@@ -336,7 +336,7 @@ namespace VeldeVo.Drawing
         /// </summary>
         /// <param name="startcloseshape">startclose</param>
         /// <param name="endcloseshape">endclose</param>
-        public static List<DrawingPrimitiveBase> GetThickenedRoundedPolyline(List<VeldeVo.Drawing.Point2D> points, double radius, double thickness, EndCloseShapes startcloseshape, EndCloseShapes endcloseshape)
+        public static List<DrawingPrimitiveBase> GetThickenedRoundedPolyline(List<VeldeVo.Point2D> points, double radius, double thickness, EndCloseShapes startcloseshape, EndCloseShapes endcloseshape)
         {
             // At least one segment is needed to define the direction used by the end caps.
             if (points.Count < 2) return null;
@@ -356,7 +356,7 @@ namespace VeldeVo.Drawing
         /// </summary>
         /// <param name="startcloseshape">startclose</param>
         /// <param name="endcloseshape">endclose</param>
-        public static List<DrawingPrimitiveBase> GetThickenedRoundedPolyline(List<VeldeVo.Drawing.Point2D> points, List<double> radiuses, double thickness, EndCloseShapes startcloseshape, EndCloseShapes endcloseshape)
+        public static List<DrawingPrimitiveBase> GetThickenedRoundedPolyline(List<VeldeVo.Point2D> points, List<double> radiuses, double thickness, EndCloseShapes startcloseshape, EndCloseShapes endcloseshape)
         {
             var mypolyline = new DrawingPolyline(points);
             // Rounding is only attempted when there is at least one corner. Any error text makes
