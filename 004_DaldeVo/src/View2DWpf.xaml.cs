@@ -554,7 +554,7 @@ namespace DaldeVo
                     {
                         case clsDrawingLineType.LineTypes.Solid:
                             break;
-                        case (clsDrawingLineType.LineTypes.Dashed):
+                        case (clsDrawingLineType.LineTypes.Center):
                             DoubleCollection doubles = new DoubleCollection();
                             doubles.Add(18); doubles.Add(8); doubles.Add(1); doubles.Add(8);
                             oWpfLine.StrokeDashArray = doubles;
@@ -670,7 +670,7 @@ namespace DaldeVo
                     {
                         case clsDrawingLineType.LineTypes.Solid:
                             break;
-                        case (clsDrawingLineType.LineTypes.Dashed):
+                        case (clsDrawingLineType.LineTypes.Center):
                             DoubleCollection doubles = new DoubleCollection();
                             doubles.Add(12); doubles.Add(4); doubles.Add(1); doubles.Add(4);
                             path.StrokeDashArray = doubles;
@@ -762,7 +762,7 @@ namespace DaldeVo
                     {
                         case clsDrawingLineType.LineTypes.Solid:
                             break;
-                        case (clsDrawingLineType.LineTypes.Dashed):
+                        case (clsDrawingLineType.LineTypes.Center):
                             DoubleCollection doubles = new DoubleCollection();
                             doubles.Add(12); doubles.Add(4); doubles.Add(1); doubles.Add(4);
                             oWpfEllipse.StrokeDashArray = doubles;
@@ -841,7 +841,7 @@ namespace DaldeVo
                     {
                         case clsDrawingLineType.LineTypes.Solid:
                             break;
-                        case (clsDrawingLineType.LineTypes.Dashed):
+                        case (clsDrawingLineType.LineTypes.Center):
                             DoubleCollection doubles = new DoubleCollection();
                             doubles.Add(12); doubles.Add(4); doubles.Add(1); doubles.Add(4);
                             oWpfEllipse.StrokeDashArray = doubles;
@@ -933,13 +933,13 @@ namespace DaldeVo
             double nLeft = dps[0];//The x-coordinate of the insertion point
             switch (oText.HorizontalTextAlignment)
             {
-                case DrawingText.HorizontalTextAlignments.center:
+                case DrawingText.HorizontalTextAlignments.Center:
                     nLeft -= dWidth / 2;
                     break;
-                case DrawingText.HorizontalTextAlignments.right:
+                case DrawingText.HorizontalTextAlignments.Right:
                     nLeft -= dWidth;
                     break;
-                case DrawingText.HorizontalTextAlignments.left:
+                case DrawingText.HorizontalTextAlignments.Left:
                     //nothing to change vs the top left big picture coordinates
                     break;
                 default:
@@ -948,13 +948,13 @@ namespace DaldeVo
             double nTop = dps[1] - 2;//have a - 2 to push it up a bit
             switch (oText.VerticalTextAlignment)
             {
-                case DrawingText.VerticalTextAlignments.middle:
+                case DrawingText.VerticalTextAlignments.Center:
                     nTop -= dHeight / 2;
                     break;
-                case DrawingText.VerticalTextAlignments.bottom:
+                case DrawingText.VerticalTextAlignments.Bottom:
                     nTop -= dHeight;
                     break;
-                case DrawingText.VerticalTextAlignments.top:
+                case DrawingText.VerticalTextAlignments.Top:
                     //nothing to change vs the top left big picture coordinates
                     break;
                 default:
@@ -1068,8 +1068,8 @@ namespace DaldeVo
                 DrawingText text = new DrawingText();
                 text.FontSize = dTextSize;
                 text.IsHeightInModelUnits = true;
-                text.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.center;
-                text.VerticalTextAlignment = DrawingText.VerticalTextAlignments.middle;
+                text.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.Center;
+                text.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Center;
                 text.RotateAroundHeightFactor = 0.5;
                 text.RotateAroundWidthFactor = 0.5;
                 text.RotationAngle = dAngle * 180 / Math.PI;
@@ -1118,8 +1118,8 @@ namespace DaldeVo
                 DrawingText text = new DrawingText();
                 text.FontSize = oOrdinateDimension.FontSize;
                 text.IsHeightInModelUnits = true;
-                text.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.left;
-                text.VerticalTextAlignment = DrawingText.VerticalTextAlignments.top;
+                text.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.Left;
+                text.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Top;
                 text.RotateAroundHeightFactor = 0;
                 text.RotateAroundWidthFactor = 0;
                 text.RotationAngle = dAngle * 180 / Math.PI;
@@ -1141,8 +1141,8 @@ namespace DaldeVo
                     DrawingText text1 = new DrawingText();
                     text1.FontSize = oOrdinateDimension.FontSize;
                     text1.IsHeightInModelUnits = true;
-                    text1.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.left;
-                    text1.VerticalTextAlignment = DrawingText.VerticalTextAlignments.top;
+                    text1.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.Left;
+                    text1.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Top;
                     text1.RotateAroundHeightFactor = 0;
                     text1.RotateAroundWidthFactor = 0;
                     text1.RotationAngle = dAngle * 180 / Math.PI;
@@ -1185,8 +1185,8 @@ namespace DaldeVo
                 double dTextSize = oLeader.FontSize;
                 text.FontSize = dTextSize;
                 text.IsHeightInModelUnits = true;
-                text.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.left; ;
-                text.VerticalTextAlignment = DrawingText.VerticalTextAlignments.middle;
+                text.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.Left; ;
+                text.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Center;
                 text.RotateAroundHeightFactor = 0.7;
                 text.RotateAroundWidthFactor = 0;
                 // The label is turned to the leader direction and placed just past its end point,

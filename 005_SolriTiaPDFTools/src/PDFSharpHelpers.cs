@@ -50,6 +50,14 @@ namespace SolriTia.PDFTools
 
         IList<DrawingPrimitiveBase> _drawingPrimitives;
 
+        // PDFsharp 6 finds no fonts by itself: it takes the Windows fonts under Windows, and its
+        // own Segoe WP fonts stand in for a font it cannot find (and for all fonts under Mono).
+        static PDFGenerator()
+        {
+            PdfSharp.Fonts.GlobalFontSettings.UseWindowsFontsUnderWindows = true;
+            PdfSharp.Fonts.GlobalFontSettings.FallbackFontResolver = new PdfSharp.Snippets.Font.FailsafeFontResolver();
+        }
+
         public PDFGenerator(IList<DrawingPrimitiveBase> drawingPrimitives, string templatePath)
         {
             _drawingPrimitives = drawingPrimitives;
@@ -333,11 +341,11 @@ namespace SolriTia.PDFTools
 
             switch (lineType.LineType)
             {
-                case clsDrawingLineType.LineTypes.Dash:
+                case clsDrawingLineType.LineTypes.Center:
                     pen.DashPattern = new double[] { 12, 4, 1, 4 };
                     pen.DashStyle = XDashStyle.Custom;
                     break;
-                case clsDrawingLineType.LineTypes.Dot:
+                case clsDrawingLineType.LineTypes.Hidden:
                     pen.DashPattern = new double[] { 10, 4};
                     pen.DashStyle = XDashStyle.Custom;
                     break;
@@ -438,18 +446,18 @@ namespace SolriTia.PDFTools
         {
             drawingText.YAxisUp = true;
 
-            XFontStyle fstyle = XFontStyle.Regular;
+            XFontStyleEx fstyle = XFontStyleEx.Regular;
 
             switch (drawingText.FontStyle)
             {
                 case DrawingText.FontStyles.Normal:
-                    fstyle = XFontStyle.Regular;
+                    fstyle = XFontStyleEx.Regular;
                     break;
                 case DrawingText.FontStyles.Bold:
-                    fstyle = XFontStyle.Bold;
+                    fstyle = XFontStyleEx.Bold;
                     break;
                 case DrawingText.FontStyles.Italic:
-                    fstyle = XFontStyle.Italic;
+                    fstyle = XFontStyleEx.Italic;
                     break;
             }
 

@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using PdfSharp.Pdf;
+using PdfSharp.Pdf.IO;
+using VeldeVo;
+using VeldeVo.Drawing;
+using Xunit;
+
+namespace SolriTia.PDFTools.Tests
+{
+    public class PDFExportTests
+    {
+        static string TempFile(string name)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "PDFToolsTests");
+            Directory.CreateDirectory(dir);
+            return Path.Combine(dir, name);
+        }
+
+        static string PageText(string pdf, int pageNo)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo("pdftotext", $"-f {pageNo} -l {pageNo} \"{pdf}\" -")
+            { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process p = Process.Start(psi))
+            {
+                string text = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return text;
+            }
+        }
+
+        static DrawingText Text(string text, double x, double y)
+        {
+            return new DrawingText { Text = text, InsertionPoint = new Point2D(x, y), FontSize = 40, IsHeightInModelUnits = true };
+        }
+
+        // A 2500 x 1500 drawing at the default scale 0.1 is 250 x 150 mm: too wide for A4, so A3.
+        static List<DrawingPrimitiveBase> Drawing()
+        {
+            return new List<DrawingPrimitiveBase>
+            {
+                new DrawingLine(new Point2D(0, 0), new Point2D(2500, 1500)),
+                new DrawingArc { CenterPoint = new Point2D(1000, 700), Radius = 300, StartAngle = 0, EndAngle = Math.PI / 2 },
+                new DrawingCircle { CenterPoint = new Point2D(1800, 500), Radius = 200 },
+                new DrawingPolyline(new List<Point2D> { new Point2D(200, 200), new Point2D(600, 200), new Point2D(600, 500) }) { IsClosed = true },
+                Text("Section A-A", 300, 1200),
+            };
+        }
+
+        [Fact]
+        public void ExportPDFFile_DrawsOnTheSmallestSheetThatFits()
+        {
+            string pdf = TempFile("drawing.pdf");
+            PDFSharpHelpers.ExportPDFFile(pdf, Drawing());
+
+            using (PdfDocument doc = PdfReader.Open(pdf, PdfDocumentOpenMode.Import))
+            {
+                Assert.Equal(1, doc.PageCount);
+                Assert.Equal(297, doc.Pages[0].Width.Millimeter, 1);
+                Assert.Equal(420, doc.Pages[0].Height.Millimeter, 1);
+            }
+            Assert.Contains("Section A-A", PageText(pdf, 1));
+        }
+
+        [Fact]
+        public void ExportPDFFile_DrawsOnTheTemplatesFirstPage()
+        {
+            // The template is a one-page A4 PDF that holds a title block.
+            string template = TempFile("template.pdf");
+            PDFSharpHelpers.ExportPDFFile(template, new List<DrawingPrimitiveBase> { Text("Title block", 0, 0) });
+
+            string pdf = TempFile("ontemplate.pdf");
+            PDFSharpHelpers.ExportPDFFile(pdf, template, Drawing());
+
+            using (PdfDocument doc = PdfReader.Open(pdf, PdfDocumentOpenMode.Import))
+            {
+                Assert.Equal(1, doc.PageCount);
+                Assert.Equal(297, doc.Pages[0].Width.Millimeter, 1);
+            }
+            string text = PageText(pdf, 1);
+            Assert.Contains("Title block", text);
+            Assert.Contains("Section A-A", text);
+        }
+
+        [Fact]
+        public void ExportPDFFile_SplitsATallDrawingOverPagesOfTheLargestSheet()
+        {
+            // 500 x 2000 mm at scale 0.1 fits no sheet: A0 is used, and the drawing runs over two pages.
+            List<DrawingPrimitiveBase> drawing = new List<DrawingPrimitiveBase>
+            {
+                new DrawingLine(new Point2D(0, 0), new Point2D(5000, 20000)),
+                Text("Top note", 500, 19500),
+                Text("Bottom note", 500, 500),
+            };
+            string pdf = TempFile("tall.pdf");
+            PDFSharpHelpers.ExportPDFFile(pdf, drawing);
+
+            using (PdfDocument doc = PdfReader.Open(pdf, PdfDocumentOpenMode.Import))
+            {
+                Assert.Equal(2, doc.PageCount);
+                Assert.Equal(841, doc.Pages[1].Width.Millimeter, 1);
+                Assert.Equal(1189, doc.Pages[1].Height.Millimeter, 1);
+            }
+            Assert.Contains("Top note", PageText(pdf, 1));
+            Assert.DoesNotContain("Bottom note", PageText(pdf, 1));
+            Assert.Contains("Bottom note", PageText(pdf, 2));
+        }
+    }
+}
