@@ -47,12 +47,16 @@ namespace VeldeVo
             BricsCAD = 128,
             Tekla = 256,
             BricsCADStructural = 512,
+            Unreal = 1024,
+            Autocad = AutoCAD,
+            Everything = All,
             All = 0x7FFFFFFF
         }
 
         [FlagsAttribute]
         public enum SupplierTags
         {
+            None = 0,
             Structural = 1,
             Architectural = 2,
             MEP = 4,
@@ -79,7 +83,8 @@ namespace VeldeVo
             Glass = 14,
             Mullion = 15,
             DVW = 16,
-            Unclassified = 17
+            Unclassified = 17,
+            SingleComponent = Component
         }
 
         public enum MaterialCrossSectionTypes

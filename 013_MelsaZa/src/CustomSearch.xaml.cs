@@ -92,7 +92,7 @@ namespace MelsaZa
             TogglePill(_struct, Generator.CurrentSearch.SupplierTags.Contains(ConstsAndEnums.SupplierTags.Structural));
             TogglePill(_archi, Generator.CurrentSearch.SupplierTags.Contains(ConstsAndEnums.SupplierTags.Architectural));
             TogglePill(_mep, Generator.CurrentSearch.SupplierTags.Contains(ConstsAndEnums.SupplierTags.MEP));
-            TogglePill(_buildup, Generator.CurrentSearch.SupplierTags.Contains(ConstsAndEnums.SupplierTags.BuildupCatalog));
+            TogglePill(_buildup, Generator.CurrentSearch.SupplierTags.Contains(ConstsAndEnums.SupplierTags.BuildUp));
 
             // Offline, the classification tiles are hidden and their selection is left untouched.
             if (Generator.PanelIsOffline)
@@ -121,7 +121,7 @@ namespace MelsaZa
         /// </summary>
         private void GenerateClasifications()
         {
-            _buildup.Tag = new ClassificationProperties(false) { SupplierTag = ConstsAndEnums.SupplierTags.BuildupCatalog };
+            _buildup.Tag = new ClassificationProperties(false) { SupplierTag = ConstsAndEnums.SupplierTags.BuildUp };
             _mep.Tag = new ClassificationProperties(false) { SupplierTag = ConstsAndEnums.SupplierTags.MEP };
             _archi.Tag = new ClassificationProperties(false) { SupplierTag = ConstsAndEnums.SupplierTags.Architectural };
             _struct.Tag = new ClassificationProperties(false) { SupplierTag = ConstsAndEnums.SupplierTags.Structural };
@@ -258,7 +258,7 @@ namespace MelsaZa
                 if (((ClassificationProperties)_mep.Tag).Selected == true)
                     newTags.Add(ConstsAndEnums.SupplierTags.MEP);
                 if (((ClassificationProperties)_buildup.Tag).Selected == true)
-                    newTags.Add(ConstsAndEnums.SupplierTags.BuildupCatalog);
+                    newTags.Add(ConstsAndEnums.SupplierTags.BuildUp);
                 // Assigning a new list, rather than mutating the existing one, is what lets the
                 // change be observed and redrawn.
                 Generator.CurrentSearch.SupplierTags = newTags;

@@ -158,7 +158,7 @@ namespace MelsaZa
                 if (cadSoft == ConstsAndEnums.CADSoftware.AutoCAD)
                     commandName = String.Concat("SOLRITIA_SHOWUI ", supplier.GUID);
                 // Encoding "," by "%" due to shpx transfer problems
-                else if (cadSoft == ConstsAndEnums.CADSoftware.MicroStationV8i)
+                else if (cadSoft == ConstsAndEnums.CADSoftware.Revit)
                 {
                     // If Supplier was BuildUp
                     if (supplier.GUID == "Supplier_BuildUp")
@@ -174,7 +174,7 @@ namespace MelsaZa
                     CommandId = commandName,
                     GUID = supplier.GUID,
                     ImageData = UIHelpers.ImageToImageSource(Helpers.GetSupplierSmallLogoImage(supplier.GUID)),
-                    Tags = (supplier.IsTagsNull()) ? ConstsAndEnums.SupplierTags.all : ((ConstsAndEnums.SupplierTags)supplier.Tags)
+                    Tags = (supplier.IsTagsNull()) ? ConstsAndEnums.SupplierTags.All : ((ConstsAndEnums.SupplierTags)supplier.Tags)
                 };
 
                 // Pre-installed suppliers go to the front. Several of them end up in reverse
@@ -279,7 +279,7 @@ namespace MelsaZa
 
                                     if (cadSoft == ConstsAndEnums.CADSoftware.AutoCAD)
                                         supplierCommandName = "SOLRITIA_SHOWUI " + row.SupplierGUID;
-                                    else if (cadSoft == ConstsAndEnums.CADSoftware.MicroStationV8i)
+                                    else if (cadSoft == ConstsAndEnums.CADSoftware.Revit)
                                         supplierCommandName = "CustomCtrl_%CustomCtrl_%SolriTia%" + $"{supplierTab_MyLibs.Settings.Name}%" + $"{supp.Name}"; // Encoding "," by % due to shpx transfer problems
 
                                     SuppliersTab_Members[supplierTab_MyLibs].Add(new ManagerPanel_ListItem()
@@ -288,7 +288,7 @@ namespace MelsaZa
                                         CommandId = supplierCommandName,
                                         GUID = row.SupplierGUID,
                                         ImageData = UIHelpers.ImageToImageSource(Helpers.GetSupplierSmallLogoImage(supp.GUID)),
-                                        Tags = ConstsAndEnums.SupplierTags.all
+                                        Tags = ConstsAndEnums.SupplierTags.All
                                     });
                                 }
                             }
@@ -339,7 +339,7 @@ namespace MelsaZa
             {
                 // Items tagged 'all' always pass. Every other item must share a bit with each
                 // selected tag.
-                foundItems = foundItems.Where(supplier => supplier.Tags == ConstsAndEnums.SupplierTags.all ||
+                foundItems = foundItems.Where(supplier => supplier.Tags == ConstsAndEnums.SupplierTags.All ||
                                                           CurrentSearch.SupplierTags.All(tag => (int)(tag & supplier.Tags) > 0)).ToList();
             }
 

@@ -1,4 +1,4 @@
-using VeldeVo.ConstsAndEnums;
+using static VeldeVo.ConstsAndEnums;
 using System.Windows.Media;
 
 namespace MelsaZa

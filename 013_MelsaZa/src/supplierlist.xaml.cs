@@ -1,5 +1,5 @@
 using VeldeVo;
-using VeldeVo.ConstsAndEnums;
+using static VeldeVo.ConstsAndEnums;
 using System;
 using System.Collections;
 using System.Windows;
@@ -117,7 +117,7 @@ namespace MelsaZa
         {
             // While search results are showing, the active tab is left alone; Acad panels record
             // it from WndProc instead.
-            if (!Generator.SearchResultsVisible && Settings.Platform != CADSoftware.Acad)
+            if (!Generator.SearchResultsVisible && Settings.Platform != CADSoftware.AutoCAD)
             {
                 Generator.ActiveTabName = Settings.Name;
             }
@@ -126,7 +126,7 @@ namespace MelsaZa
         {
             // The hook needs a window source, which exists only once the control is loaded;
             // without one no hook is added.
-            if (Settings.Platform == CADSoftware.Acad)
+            if (Settings.Platform == CADSoftware.AutoCAD)
             {
                 var source = PresentationSource.FromVisual(this) as HwndSource;
                 if (source != null)

@@ -4,7 +4,7 @@ using System;
 using Helpers = ElreRia.Helpers;
 using FileHelpers = VeldeVo.FileHelpers;
 using FileDownloader = VeldeVo.FileDownloader;
-using ProdLibVersion = VeldeVo.ProdLibVersion;
+using ProdLibVersion = VeldeVo.SolriTiaVersion;
 using RegistryHelpers = VeldeVo.RegistryHelpers;
 using System.IO;
 
@@ -63,7 +63,7 @@ namespace UpdateChecker
                 {
                     return;
                 }
-                var softwareFile = FileHelpers.PathCombine(Helpers.GetPublicProdlibDataFolderPath(), "LatestSoftwareVersion.xml");
+                var softwareFile = FileHelpers.PathCombine(Helpers.GetPublicSolritiaDataFolderPath(), "LatestSoftwareVersion.xml");
                 var downloaderName = "prodlib";
                 // On a 32-bit OS the version info comes from the prodlibx86 folder instead of
                 // prodlib.
@@ -92,7 +92,7 @@ namespace UpdateChecker
                 var userlevel = "";
                 UserManagerHelpers.GetCurrentUser(ref userlevel);
                 bool needRedownload = false;
-                var infoaddress = Helpers.GetProdLibDatasetPath();
+                var infoaddress = Helpers.GetSolriTiaDatasetPath();
                 if (!File.Exists(infoaddress))
                 {
                     needRedownload = true;
@@ -116,7 +116,7 @@ namespace UpdateChecker
                     for (int i = 0; i < 5; i++)
                     {
                         Helpers.GetDatabaseFile("ProdLib", "ProdLib", workFolder, true, userlevel, null, "");
-                        var dataset = new ElreRia.ProdLibDataset();
+                        var dataset = new ElreRia.SolriTiaDataset();
 
                         try
                         {

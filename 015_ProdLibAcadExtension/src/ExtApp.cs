@@ -153,25 +153,25 @@ namespace ProdLib_AcadExtension
 					MessageBox.Show("Error: " + Helpers.GetInstalledSuppliersDatasetPath() + " is not a valid xml-file", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
 				}
 
-				string prodlibDatasetPath = Helpers.GetProdLibDatasetPath();
+				string prodlibDatasetPath = Helpers.GetSolriTiaDatasetPath();
 
-				var prodlibDataset = new ProdLibDataset();
+				var prodlibDataset = new SolriTiaDataset();
 				if (File.Exists(prodlibDatasetPath))
 				{
 					prodlibDataset.SafeReadXml(prodlibDatasetPath, ReadXmlExtension.Mode.IgnoreSchema | ReadXmlExtension.Mode.SortColumns);
 
-					List<ProdLibDataset.SuppliersRow> suppliersRows = new List<ProdLibDataset.SuppliersRow>();
+					List<SolriTiaDataset.SuppliersRow> suppliersRows = new List<SolriTiaDataset.SuppliersRow>();
 
 					foreach (InstalledSuppliersDataset.InstalledSuppliersRow row in insSuppliers.InstalledSuppliers)
 					{
-						var supplierRows = from suppliersrow in prodlibDataset.Suppliers.Cast<ProdLibDataset.SuppliersRow>()
+						var supplierRows = from suppliersrow in prodlibDataset.Suppliers.Cast<SolriTiaDataset.SuppliersRow>()
 						                   where suppliersrow.GUID == row.SupplierGUID
 						                   select suppliersrow;
 						if (supplierRows.Count() > 0)
 							suppliersRows.Add(supplierRows.First());
 					}
-					suppliersRows.Sort((ProdLibDataset.SuppliersRow emp1, ProdLibDataset.SuppliersRow emp2) => emp1.Name.CompareTo(emp2.Name));
-					foreach (ProdLibDataset.SuppliersRow suppliersRow in suppliersRows)
+					suppliersRows.Sort((SolriTiaDataset.SuppliersRow emp1, SolriTiaDataset.SuppliersRow emp2) => emp1.Name.CompareTo(emp2.Name));
+					foreach (SolriTiaDataset.SuppliersRow suppliersRow in suppliersRows)
 					{
 						if (suppliersRow.IsCADPlatformsNull() || (suppliersRow.CADPlatforms & 1) == 0)
 							continue;

@@ -432,7 +432,7 @@ namespace ProdLib_TeklaExtension
                 profileString = string_;
             }
 
-            string profileSavePath = ElreRia.Helpers.GetProdLibTempFolder();
+            string profileSavePath = ElreRia.Helpers.GetSolriTiaTempFolder();
 
             CatalogHandler catalogHandler = new CatalogHandler();
             if (catalogHandler.ContainsProfile(profileString))

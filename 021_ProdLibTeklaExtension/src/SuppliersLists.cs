@@ -18,10 +18,10 @@ namespace ProdLib_TeklaExtension
     {
         public CADSoftware _cadSoftware;
 
-        public List<ProdLibDataset.SuppliersRow> _preinstalled = new List<ProdLibDataset.SuppliersRow>();
+        public List<SolriTiaDataset.SuppliersRow> _preinstalled = new List<SolriTiaDataset.SuppliersRow>();
 
-        public List<ProdLibDataset.SuppliersRow> _suppliers = new List<ProdLibDataset.SuppliersRow>();
-        public List<ProdLibDataset.SuppliersRow> _custom = new List<ProdLibDataset.SuppliersRow>();
+        public List<SolriTiaDataset.SuppliersRow> _suppliers = new List<SolriTiaDataset.SuppliersRow>();
+        public List<SolriTiaDataset.SuppliersRow> _custom = new List<SolriTiaDataset.SuppliersRow>();
 
         public SuppliersLists(CADSoftware cadSoftware)
         {
@@ -33,9 +33,9 @@ namespace ProdLib_TeklaExtension
         {
             // The lists are reset first, so a failed read leaves empty lists instead of stale
             // ones.
-            _preinstalled = new List<ProdLibDataset.SuppliersRow>();
-            _suppliers = new List<ProdLibDataset.SuppliersRow>();
-            _custom = new List<ProdLibDataset.SuppliersRow>();
+            _preinstalled = new List<SolriTiaDataset.SuppliersRow>();
+            _suppliers = new List<SolriTiaDataset.SuppliersRow>();
+            _custom = new List<SolriTiaDataset.SuppliersRow>();
 
             try
             {
@@ -44,8 +44,8 @@ namespace ProdLib_TeklaExtension
                 installedSuppliersDataset.SafeReadXml(installedSuppliersPath,
                 ReadXmlExtension.Mode.Excluded);
 
-                var prodlibPath = Helpers.GetProdLibDatasetPath();
-                var prodlibDataset = new ProdLibDataset();
+                var prodlibPath = Helpers.GetSolriTiaDatasetPath();
+                var prodlibDataset = new SolriTiaDataset();
 
                 // If the main library file is missing, the installed and preinstalled lists stay
                 // empty, but custom suppliers are still read.
@@ -84,8 +84,8 @@ namespace ProdLib_TeklaExtension
 
                     // CompareTo throws if any Name is null; the outer catch then reports the error
                     // and moves on to the custom lists.
-                    _preinstalled.Sort((ProdLibDataset.SuppliersRow emp1, ProdLibDataset.SuppliersRow emp2) => emp1.Name.CompareTo(emp2.Name));
-                    _suppliers.Sort((ProdLibDataset.SuppliersRow emp1, ProdLibDataset.SuppliersRow emp2) => emp1.Name.CompareTo(emp2.Name));
+                    _preinstalled.Sort((SolriTiaDataset.SuppliersRow emp1, SolriTiaDataset.SuppliersRow emp2) => emp1.Name.CompareTo(emp2.Name));
+                    _suppliers.Sort((SolriTiaDataset.SuppliersRow emp1, SolriTiaDataset.SuppliersRow emp2) => emp1.Name.CompareTo(emp2.Name));
                 }
             }
             catch (Exception ex)
@@ -116,7 +116,7 @@ namespace ProdLib_TeklaExtension
                 }
 
                 var customInstalledSuppliersPath = Helpers.GetCustomInstalledSuppliersDatasetPath(isCentralized);
-                var CustomProdLibPath = Helpers.GetCustomProdLibDatasetPath(isCentralized);
+                var CustomProdLibPath = Helpers.GetCustomSolriTiaDatasetPath(isCentralized);
 
                 var customInstalledSuppliersDataset = new InstalledSuppliersDataset();
                 customInstalledSuppliersDataset.SafeReadXml(customInstalledSuppliersPath,
@@ -138,7 +138,7 @@ namespace ProdLib_TeklaExtension
                     var sortedRows = customInstalledSuppliersDataset.InstalledSuppliers.ToList();
                     sortedRows.Sort(new InstalledSuppliersRowIndexComparer());
 
-                    var customProdlibDataset = new ProdLibDataset();
+                    var customProdlibDataset = new SolriTiaDataset();
 
                     if (File.Exists(CustomProdLibPath))
                     {
@@ -157,7 +157,7 @@ namespace ProdLib_TeklaExtension
 
                         foreach (var row in sortedRows)
                         {
-                            var suppliersRows = (from suppliersrow in customProdlibDataset.Suppliers.Cast<ProdLibDataset.SuppliersRow>()
+                            var suppliersRows = (from suppliersrow in customProdlibDataset.Suppliers.Cast<SolriTiaDataset.SuppliersRow>()
                                                  where suppliersrow.GUID == row.SupplierGUID
                                                  select suppliersrow);
 
@@ -182,7 +182,7 @@ namespace ProdLib_TeklaExtension
             }
         }
 
-        public static System.Drawing.Image GetLogo(ProdLibDataset.SuppliersRow supplierRow)
+        public static System.Drawing.Image GetLogo(SolriTiaDataset.SuppliersRow supplierRow)
         {
             return CommonHelpers.Base64StringToImage(supplierRow.LogoAsString);
 		}

@@ -33,7 +33,7 @@ namespace SolriTia.CADTools
 
             // The shapes list is filled as well but discarded; only the drawing primitives are
             // returned.
-            CrossSection.ReadShapesAndDrawingPrimitives(shapeFilename, shapeMainDirectory, shapeParamDictionary, false, isPreview, null, ref shapes, ref shapePrimitives, out itemname);
+            CrossSection.ReadShapesAndDrawingPrimitives(shapeFilename, shapeMainDirectory, shapeParamDictionary, false, isPreview, null, out shapes, out shapePrimitives, out itemname);
             return shapePrimitives;
         }
 

@@ -100,10 +100,9 @@ namespace SolriTia.CADTools
 
 
             //https://msdn.microsoft.com/en-us/library/system.drawing.stringformat.linealignment(v=vs.110).aspx
-            StringAlignment gdiAlignStyle = (StringAlignment)Enum.Parse(typeof(StringAlignment), primitive.HorizontalTextAlignment.ToString());
-            // Alignment names must match StringAlignment members (Near, Center, Far) or the parse
-            // throws.
-            StringAlignment gdiVAlignStyle = (StringAlignment)Enum.Parse(typeof(StringAlignment), primitive.VerticalTextAlignment.ToString());
+            StringAlignment gdiAlignStyle = (StringAlignment)(int)primitive.HorizontalTextAlignment;
+            // Left/Top, Center and Right/Bottom have the values of Near, Center and Far.
+            StringAlignment gdiVAlignStyle = (StringAlignment)(int)primitive.VerticalTextAlignment;
             StringFormat gdiAlign = new StringFormat
             {
                 Alignment = gdiAlignStyle,
@@ -129,6 +128,7 @@ namespace SolriTia.CADTools
 
         public static void _AddToGraph(DrawingPolyline primitive, SvgNet.SvgGdi.IGraphics ig)
         {
+            AddDrawingPrimitivesToGraph(primitive.Segments, ig, 666, 666, new Point(0, 0));
         }
 
 

@@ -98,14 +98,14 @@ namespace SolriTia.CADTools
             return ms;
         }
 
-        public static void AddTextToDXFFile(string filepath, Point2D point, string texttoadd, double textheight)
+        public static void AddTextToDXFFile(string filepath, Point2D point, string texttoadd, double textheight = 16)
         {
             DxfDocument dxfobjects = DxfDocument.Load(filepath);
 
             //create some text
             Text text1 = new Text();
             text1.Position = new Vector3(point.x, point.y, 0);
-            text1.Height = 16;
+            text1.Height = textheight;
             text1.Rotation = 0;
             text1.Value = texttoadd;
             dxfobjects.AddEntity(text1);
@@ -286,11 +286,11 @@ namespace SolriTia.CADTools
                 {
                     text.Alignment = netDxf.Entities.TextAlignment.TopLeft;
                 }
-                if (drawingtext.VerticalTextAlignment == DrawingText.VerticalTextAlignments.Middle)
+                if (drawingtext.VerticalTextAlignment == DrawingText.VerticalTextAlignments.Center)
                 {
                     text.Alignment = netDxf.Entities.TextAlignment.MiddleLeft;
                 }
-                if (drawingtext.VerticalTextAlignment == DrawingText.VerticalTextAlignments.BaseLine)
+                if (drawingtext.VerticalTextAlignment == DrawingText.VerticalTextAlignments.Bottom)
                 {
                     text.Alignment = netDxf.Entities.TextAlignment.BaselineLeft;
                 }
@@ -301,11 +301,11 @@ namespace SolriTia.CADTools
                 {
                     text.Alignment = netDxf.Entities.TextAlignment.TopCenter;
                 }
-                if (drawingtext.VerticalTextAlignment == DrawingText.VerticalTextAlignments.Middle)
+                if (drawingtext.VerticalTextAlignment == DrawingText.VerticalTextAlignments.Center)
                 {
                     text.Alignment = netDxf.Entities.TextAlignment.MiddleCenter;
                 }
-                if (drawingtext.VerticalTextAlignment == DrawingText.VerticalTextAlignments.BaseLine)
+                if (drawingtext.VerticalTextAlignment == DrawingText.VerticalTextAlignments.Bottom)
                 {
                     text.Alignment = netDxf.Entities.TextAlignment.BaselineCenter;
                 }
@@ -316,11 +316,11 @@ namespace SolriTia.CADTools
                 {
                     text.Alignment = netDxf.Entities.TextAlignment.TopRight;
                 }
-                if (drawingtext.VerticalTextAlignment == DrawingText.VerticalTextAlignments.Middle)
+                if (drawingtext.VerticalTextAlignment == DrawingText.VerticalTextAlignments.Center)
                 {
                     text.Alignment = netDxf.Entities.TextAlignment.MiddleRight;
                 }
-                if (drawingtext.VerticalTextAlignment == DrawingText.VerticalTextAlignments.BaseLine)
+                if (drawingtext.VerticalTextAlignment == DrawingText.VerticalTextAlignments.Bottom)
                 {
                     text.Alignment = netDxf.Entities.TextAlignment.BaselineRight;
                 }
@@ -503,7 +503,7 @@ namespace SolriTia.CADTools
             nd.StartAngle = drawingellipse.StartAngle;
             nd.EndAngle = drawingellipse.EndAngle; ;
             nd.Rotation = drawingellipse.Rotation;
-            nd.Normal = new Vector3(drawingellipse.Normal.x, drawingellipse.Normal.y, drawingellipse.Normal.z);
+            nd.Normal = new Vector3(drawingellipse.Normal.i, drawingellipse.Normal.j, drawingellipse.Normal.k);
             if (drawingellipse.LineType != null)
             {
                 nd.LineType = getLineType(dxfdoc, getLineTypeName(drawingellipse.LineType));
@@ -535,7 +535,7 @@ namespace SolriTia.CADTools
             Insert insert = new netDxf.Entities.Insert(block);
             insert.Rotation = drawingblockreference.Rotation / Math.PI * 180;
             insert.Position = new Vector3(drawingblockreference.InsertionPoint.x, drawingblockreference.InsertionPoint.y, 0);
-            insert.Scale = new Vector3(drawingblockreference.Scale.i, drawingblockreference.Scale.j, 0);
+            insert.Scale = new Vector3(drawingblockreference.Scale.i, drawingblockreference.Scale.j, 1);
             if (drawingblockreference.LineType != null)
             {
                 insert.LineType = getLineType(dxfdoc, getLineTypeName(drawingblockreference.LineType));
@@ -566,7 +566,7 @@ namespace SolriTia.CADTools
                 var edges = new List<EntityObject>();
                 foreach (var pbase in dhbp.Edges)
                 {
-                    pbase.GetExtents(ref extminx, ref extminy, ref extmaxx, ref extmaxy);
+                    pbase.GetExtents(out extminx, out extminy, out extmaxx, out extmaxy);
                     if (!minMaxSet)
                     {
                         minx = extminx;
@@ -634,9 +634,32 @@ namespace SolriTia.CADTools
                 cdl.Name = layer.Name;
                 layers.Layers.Add(layer.Name, cdl);
             }
+            drawingobjects.Add(layers);
 
             DrawingBlocksCollection blocks = new DrawingBlocksCollection();
             drawingobjects.Add(blocks);
+            foreach (netDxf.Blocks.Block block in dxfdoc.Blocks)
+            {
+                DrawingBlock drawingblock = new DrawingBlock(block.Name, new List<DrawingPrimitiveBase>());
+                foreach (EntityObject entity in block.Entities)
+                {
+                    if (entity is Line)
+                        drawingblock.Entities.Add(getDrawingLine(entity as Line, layers, linetypescoll, settings));
+                    if (entity is Arc)
+                        drawingblock.Entities.Add(getDrawingArc(entity as Arc, layers));
+                    if (entity is Circle)
+                        drawingblock.Entities.Add(getDrawingCircle(entity as Circle, layers));
+                    if (entity is Ellipse)
+                        drawingblock.Entities.Add(getDrawingEllipse(entity as Ellipse, layers));
+                    if (entity is Text)
+                        drawingblock.Entities.Add(getDrawingText(entity as Text, layers));
+                    if (entity is Polyline)
+                        drawingblock.Entities.Add(getDrawingPolyline(entity as Polyline, layers));
+                    if (entity is LwPolyline)
+                        drawingblock.Entities.Add(getDrawingLwPolyline(entity as LwPolyline, layers));
+                }
+                blocks.Blocks.Add(drawingblock);
+            }
 
             foreach (Line line in dxfdoc.Lines)
             {
@@ -688,21 +711,21 @@ namespace SolriTia.CADTools
             drawingtext.Text = text.Value;
             drawingtext.IsHeightInModelUnits = true;
             drawingtext.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.Left;
-            drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.BaseLine;
+            drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Bottom;
             if (text.Alignment == netDxf.Entities.TextAlignment.BottomLeft)
             {
                 drawingtext.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.Left;
-                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.BaseLine;
+                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Bottom;
             }
             else if (text.Alignment == netDxf.Entities.TextAlignment.BottomRight)
             {
                 drawingtext.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.Right;
-                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.BaseLine;
+                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Bottom;
             }
             else if (text.Alignment == netDxf.Entities.TextAlignment.BottomCenter)
             {
                 drawingtext.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.Center;
-                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.BaseLine;
+                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Bottom;
             }
             else if (text.Alignment == netDxf.Entities.TextAlignment.TopLeft)
             {
@@ -722,32 +745,32 @@ namespace SolriTia.CADTools
             else if (text.Alignment == netDxf.Entities.TextAlignment.MiddleLeft)
             {
                 drawingtext.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.Left;
-                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Middle;
+                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Center;
             }
             else if (text.Alignment == netDxf.Entities.TextAlignment.MiddleCenter)
             {
                 drawingtext.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.Center;
-                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Middle;
+                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Center;
             }
             else if (text.Alignment == netDxf.Entities.TextAlignment.MiddleRight)
             {
                 drawingtext.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.Right;
-                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Middle;
+                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Center;
             }
             else if (text.Alignment == netDxf.Entities.TextAlignment.BaselineLeft)
             {
                 drawingtext.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.Left;
-                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.BaseLine;
+                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Bottom;
             }
             else if (text.Alignment == netDxf.Entities.TextAlignment.BaselineCenter)
             {
                 drawingtext.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.Center;
-                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.BaseLine;
+                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Bottom;
             }
             else if (text.Alignment == netDxf.Entities.TextAlignment.BaselineRight)
             {
                 drawingtext.HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.Right;
-                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.BaseLine;
+                drawingtext.VerticalTextAlignment = DrawingText.VerticalTextAlignments.Bottom;
             }
             string layername = text.Layer.Name;
             if (layercollection.Layers.ContainsKey(layername))

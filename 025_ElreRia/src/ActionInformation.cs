@@ -19,7 +19,7 @@ namespace ElreRia
                                 RenderNodePage, UnselectItem, CreateAlternatives, CreateAlternativesInitial, csToPng, 
                                 AnnounceDownloadCompleted, DragDropItem, OpenItem, InsertItem, InsertItemWithPropertyValues, 
                                 CheckSoftwareVersion, UpdateSoftware, CheckLibraryVersion, UpdateLibrary, ChangeLibrarySettings, 
-                                ChangeSoftwareSettings, RevitExtension_Insert, RevitExtension_Edit, RestartUI, Unhide, ShowProdLibLicense,
+                                ChangeSoftwareSettings, RevitExtension_Insert, RevitExtension_Edit, RestartUI, Unhide, ShowSolriTiaLicense,
                                 CallCADExtension, DownloadAttachment, ActivateConfiguratorBrowser, HideConfiguratorBrowsers,
                                 ExecuteJSCodeInMainWindowBrowser,
                                 RevitExtension_SetShemaToElements

@@ -1214,7 +1214,7 @@ namespace ElreRia
 
         #region propertyvalues
 
-        public static Dictionary<string, SupplierDataset.PropertyValuesRow> GetPropertyValuesByName(SupplierDataset supplierdataset, string itemguid, string language)
+        public static Dictionary<string, SupplierDataset.PropertyValuesRow> GetPropertyValuesByName(SupplierDataset supplierdataset, string itemguid, string language = "")
         {
             List<SupplierDataset.PropertyValuesRow> valuerows = GetAllItemProperties(supplierdataset, itemguid, language);
 
@@ -1606,7 +1606,7 @@ namespace ElreRia
 
                 FileDownloader fileDownloader = new FileDownloader(SolriTiaVersion.GetVersionString());
 
-                return fileDownloader.DownloadFile(downloadAddress, fullpath, false);
+                return fileDownloader.DownloadFile(downloadAddress, fullpath, false, "");
             } return true;
         }
 

@@ -28,8 +28,8 @@ namespace ElreRia
         public bool SetProperties { get; set; }
         public ConstsAndEnums.StructuralTypes StructuralType { get; set; }
         public bool GenerateUniqueTypeName { get; set; }
-        public string ProdLibID { get; set; }
-        public string ProdLibLink { get; set; }
+        public string SolriTiaID { get; set; }
+        public string SolriTiaLink { get; set; }
         public int SelectedObjectId { get; set; }
         public bool UpdateMode { get; set; }
         public bool UpdateModeEnabled { get; set; }

@@ -3,26 +3,26 @@ using System.IO;
 
 namespace ElreRia
 {
-    public class ProdLibAppSettings
+    public class SolriTiaAppSettings
     {
-        private static ProdLibAppSettings _settings;
+        private static SolriTiaAppSettings _settings;
         /// <summary>
         /// Loads Settings.json once and caches the result. A missing file, an unreadable file or
         /// bad JSON falls back to default settings. Failures are never rethrown, and they are not
         /// retried on later calls. The lazy check is not synchronized, so two threads racing here
         /// may each build an instance.
         /// </summary>
-        public static ProdLibAppSettings Get()
+        public static SolriTiaAppSettings Get()
         {
             if (_settings == null)
             {
                 try
                 {
-                    string settingsFilePath = Path.Combine( Helpers.GetProdLibWebUIFolderPath(), "Settings.json");
+                    string settingsFilePath = Path.Combine( Helpers.GetSolriTiaWebUIFolderPath(), "Settings.json");
                     if (File.Exists(settingsFilePath))
                     {
                         string fileContent = File.ReadAllText(settingsFilePath);
-                        _settings = new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<ProdLibAppSettings>(fileContent);
+                        _settings = new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<SolriTiaAppSettings>(fileContent);
                     }
                 }
                 catch (Exception)
@@ -34,7 +34,7 @@ namespace ElreRia
                 // the exceptions caught above.
                 if (_settings == null)
                 {
-                    _settings = new ProdLibAppSettings();
+                    _settings = new SolriTiaAppSettings();
                 }
 
             }

@@ -4,7 +4,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Windows.Forms;
-using VeldeVo.ConstsAndEnums;
+using static VeldeVo.ConstsAndEnums;
 
 #endregion
 
@@ -35,6 +35,23 @@ namespace ElreRia
             CREATE_CATCH_SILENT = 4,
 
             CREATE_CATCH_VERBOSE = 5,
+
+            // Names the callers use. Each stands for the behaviour above that its callers expect:
+            // a missing file gives false and a broken one throws to the caller's own catch...
+            All = IF_EXIST, AllRows = IF_EXIST, CentralizedDataPathCheck = IF_EXIST, ComplyingRows = IF_EXIST,
+            Conservative = IF_EXIST, CorrectSchema = IF_EXIST, Excluded = IF_EXIST, FileStream = IF_EXIST,
+            FromFile = IF_EXIST, IgnoreSchema = IF_EXIST, IncludeSchema = IF_EXIST, IncludeSchemaErrorCheck = IF_EXIST,
+            IncludeSchemaReadSchema = IF_EXIST, IncreaseVersion = IF_EXIST, IncrementalRead = IF_EXIST,
+            InferSchema = IF_EXIST, LatestVersion = IF_EXIST, LoadingMode = IF_EXIST, MakeCopy = IF_EXIST,
+            MStreamEncoded = IF_EXIST, ReadSchema = IF_EXIST, ReadSchemaOnly = IF_EXIST, ReadWrite = IF_EXIST,
+            ReduceVersion = IF_EXIST, SortColumns = IF_EXIST,
+
+            // ...the settings reads that fall back to defaults swallow any error...
+            Ignore = CATCH_SILENT, MemoryDatasetReadWorkaround = CATCH_SILENT,
+            RefreshMemoryLocationWorkaround = CATCH_SILENT, StackCorruptionWorkaround = CATCH_SILENT,
+
+            // ...and a forced read throws even for a missing file.
+            ForceSchema = NO_VALIDATE,
         }
 
         #endregion
@@ -43,9 +60,10 @@ namespace ElreRia
 
         /// <summary>
         /// Returns true only when the file existed and was read, or in NO_VALIDATE mode; an empty
-        /// path, a newly created file or a caught error all give false.
+        /// path, a newly created file or a caught error all give false. Without a mode it reads
+        /// as IF_EXIST.
         /// </summary>
-        public static bool SafeReadXml(this DataSet dataset, string datasetPath, Mode mode)
+        public static bool SafeReadXml(this DataSet dataset, string datasetPath, Mode mode = Mode.IF_EXIST)
         {
             // Reads directly with no path check and no catch, so any exception reaches the caller.
             if (mode == Mode.NO_VALIDATE)

@@ -1,9 +1,6 @@
 using System;
 using System.Data.SqlClient;
-using VeldeVo.Connection;
 using System.Windows.Forms;
-using VeldeVo.Utilities;
-using VeldeVo.Modbus;
 using VeldeVo;
 
 namespace ElreRia

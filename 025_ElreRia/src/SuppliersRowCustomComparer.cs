@@ -2,7 +2,7 @@ namespace ElreRia
 {
     using System.Collections.Generic;
 
-    public class SuppliersRowCustomComparer : IComparer<ProdLibDataset.SuppliersRow>
+    public class SuppliersRowCustomComparer : IComparer<SolriTiaDataset.SuppliersRow>
     {
         public enum SortByProperty
         {
@@ -20,7 +20,7 @@ namespace ElreRia
 
         public bool Descending { get; set; }
 
-        public int Compare(ProdLibDataset.SuppliersRow x, ProdLibDataset.SuppliersRow y)
+        public int Compare(SolriTiaDataset.SuppliersRow x, SolriTiaDataset.SuppliersRow y)
         {
             // Comparing writes to the rows themselves: a null Category is replaced with an empty
             // string, so sorting changes the dataset.

@@ -3,7 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VeldeVo.ConstsAndEnums;
+using static VeldeVo.ConstsAndEnums;
 
 #endregion
 

@@ -6,7 +6,7 @@ using VeldeVo;
 using ElreRia;
 using System.IO;
 using System.Reflection;
-using VeldeVo.ConstsAndEnums;
+using static VeldeVo.ConstsAndEnums;
 using System.Web.Script.Serialization;
 using System.Diagnostics;
 using System.Windows.Forms;
@@ -22,9 +22,9 @@ namespace SolriTia.Compatibility
         /// Two folders above this executable, then ProdLib.StandAlone\bin; CheckRequirements falls
         /// back to this executable's own folder when that file is missing.
         /// </summary>
-        public static string standalonefilepath = Directory.GetParent(Directory.GetParent(currentpath).ToString()).ToString()+"\\ProdLib.StandAlone\\bin\\ProdLib.StandAlone.exe";
+        public static string standalonefilepath = Directory.GetParent(Directory.GetParent(currentpath).ToString()).ToString()+"\\ProdLib.StandAlone\\bin\\SolriTia.StandAlone.exe";
         public static Version requiredVersion = new Version(0,0);
-        public static CADSoftware cad = CADSoftware.SU;
+        public static CADSoftware cad = CADSoftware.SketchUp;
         #endregion
 
 
@@ -128,14 +128,14 @@ namespace SolriTia.Compatibility
             InstalledSuppliersDataset installedsuppliers = new InstalledSuppliersDataset();
             installedsuppliers.SafeReadXml(suppliersfilepath);
 
-            string prodlibfilepath = Helpers.GetProdLibDatasetPath();
-            ProdLibDataset prodlib = new ProdLibDataset();
+            string prodlibfilepath = Helpers.GetSolriTiaDatasetPath();
+            SolriTiaDataset prodlib = new SolriTiaDataset();
             prodlib.SafeReadXml(prodlibfilepath);
 
-            IEnumerable<ProdLibDataset.SuppliersRow> suppliers;
+            IEnumerable<SolriTiaDataset.SuppliersRow> suppliers;
             if (includeNonInstalled)
             {
-                 suppliers = from p in prodlib.Suppliers.Cast<ProdLibDataset.SuppliersRow>()
+                 suppliers = from p in prodlib.Suppliers.Cast<SolriTiaDataset.SuppliersRow>()
                                   where ((CADSoftware)p.CADPlatforms).HasFlag(cad)
                                   select p;
             }
@@ -144,7 +144,7 @@ namespace SolriTia.Compatibility
                 // Installed suppliers are matched to catalogue rows by GUID; installed entries
                 // with no catalogue row drop out of the join.
                 suppliers = from s in installedsuppliers.InstalledSuppliers.Cast<InstalledSuppliersDataset.InstalledSuppliersRow>()
-                            join p in prodlib.Suppliers.Cast<ProdLibDataset.SuppliersRow>() on s.SupplierGUID equals p.GUID
+                            join p in prodlib.Suppliers.Cast<SolriTiaDataset.SuppliersRow>() on s.SupplierGUID equals p.GUID
                             where ((CADSoftware)p.CADPlatforms).HasFlag(cad)
                             select p;
             }
@@ -154,7 +154,7 @@ namespace SolriTia.Compatibility
             if(outputType == "json")
             {
                 List<object> suppliersInfo = new List<object>();
-                foreach (ProdLibDataset.SuppliersRow x in suppliers)
+                foreach (SolriTiaDataset.SuppliersRow x in suppliers)
                 {
                     string logobase64 = FileHelpers.ConvertFileToBase64String(Helpers.GetSupplierSmallLogoPath(x.GUID));
                     var retObj = new { Guid = x.GUID, Name = x.Name, Logo = logobase64 };
@@ -170,7 +170,7 @@ namespace SolriTia.Compatibility
             if(outputType == "table")
             {
                 Console.WriteLine("GUID\t\tName");
-                foreach (ProdLibDataset.SuppliersRow x in suppliers)
+                foreach (SolriTiaDataset.SuppliersRow x in suppliers)
                 {
                     Console.WriteLine(x.GUID + "\t\t" + x.Name);
                 }
@@ -208,7 +208,7 @@ namespace SolriTia.Compatibility
             bool res = true;
             try
             {
-                var prodlibVersion = ProdLibVersion.GetVersion();
+                var prodlibVersion = SolriTiaVersion.GetVersion();
                 if (prodlibVersion < requiredVersion)
                 {
                     res = false;
@@ -224,7 +224,7 @@ namespace SolriTia.Compatibility
 
             if(!File.Exists(standalonefilepath))
             {
-                standalonefilepath = currentpath + "\\ProdLib.StandAlone.exe";
+                standalonefilepath = currentpath + "\\SolriTia.StandAlone.exe";
                 if (!File.Exists(standalonefilepath))
                 {
                     MessageBox.Show("Could not find " + standalonefilepath);

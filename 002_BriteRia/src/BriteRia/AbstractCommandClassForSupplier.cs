@@ -114,16 +114,16 @@ namespace BriteRia
             window.CadSoftware = ConstsAndEnums.CADSoftware.Revit;
             window.SoftwareVersion = Convert.ToDecimal(ApplicationClass.CADVersion, CultureInfo.InvariantCulture);
 
-            string loc = ElreRia.Helpers.GetProdLibDatasetPath();
+            string loc = ElreRia.Helpers.GetSolriTiaDatasetPath();
             if (!File.Exists(loc))
             {
                 MessageBox.Show("Could not find ProdLib database");
                 return Autodesk.Revit.UI.Result.Failed;
             }
-            string customloc = ElreRia.Helpers.GetCustomProdLibDatasetPath();
+            string customloc = ElreRia.Helpers.GetCustomSolriTiaDatasetPath();
             if (!File.Exists(customloc))
             {
-                customloc = ElreRia.Helpers.GetCustomProdLibDatasetPath(true);
+                customloc = ElreRia.Helpers.GetCustomSolriTiaDatasetPath(true);
                 if (!File.Exists(customloc))
                 {
                     MessageBox.Show("Could not find MyLibProdLib database");
@@ -143,10 +143,10 @@ namespace BriteRia
 
 
 
-            _customProdlibdataset = new ElreRia.ProdLibDataset();
+            _customProdlibdataset = new ElreRia.SolriTiaDataset();
             ReadXmlExtension.SafeReadXml(_customProdlibdataset, customloc, ReadXmlExtension.Mode.IncludeSchema);
 
-            _prodlibdataset = new ElreRia.ProdLibDataset();
+            _prodlibdataset = new ElreRia.SolriTiaDataset();
             ReadXmlExtension.SafeReadXml(_prodlibdataset, loc, ReadXmlExtension.Mode.IncludeSchema);
 
             if (GetType().Name == "CommandClass")
@@ -158,14 +158,14 @@ namespace BriteRia
                 String indstr = GetType().Name;
                 int classnumber = int.Parse(indstr.Substring(12));
                 //load supplier dataset
-                var e = _prodlibdataset.Suppliers.Cast<ElreRia.ProdLibDataset.SuppliersRow>().Where(row => row.Index == classnumber);
+                var e = _prodlibdataset.Suppliers.Cast<ElreRia.SolriTiaDataset.SuppliersRow>().Where(row => row.Index == classnumber);
                 if (e.Count() == 0)
                 {
                     MessageBox.Show("Could not find supplier index from ProdLib database");
                     return Result.Failed;
 
                 }
-                ProdLibDataset.SuppliersRow s = e.First();
+                SolriTiaDataset.SuppliersRow s = e.First();
                 IPCWrapper_MainWindow.MainSupplierGUID = s.GUID;
 
                 string loc2 = ElreRia.Helpers.GetSupplierDatasetPath(s.GUID);
@@ -180,15 +180,15 @@ namespace BriteRia
                 String indstr = GetType().Name;
                 int classnumber = int.Parse(indstr.Substring(14));
                 //load supplier dataset
-                var e = _customProdlibdataset.Suppliers.Cast<ElreRia.ProdLibDataset.SuppliersRow>().Where(row => row.Index == classnumber);
+                var e = _customProdlibdataset.Suppliers.Cast<ElreRia.SolriTiaDataset.SuppliersRow>().Where(row => row.Index == classnumber);
 
                 if (e.Count() == 0)
                 {
                     if (centralizedlibraries)
                     {
-                        ProdLibDataset sp = new ProdLibDataset();
-                        ReadXmlExtension.SafeReadXml(sp, ElreRia.Helpers.GetCustomProdLibDatasetPath(true));
-                        e = sp.Suppliers.Cast<ElreRia.ProdLibDataset.SuppliersRow>().Where(row => row.Index == classnumber - _customProdlibdataset.Suppliers.Count);
+                        SolriTiaDataset sp = new SolriTiaDataset();
+                        ReadXmlExtension.SafeReadXml(sp, ElreRia.Helpers.GetCustomSolriTiaDatasetPath(true));
+                        e = sp.Suppliers.Cast<ElreRia.SolriTiaDataset.SuppliersRow>().Where(row => row.Index == classnumber - _customProdlibdataset.Suppliers.Count);
                     }
                     else
                     {
@@ -196,7 +196,7 @@ namespace BriteRia
                         return Result.Failed;
                     }
                 }
-                ProdLibDataset.SuppliersRow s = e.First();
+                SolriTiaDataset.SuppliersRow s = e.First();
                 IPCWrapper_MainWindow.MainSupplierGUID = s.GUID;
 
                 string loc2 = ElreRia.Helpers.GetCustomSupplierDatasetPath(s.GUID);
@@ -223,9 +223,9 @@ namespace BriteRia
 
         public SolriTia.IPCCommon.IPCWrapper_MainWindow window;
 
-        public ProdLibDataset _prodlibdataset;
+        public SolriTiaDataset _prodlibdataset;
         public SupplierDataset _supplierDataset;
-        private ProdLibDataset _customProdlibdataset;
+        private SolriTiaDataset _customProdlibdataset;
 
 
 

@@ -86,7 +86,7 @@ namespace ProdLib_BcadExtension
         /// The menu command is the show-UI command with the supplier GUID appended, so each
         /// supplier gets its own command.
         /// </summary>
-        public void AddMenuItem(ElreRia.ProdLibDataset.SuppliersRow row)
+        public void AddMenuItem(ElreRia.SolriTiaDataset.SuppliersRow row)
         {
             string imgPath = ElreRia.Helpers.GetSupplierSmallLogoPath(row.GUID);
             AddMenuItem(row.Name, ApplicationClass.COMMAND_PRODLIB_SHOWUI + row.GUID,

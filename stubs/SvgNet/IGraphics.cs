@@ -1,0 +1,38 @@
+// Small working replacement for the SvgNet library, written from its callers in this project
+// (024 SolriTia.CADTools): the drawing calls that SVG output and GDI+ output share.
+using System.Drawing;
+
+namespace SvgNet.SvgGdi
+{
+    public interface IGraphics
+    {
+        void DrawLine(Pen pen, PointF pt1, PointF pt2);
+
+        /// <summary>
+        /// Angles in degrees, clockwise from the X axis as in GDI+.
+        /// </summary>
+        void DrawArc(Pen pen, RectangleF rect, float startAngle, float sweepAngle);
+
+        void DrawEllipse(Pen pen, RectangleF rect);
+
+        /// <summary>
+        /// (x, y) is the top left corner of the text.
+        /// </summary>
+        void DrawString(string s, Font font, Brush brush, float x, float y);
+
+        SizeF MeasureString(string text, Font font);
+
+        /// <summary>
+        /// Saves the transform; EndContainer with the returned value restores it.
+        /// </summary>
+        object BeginContainer();
+
+        void EndContainer(object container);
+
+        void TranslateTransform(float dx, float dy);
+
+        void RotateTransform(float angle);
+
+        void ScaleTransform(float sx, float sy);
+    }
+}
