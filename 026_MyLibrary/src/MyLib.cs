@@ -45,7 +45,7 @@ namespace MyLibrary
         /// <summary>
         /// Registers the folder at mylibpath as a library, or re-registers it when isupdate is
         /// true. The library rows go into two shared datasets (installed suppliers and prodlib).
-        /// Its catalog is written to SupplierData.xml inside a ProdLib.MyLib.Files subfolder of
+        /// Its catalog is written to SupplierData.xml inside a SolriTia.MyLib.Files subfolder of
         /// mylibpath. On success, Message carries the installed-supplier row GUID, not the supplier
         /// GUID.
         /// </summary>
@@ -54,7 +54,7 @@ namespace MyLibrary
             // Template pages and images are read from resources/MyLibTemplateFiles/files under the
             // web UI folder. The checks below return Failed if the files or files/html folder is
             // absent.
-            string mylibxPath = Path.Combine(Helpers.GetProdLibWebUIFolderPath(), "resources", "MyLibTemplateFiles");
+            string mylibxPath = Path.Combine(Helpers.GetSolriTiaWebUIFolderPath(), "resources", "MyLibTemplateFiles");
             string supplierguid = Helpers.CreateGUID();
             // If the folder already holds catalog data, its supplier GUID is reused, so re-adding
             // the same folder keeps the same identity. Otherwise the freshly created GUID is used.
@@ -65,8 +65,8 @@ namespace MyLibrary
             InstalledSuppliersDataset custominstalledsuppliersdataset = new InstalledSuppliersDataset();
             InstalledSuppliersDataset.InstalledSuppliersRow installedsupplierrow = null;
             string custominstalledsuppliersdatasetpath = Helpers.GetCustomInstalledSuppliersDatasetPath(true);
-            ProdLibDataset customprodlibdataset = new ProdLibDataset();
-            string customprodlibdatasetpath = Helpers.GetCustomProdLibDatasetPath(true);
+            SolriTiaDataset customprodlibdataset = new SolriTiaDataset();
+            string customprodlibdatasetpath = Helpers.GetCustomSolriTiaDatasetPath(true);
 
             ReadXmlExtension.SafeReadXml(customprodlibdataset, customprodlibdatasetpath, ReadXmlExtension.Mode.IncreaseVersion);
             ReadXmlExtension.SafeReadXml(custominstalledsuppliersdataset, custominstalledsuppliersdatasetpath, ReadXmlExtension.Mode.IncreaseVersion);
@@ -120,11 +120,11 @@ namespace MyLibrary
             string arrowexpandedImagePath = FileHelpers.PathCombine(mylibtemplateFilesFolderPath, "arrow_expanded.png");
             string companyribbonarrowexpandedpath = File.Exists(arrowexpandedImagePath) ? arrowexpandedImagePath : "";
 
-            // This physically creates the ProdLib.MyLib.Files subfolder in the user's folder
+            // This physically creates the SolriTia.MyLib.Files subfolder in the user's folder
             // (createdir is true). It must happen before SupplierData.xml is written into it at
             // the end of this method.
-            addFolder(path, "ProdLib.MyLib.Files", supplierddataset, "", true);
-            string filesSource = Path.Combine(path, "ProdLib.MyLib.Files");
+            addFolder(path, Helpers.MyLibFTemplateFolderName, supplierddataset, "", true);
+            string filesSource = Path.Combine(path, Helpers.MyLibFTemplateFolderName);
             // Folder rows mirror the template layout: files, with html, revit, acad and pdf
             // beneath it, and css and js beneath html. File rows reference these GUIDs as their
             // parent folder.
@@ -232,7 +232,7 @@ namespace MyLibrary
             for (int i = 1; i < 1000; i++)
             {
                 bool additem = true;
-                foreach (ProdLibDataset.SuppliersRow item in customprodlibdataset.Suppliers)
+                foreach (SolriTiaDataset.SuppliersRow item in customprodlibdataset.Suppliers)
                 {
                     if (item.Index == i)
                     {
@@ -262,7 +262,7 @@ namespace MyLibrary
             }
             else
             {
-                ProdLibDataset.SuppliersRow existingSupplier = customprodlibdataset.Suppliers.FindByGUID(supplierguid);
+                SolriTiaDataset.SuppliersRow existingSupplier = customprodlibdataset.Suppliers.FindByGUID(supplierguid);
                 customprodlibdataset.Suppliers.RemoveSuppliersRow(existingSupplier);
                 customprodlibdataset.Suppliers.AddSuppliersRow(supplierguid, mylibname, newIndex, "", "", false, "", Int32.MaxValue, DateTime.Now.ToString(), "",
                     "", "", "", "", "", "", "", "", "", 0, "", false, "", 0, Int32.MaxValue, DateTime.Now.ToString(), "");
@@ -420,7 +420,7 @@ namespace MyLibrary
             SupplierDataset.ItemsRow row = supplierdataset.Items.AddItemsRow(Helpers.CreateGUID(), itemName, "", categoryGUID, htmlGUID,
                 index, Int32.MaxValue, false, "", "", "", false, "", "", "", false, false, true, false, 0, false, false);
             supplierdataset.Attachments.AddAttachmentsRow(Helpers.CreateGUID(), row.GUID, filetype, fileguid,
-                fileextension.ToUpper(), attchmenttype, "", 0, 0, "", "", "", false,
+                fileextension.ToUpper(), attchmenttype, "", 0, 0, "", "", "", "",
                 "", "", "");
         }
 
@@ -453,10 +453,10 @@ namespace MyLibrary
         public ReturnMessage RemoveMyLib(string mylibguid)
         {
             var installedsuppliersdatasetpath = Helpers.GetCustomInstalledSuppliersDatasetPath(true);
-            var prodlibdatasetpath = Helpers.GetCustomProdLibDatasetPath(true);
+            var prodlibdatasetpath = Helpers.GetCustomSolriTiaDatasetPath(true);
             InstalledSuppliersDataset installedsuppliersdataset = new InstalledSuppliersDataset();
-            ProdLibDataset prodlibdataset = new ProdLibDataset();
-            ProdLibDataset.SuppliersRow supplierrow = null;
+            SolriTiaDataset prodlibdataset = new SolriTiaDataset();
+            SolriTiaDataset.SuppliersRow supplierrow = null;
             if (File.Exists(installedsuppliersdatasetpath))
             {
                 ReadXmlExtension.SafeReadXml(installedsuppliersdataset, installedsuppliersdatasetpath, ReadXmlExtension.Mode.IncreaseVersion);
@@ -608,12 +608,12 @@ namespace MyLibrary
 
         /// <summary>
         /// Brings the folder and file rows under one folder row in line with the disk, recursing
-        /// into subfolders. The ProdLib.MyLib.Files folder is ignored. Matching is by name within
+        /// into subfolders. The SolriTia.MyLib.Files folder is ignored. Matching is by name within
         /// the same parent.
         /// </summary>
         private void CheckDirectoryRecursive(System.IO.DirectoryInfo dir, SupplierDataset.FoldersRow folder, SupplierDataset supplierdataset)
         {
-            var diskFolders = dir.GetDirectories().Where(f => !f.Name.Equals("ProdLib.MyLib.Files")).ToArray();
+            var diskFolders = dir.GetDirectories().Where(f => !f.Name.Equals(Helpers.MyLibFTemplateFolderName)).ToArray();
             var supplierFolders = supplierdataset.Folders.Where(f => f.ParentFolderGUID.Equals(folder.GUID)).Select(x => x.Name);
             var diskFolderNames = diskFolders.Select(x => x.Name);
             List<string> foldersToAdd = diskFolderNames.Except(supplierFolders).ToList();

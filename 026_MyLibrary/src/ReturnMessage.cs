@@ -13,7 +13,9 @@ namespace MyLibrary
         public enum ResponseStatus
         {
             Succeeded,
-            Failed
+            Failed,
+            Error,
+            OK
         }
 
         public enum ErrorType

@@ -99,10 +99,11 @@ namespace SolriTia.Compatibility
                             toPass += " " + args[i].ToLower();
                             requiredVersion = new Version(0, 0);
                         }
-                        if (args[i].StartsWith("/"))
-                        {
-                            i--;
-                        }
+                    }
+                    else
+                    {
+                        // A bare /cad: steps back so that the switch after it is not skipped.
+                        i--;
                     }
                 }
             }

@@ -1,0 +1,1 @@
+/* Placeholder for jquery.dd.js: the My library template pages use no script. */
