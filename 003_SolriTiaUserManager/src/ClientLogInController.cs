@@ -232,12 +232,13 @@ namespace SolriTia.UserManager
         public bool ShowAuth0SignInWindow()
         {
 
-            // A new window each call. ShowDialog blocks until it closes.
-            var window = new Auth0SignInWindow();
+            // A new window each call. ShowDialog blocks until it closes. The window is made inside
+            // the try, so a window that cannot be made (no WPF, as under Mono) is not signed in either.
+            Func<bool?> showWindow = () => new Auth0SignInWindow().ShowDialog();
 
             try
             {
-                var result = window.ShowDialog();
+                var result = showWindow();
                 // A null DialogResult counts as false. Only a successful sign-in sets true.
                 return result.GetValueOrDefault();
 

@@ -47,7 +47,7 @@ namespace SolriTia.UserManager
             var credName = new NetworkCredential(WindowsIdentity.GetCurrent().Name.Split('\\').Last(), jsonData);
 
             // SaveCredentails overwrites, if credName already exists
-            return CredentialManager.SaveCredentials(MakeCredStoreName(), credName);
+            return CredentialManager.SaveCredentials(MakeCredStoreName(), credName) != null;
         }
 
         /// <summary>
@@ -64,6 +64,22 @@ namespace SolriTia.UserManager
             return APP_NAME_V2 + "/" + userName;
         }
         /// <summary>
+        /// Reads the named generic credential; null when there is none. A system without the Windows
+        /// credential store (no Advapi32, as under Mono on Linux) holds none.
+        /// </summary>
+        private static NetworkCredential ReadCredentials(string credStoreName)
+        {
+            try
+            {
+                return CredentialManager.GetCredentials(credStoreName, CredentialType.Generic);
+            }
+            catch (DllNotFoundException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
         /// Removed stored secrets 
         /// </summary>
         /// <returns>True if succesful</returns>
@@ -73,7 +89,7 @@ namespace SolriTia.UserManager
             var credStoreName = MakeCredStoreName(isVer1);
 
             // Check that the store has named cred, if not an exception is thrown
-            if (CredentialManager.GetCredentials(credStoreName, CredentialManager.CredentialType.Generic) == null)
+            if (ReadCredentials(credStoreName) == null)
                 return true;
 
             // The username is appended to the cred store name 
@@ -127,7 +143,7 @@ namespace SolriTia.UserManager
         {
 
             var credStoreName = MakeCredStoreName();
-            var userCredentials = CredentialManager.GetCredentials(credStoreName, CredentialManager.CredentialType.Generic);
+            var userCredentials = ReadCredentials(credStoreName);
 
             if (userCredentials == null) // If credentials are not previously stored there are no user data
                 return null;
@@ -167,7 +183,7 @@ namespace SolriTia.UserManager
         public static Auth0User GetCredStoreVer1UserData()
         {
 
-            var userCredentials = CredentialManager.GetCredentials(MakeCredStoreName(true), CredentialManager.CredentialType.Generic);
+            var userCredentials = ReadCredentials(MakeCredStoreName(true));
 
             if (userCredentials == null)
                 return null;

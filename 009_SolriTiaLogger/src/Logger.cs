@@ -44,7 +44,7 @@ namespace SolriTia.Logger
 
 
                 string structType = structuralType.ToString();
-                string objType = isElementCopied ? LogData.LogTypes.Copied.ToString() : LogData.LogTypes.InsertToCAD.ToString();
+                string objType = isElementCopied ? LogData.LogTypes.Copy.ToString() : LogData.LogTypes.Insert.ToString();
                 var str = "";
 
                 foreach (var item in items)
@@ -72,7 +72,7 @@ namespace SolriTia.Logger
                         fileExt = "." + fileExt;
                     }
                     string structType = structuralType.ToString();
-                    string objType = isElementCopied ? LogData.LogTypes.Copied.ToString() : LogData.LogTypes.InsertToCAD.ToString();
+                    string objType = isElementCopied ? LogData.LogTypes.Copy.ToString() : LogData.LogTypes.Insert.ToString();
                     var str = "";
 
                     if (materialGUIDs != null)
@@ -104,8 +104,8 @@ namespace SolriTia.Logger
         {
             try
             {
-                // The link record uses "link" in the extension position.
-                LogAndUpload(URL + ";link;" + LogData.LogTypes.OnlineLink.ToString() + "\n", false);
+                // The link record uses "link" in the extension position; structural type and platform stay empty.
+                LogAndUpload(URL + ";link;;;" + LogData.LogTypes.Link.ToString() + "\n", false);
             }
             catch (Exception) { }
         }

@@ -389,7 +389,13 @@ namespace SolriTia.ClientUI
 			/// <summary>
 			/// The loading panel
 			/// </summary>
-			Loading
+			Loading,
+			/// <summary>
+			/// What a DMD script made: its DXF files (dxf, or dmd while the script runs again) and its preview images (dmd_common)
+			/// </summary>
+			dmd = DMDFile,
+			dmd_common = Picture,
+			dxf = DxfFile
 		}
 		#endregion
 		#endregion

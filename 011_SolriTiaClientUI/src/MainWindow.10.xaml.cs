@@ -148,7 +148,7 @@ namespace SolriTia.ClientUI
             }
             catch { }
 
-            SelectedSupplierWindow._propertyValuesWithInfos = Helpers.GetPropertyValuesWithInfo(SelectedSupplierWindow._supplierdataset, SelectedSupplierWindow._prodlibdataset, ii.RepresentorGUID, _selectedlocalization, MainSupplierGUID);
+            SelectedSupplierWindow._propertyValuesWithInfos = Helpers.GetPropertyValuesWithInfo(SelectedSupplierWindow._supplierdataset, SelectedSupplierWindow._solritiadataset, ii.RepresentorGUID, _selectedlocalization, MainSupplierGUID);
             if(UserEditedPropertyValues!=null && UserEditedPropertyValues.Count>0 && UserEditedPropertyValues.ContainsKey(ii.NodeGUID))
             {
                 foreach (List<PropertyValueInfo> pgn in SelectedSupplierWindow._propertyValuesWithInfos)
@@ -475,7 +475,7 @@ namespace SolriTia.ClientUI
                                         if ((itemsrow.IsDescriptionFromStructuralLayersNull() == false) && (itemsrow.DescriptionFromStructuralLayers == true))
                                         {
                                             List<SupplierDataset.SubItemsRow> subItems = Helpers.GetAllSubItems(SelectedSupplierWindow._supplierdataset, itemsrow.GUID, true);
-                                            var subItemValues = Helpers.GetSubItemsFinalValues(SelectedSupplierWindow._supplierdataset, SelectedSupplierWindow._prodlibdataset, subItems, itemsrow.GUID);
+                                            var subItemValues = Helpers.GetSubItemsFinalValues(SelectedSupplierWindow._supplierdataset, SelectedSupplierWindow._solritiadataset, subItems, itemsrow.GUID);
                                             foreach (SupplierDataset.SubItemsRow row in subItems)
                                             {
                                                 SubItemValues siv = subItemValues[row.GUID];
@@ -566,7 +566,7 @@ namespace SolriTia.ClientUI
                             }
                         }
                         if (actualcolspanGroup > 0)
-                            headerLine1 += "<td colspan=" + actualcolspanGroup.ToString() + " class='prodlib_selectitemtable_categoryheadercolumn' >" + getLocalizedPropertyTypeName(SelectedSupplierWindow._prodlibdataset, propertyValuesWithInfoGroup[0].PropertyTypeGUID, propertyValuesWithInfoGroup[0].PropertyTypeName) + "</td>";
+                            headerLine1 += "<td colspan=" + actualcolspanGroup.ToString() + " class='prodlib_selectitemtable_categoryheadercolumn' >" + getLocalizedPropertyTypeName(SelectedSupplierWindow._solritiadataset, propertyValuesWithInfoGroup[0].PropertyTypeGUID, propertyValuesWithInfoGroup[0].PropertyTypeName) + "</td>";
                     }
                     headerLine1 += "</tr>";
                     headerLine2 += "</tr>";
@@ -612,7 +612,7 @@ namespace SolriTia.ClientUI
                         if (_itemsOnSelectItemPage != null && _itemsOnSelectItemPage.Count > 0)
                         {
                             SupplierDataset.ItemsRow itemsrow2 = _itemsOnSelectItemPage[numberIterator];
-                            SelectedSupplierWindow._propertyValuesWithInfos = Helpers.GetPropertyValuesWithInfo(SelectedSupplierWindow._supplierdataset, SelectedSupplierWindow._prodlibdataset, itemsrow2.GUID, _selectedlocalization);
+                            SelectedSupplierWindow._propertyValuesWithInfos = Helpers.GetPropertyValuesWithInfo(SelectedSupplierWindow._supplierdataset, SelectedSupplierWindow._solritiadataset, itemsrow2.GUID, _selectedlocalization);
 
                             Dictionary<string, PropertyValueInfo> propertyValueInfoPerName = new Dictionary<string, PropertyValueInfo>();
 
@@ -680,7 +680,7 @@ namespace SolriTia.ClientUI
                             }
 
                             PropertyValueInfo firstPropertyValueInfoInList = propertyValueInfoList.First();
-                            string groupName = getLocalizedPropertyTypeName(SelectedSupplierWindow._prodlibdataset, firstPropertyValueInfoInList.PropertyTypeGUID, firstPropertyValueInfoInList.PropertyTypeName);
+                            string groupName = getLocalizedPropertyTypeName(SelectedSupplierWindow._solritiadataset, firstPropertyValueInfoInList.PropertyTypeGUID, firstPropertyValueInfoInList.PropertyTypeName);
                             {
 
 

@@ -37,7 +37,7 @@ namespace SolriTia.ClientUI
     {
       if (ThreadMessageHandler.MessageQueue.Count > 0)
       {
-        MessageInformation info = ThreadMessageHandler.MessageQueue.Dequeue();
+        MessageInformation info = new MessageInformation(ThreadMessageHandler.MessageQueue.Dequeue());
 
         SupplierWindow s = _suppliersWindows.Find(p => p.SelectedItemGUID == info.SelectItemGUID && p.SupplierGUID == info.SupplierGUID);
         if (s == null)
@@ -51,10 +51,10 @@ namespace SolriTia.ClientUI
 
         switch (info.Action)
         {
-          case ActionInformation.Actions.ExternalJavaScript: // comes from the browser as object JavaScript like object
+          case ActionInformation.Actions.ExecuteJSCodeInMainWindowBrowser: // comes from the browser as object JavaScript like object
             wb_documents.ExecuteScriptAsync(info.Data);
             break;
-          case ActionInformation.Actions.MenuButtonPressed: // a menu item was selected
+          case ActionInformation.Actions.SetSelectedItemGUID: // a menu item was selected
             setSelectedItemGUID(s.SupplierGUID, info.Data);
             break;
           case ActionInformation.Actions.GroupButtonPressed: // a group item was selected
@@ -65,7 +65,7 @@ namespace SolriTia.ClientUI
               setSelectedItem(s.SupplierGUID, groupname, false, true, "", _selectedlocalization, true, false);
             }
             return;
-          case ActionInformation.Actions.ItemNameSelected:
+          case ActionInformation.Actions.SetSelectedItemWithIndex:
             if (_itemsOnSelectItemPage != null && _itemsOnSelectItemPage.Count > 0)
             {
               SupplierDataset.ItemsRow item = _itemsOnSelectItemPage[Int32.Parse(info.Data)];
@@ -88,10 +88,10 @@ namespace SolriTia.ClientUI
               setSelectedItem(s.SupplierGUID, item.GUID, false, true, attachmentsFilePattern, _selectedlocalization, false, false);
             }
             break;
-          case ActionInformation.Actions.UpClicked:
+          case ActionInformation.Actions.SetAttachmentFilter:
             setSelectedItem(s.SupplierGUID, s.SelectedItemGUID, false, false, info.Data, "", true, false);
             break;
-          case ActionInformation.Actions.HomeClicked:
+          case ActionInformation.Actions.SetAttachmentFilter2:
             // try to find the Name pattern of the item and use it to trigger the UPClicked command
             SupplierDataset.ItemsRow itemrow = s._supplierdataset.Items.FindByGUID(s.SelectedItemGUID);
             if (itemrow != null && itemrow.IsFileNameFilterNull() == false && itemrow.FileNameFilter != "")
@@ -99,13 +99,13 @@ namespace SolriTia.ClientUI
               setSelectedItem(s.SupplierGUID, s.SelectedItemGUID, false, false, itemrow.FileNameFilter, "", true, false);
             }
             break;
-          case ActionInformation.Actions.Loading:
+          case ActionInformation.Actions.HideLoadingMessage:
             TextBlock_Loading.Visibility = System.Windows.Visibility.Hidden;
             break;
           case ActionInformation.Actions.Back:
             setSelectedItem(s.SupplierGUID, s.SelectedItemGUID, false, false, "", "", false, true);
             break;
-          case ActionInformation.Actions.PropertyValueChanged:
+          case ActionInformation.Actions.SetPropertyValue:
             string itemguid = s.SelectedItemGUID; // we can safely use _selectedItemGUID because we pass here the nameline of the item only
             string valuename = info.Data;
             string value = info.Data2;
@@ -126,7 +126,7 @@ namespace SolriTia.ClientUI
             Border_WindowBackground.Arrange(new Rect(new System.Windows.Point(), sizeBorder));
             Border_WindowBackground.UpdateLayout();
             break;
-          case ActionInformation.Actions.PropertyValueChangedInMenuPage:
+          case ActionInformation.Actions.SetPropertyValueWithItemIndex:
             if (_itemsOnSelectItemPage != null && _itemsOnSelectItemPage.Count > 0)
             {
               string itemguid2 = _itemsOnSelectItemPage[Int32.Parse(info.Data)].GUID; // this is not the selectedItemGUID because it comes from the menu
@@ -142,10 +142,10 @@ namespace SolriTia.ClientUI
                 UserEditedPropertyValues[itemguid2].Add(valuename2, value2);
             }
             break;
-          case ActionInformation.Actions.BrowserRenderChanged:
+          case ActionInformation.Actions.RenderNodePage:
             renderItemPage(s.SupplierGUID, info.Data, null);
             break;
-          case ActionInformation.Actions.HTMLRequestAlternatives:
+          case ActionInformation.Actions.CreateAlternatives:
             {
               int resId = (int)((Dictionary<string, object>)info.DataDict)["requestId"];
               if (_objectForScripting.alternativeRequestId != resId)
@@ -170,7 +170,7 @@ namespace SolriTia.ClientUI
               _objectForScripting.alternatives = alternativesFromObjectForScripting;
             }
             break;
-          case ActionInformation.Actions.HTMLAskVariants:
+          case ActionInformation.Actions.CreateAlternativesInitial:
             {
               int resId = (int)((Dictionary<string, object>)info.DataDict)["requestId"];
               if (_objectForScripting.alternativeRequestId != resId)
@@ -196,7 +196,7 @@ namespace SolriTia.ClientUI
               _objectForScripting.alternatives = alternativesFromObjectForScripting;
             }
             break;
-          case ActionInformation.Actions.DownloadFinished:
+          case ActionInformation.Actions.AnnounceDownloadCompleted:
             {
               if (ObjectForScripting.ShellExecuteDownloads)
               {
@@ -227,10 +227,10 @@ namespace SolriTia.ClientUI
               }
             }
             break;
-          case ActionInformation.Actions.DragStarted:
+          case ActionInformation.Actions.DragDropItem:
             dragAlternative(s._supplierdataset, info.Alternative);
             break;
-          case ActionInformation.Actions.OpenAlternative:
+          case ActionInformation.Actions.OpenItem:
             {
               try
               {
@@ -243,14 +243,14 @@ namespace SolriTia.ClientUI
               openAlternative(s._supplierdataset, info.Alternative);
             }
             break;
-          case ActionInformation.Actions.InsertAlternative:
+          case ActionInformation.Actions.InsertItem:
             if(string.IsNullOrEmpty(info.Alternative.SupplierGUID))
             {
               info.Alternative.SupplierGUID = s.SupplierGUID;
             }
             insertAlternative(info.Alternative);
             break;
-          case ActionInformation.Actions.InsertExternalAlternative:
+          case ActionInformation.Actions.InsertItemWithPropertyValues:
             ElreRia.Alternative altExternal = (((Dictionary<string, object>)info.DataDict)["alt"] as ElreRia.Alternative);
             Dictionary<string, PropertyValueInfo> pvalsExternal = ((Dictionary<string, object>)info.DataDict)["pvals"] as Dictionary<string, PropertyValueInfo>;
             if (string.IsNullOrEmpty(altExternal.SupplierGUID))
@@ -259,7 +259,7 @@ namespace SolriTia.ClientUI
             }
             insertAlternative(altExternal, pvalsExternal);
             break;
-          case ActionInformation.Actions.BrowserRenderFinished:
+          case ActionInformation.Actions.LibraryHTMLLoaded:
             Task.Run(() => // do this on separate thread so the ui update can come through first (they seem to block each other)
             {
                 bool cef_support_available = KeyManager.IsChromiumProductFreePlusLibAllowed();
@@ -299,7 +299,7 @@ namespace SolriTia.ClientUI
                 renderItemPage(s.SupplierGUID, s.SelectedItemGUID);
             });
             break;
-          case ActionInformation.Actions.UpdateSetup:
+          case ActionInformation.Actions.UpdateSoftware:
             UpdateManager m2 = new UpdateManager();
             m2.DownloadAndInstallLatestSetup();
             Close();
@@ -344,7 +344,7 @@ namespace SolriTia.ClientUI
             {
             }
             break;
-          case ActionInformation.Actions.UpdateSupplier:
+          case ActionInformation.Actions.UpdateLibrary:
             {
               string supplierGUID = info.Data;
               string supplierName = s._supplierdataset.Supplier.FindByGUID(supplierGUID).Name;
@@ -402,7 +402,7 @@ namespace SolriTia.ClientUI
               }
             }
             break;
-          case ActionInformation.Actions.SetLocalization:
+          case ActionInformation.Actions.ChangeLibrarySettings:
             {
               LibrarySettingsData newLibSettings = info.LibrarySettingsData;
 
@@ -427,7 +427,7 @@ namespace SolriTia.ClientUI
               _librarysettingsdataset.WriteXml(_librarysettingspath);
             }
             break;
-          case ActionInformation.Actions.SetSoftwareSettings:
+          case ActionInformation.Actions.ChangeSoftwareSettings:
             {
               SoftwareSettingsData softwareSettings = info.SoftwareSettingsData;
 
@@ -480,17 +480,17 @@ namespace SolriTia.ClientUI
               _reopenUI = softwareSettings.reopenAfterInsertion.selected;
             }
             break;
-          case ActionInformation.Actions.Show:
+          case ActionInformation.Actions.Unhide:
             this.Visibility = System.Windows.Visibility.Visible;
             if (OnShow != null)
               OnShow(this, true);
             break;
-          case ActionInformation.Actions.OpenAbout:
+          case ActionInformation.Actions.ShowSolriTiaLicense:
             string infoAboutText = SolriTiaVersion.GetVersionString();
             AboutBox box = new AboutBox(infoAboutText);
             box.ShowDialog();
             break;
-          case ActionInformation.Actions.ExtensionCallActions:
+          case ActionInformation.Actions.CallCADExtension:
             {
               string requestGUID = info.Data;
               if (ThreadMessageHandler.ExtensionCallDatas.ContainsKey(requestGUID))
@@ -500,13 +500,13 @@ namespace SolriTia.ClientUI
                   _onCADExtensionRequested(this, new CADRequestEventArgs() { RequestGUID = requestGUID, Data = eventContent });
               }
             } break;
-          case ActionInformation.Actions.DownloadAttachmentsAndStartInsert:
+          case ActionInformation.Actions.DownloadAttachment:
             {
               downloadAttachmentFiles(info.Alternative);
               _objectForScripting.attachmentDownloadFinished(info.Alternative.AttachmentGUID);
             }
             break;
-          case ActionInformation.Actions.ActivateConfigurator:
+          case ActionInformation.Actions.ActivateConfiguratorBrowser:
             {
               string configurableGUIName = info.Data; // is the GUI to use for the configurator
               string configurableItemGuid = info.Data2; // is the itemguid to be configurated
@@ -715,6 +715,23 @@ namespace SolriTia.ClientUI
 
       allowWindowOpacity = true;
       this.Opacity = 1;
+    }
+
+    // The licensed module is the CAD program this window runs in.
+    private ConstsAndEnums.CADSoftware getCommercialModule()
+    {
+      return CadSoftware;
+    }
+
+    private string getCalDescriptionByEnum(ConstsAndEnums.CADSoftware module)
+    {
+      return module.ToString();
+    }
+
+    // The program a supplier's configuration names, with environment variables expanded.
+    private string GetConfigElement(string path)
+    {
+      return Environment.ExpandEnvironmentVariables(path ?? "");
     }
   }
 }

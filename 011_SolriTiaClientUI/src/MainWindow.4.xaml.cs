@@ -72,9 +72,9 @@ namespace SolriTia.ClientUI
 			// The build-up supplier merges the properties of every open supplier window. Any other
 			// GUID uses only its own window.
 			if (supplierguid == SystemExtension.BuildUpSupplierGUID)
-				usesuppliers = this.GetAllSuppliersWindows();
+				usesuppliers = GetAllSuppliersWindows();
 			else
-				usesuppliers.Add(this.GetSupplierWindow(supplierguid));
+				usesuppliers.Add(GetSupplierWindow(supplierguid));
 
 			Dictionary<string, PropertyValueInfo> propertyValues = new Dictionary<string, PropertyValueInfo>();
 
@@ -181,7 +181,7 @@ namespace SolriTia.ClientUI
 			if (alternative == null)
 				return;
 
-			SupplierWindow supplierwindow = this.GetSupplierWindow(alternative.SupplierGUID);
+			SupplierWindow supplierwindow = GetSupplierWindow(alternative.SupplierGUID);
 			if (supplierwindow == null)
 				return;
 
@@ -622,7 +622,7 @@ namespace SolriTia.ClientUI
 			List<Shape2D> shapelist = null; List<DrawingPrimitiveBase> drawingprimitives = null;
 			string templatePath = "";
 
-			string error = VeldeVo.CrossSection.ReadShapesAndDrawingPrimitives(shortname, dir.FullName, vars, false, false, getLocalizedTranslations(), ref shapelist, ref drawingprimitives, ref templatePath);
+			string error = VeldeVo.CrossSection.ReadShapesAndDrawingPrimitives(shortname, dir.FullName, vars, false, false, getLocalizedTranslations(), out shapelist, out drawingprimitives, out templatePath);
 
 			if (error != "")
 				MessageBox.Show(error);
@@ -733,7 +733,7 @@ namespace SolriTia.ClientUI
 
 		private bool DoesFilenamePatternMatch(string supplierGUID, SupplierDataset.AttachmentsRow row, string alternativenamefilter, bool isCheckboxFiltered, string valueListGUID, string filteringdropdownvalue)
 		{
-			SupplierWindow supplierwindow = this.GetSupplierWindow(supplierGUID);
+			SupplierWindow supplierwindow = GetSupplierWindow(supplierGUID);
 			if (supplierwindow == null)
 				return false;
 
@@ -788,7 +788,7 @@ namespace SolriTia.ClientUI
 			string[] tmp55 = filename.Split('_');
 			string versionNo = tmp55.Last().Split('.').First();
 			if (versionNo.Length == 4 && versionNo.All(c => Char.IsNumber(c)))
-				tmp55 = tmp55.Reverse().Skip(1).Reverse().ToArray();
+				tmp55 = Enumerable.Reverse(tmp55).Skip(1).Reverse().ToArray();
 
 			return tmp55.Aggregate((a, b) => { return a + b; });
 		}

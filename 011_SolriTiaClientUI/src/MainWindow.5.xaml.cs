@@ -1,26 +1,10 @@
 using CefSharp;
 using CefSharp.Wpf;
-using OfflineLib.Offlining;
 using SolriTia.CADTools;
-using SolriTia.ClientDatabase;
-using SolriTia.ClientDatabase.PropertyMapping;
-using SolriTia.ClientUI.Helper;
-using SolriTia.ClientUI.Helpers;
-using SolriTia.ClientUI.SearchEngineManagement;
-using SolriTia.ClientUI.SoftwareAutomation;
-using SolriTia.ClientUI.SupplierSearch;
-using SolriTia.CommonLib;
-using SolriTia.GenericUI;
-using SolriTia.GenericUI.Controls;
-using SolriTia.GenericUI.Controls.CommonControls.Base;
-using SolriTia.GenericUI.Helpers;
-using SolriTia.GenericUI.Interfaces;
-using SolriTia.GenericUI.Meshing;
-using SolriTia.Logger.CommonLogClasses.ProductLog;
-using SolriTia.Logger.LogEvents;
-using SolriTia.Logger.LogEvents.UIEvents;
 using SolriTia.TemplateEngine;
 using SolriTia.UserManager;
+using ElreRia;
+using VeldeVo;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -32,44 +16,22 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Media.Effects;
-using vwiVWSupport.vwiVW71;
-using SolriTia.ClientUI.SearchEngineManagement;
 
-using VersionInfo = SolriTia.ClientDatabase.VersionInfo;
-using SolriTia.ClientUI.CatalogueDownload;
-using SolriTia.ClientUI.CustomAttributes;
 using MyLibrary;
 using System.Xml.Serialization;
 using System.Windows.Controls.Primitives;
 using System.Windows.Shell;
-using SolriTia.Common;
 using System.Windows.Ink;
-using SolriTia.GenericUI.Meshing.CustomChange;
-using SolriTia.UserManager.Common.UI;
-using SolriTia.Common.TeigFile;
 using System.Drawing.Drawing2D;
-using SolriTia.ClientUI.Customer;
 using System.Windows.Documents;
-using SolriTia.ClientUI.Pages;
 using System.Windows.Forms.Integration;
-using SolriTia.ClientUI.Pages.Factories;
 using System.Net.Http;
 using System.Runtime.Serialization.Json;
 using System.Net.Http.Headers;
-using SolriTia.ClientUI.APIData;
 using Newtonsoft.Json;
-using SolriTia.ClientUI.APIData.Commands;
-using SolriTia.ItemConfiguration.Properties.Controls;
-using SolriTia.ClientUI.BackEndConfigurationUI;
-using SolriTia.ClientUI.APIData.BackEndApi;
-using SolriTia.ClientUI.AutoUpdate;
 
 namespace SolriTia.ClientUI
 {
-    using SolriTia.ClientUI.Helpers.HotfolderHelper;
-    using SolriTia.ItemConfiguration.Items;
-    using SolriTia.ItemConfiguration.PropertyGrid;
-    using SolriTia.ItemConfiguration.PropertyGrid.Variants;
 
     /// <summary>
     /// Interaktionslogik für MainWindow.xaml
@@ -314,7 +276,7 @@ namespace SolriTia.ClientUI
                 // Under PTCCreo, one file type may consist of several manually linked files. So
                 // every attachment with the same parent, name and file type is downloaded, not
                 // just the chosen one.
-                attRows = ClientDatabase.Helpers.GetAllAttachments(supplierWindow._supplierdataset, alternative.ItemGUID, alternative.SupplierGUID).Where(x => x.ParentGUID == currentAttRow.ParentGUID && x.Name == currentAttRow.Name && x.FileTypeGUID == currentAttRow.FileTypeGUID).ToList();
+                attRows = Helpers.GetAllAttachments(supplierWindow._supplierdataset, alternative.ItemGUID, alternative.SupplierGUID).Where(x => x.ParentGUID == currentAttRow.ParentGUID && x.Name == currentAttRow.Name && x.FileTypeGUID == currentAttRow.FileTypeGUID).ToList();
             }
             else
             {
@@ -347,21 +309,21 @@ namespace SolriTia.ClientUI
                     }
 
                     foreach (var fileRow in filesToDownload)
-                        retval &= ClientDatabase.Helpers.checkAndDownload(alternative.SupplierGUID, fileRow.GUID, ClientDatabase.Helpers.GetFullFilePathOnDisk(supplierWindow._supplierdataset, fileRow.GUID));
+                        retval &= Helpers.checkAndDownload(alternative.SupplierGUID, fileRow.GUID, Helpers.GetFullFilePathOnDisk(supplierWindow._supplierdataset, fileRow.GUID));
                 }
                 else if (attRow.FileTypeGUID == "Filetype_productcard")
                 {
                     var filesRow = supplierWindow._supplierdataset.Files.FirstOrDefault(x => x.GUID == attRow.FileGUID);
-                    string productcarddestination = ClientDatabase.Helpers.GetFullFilePathOnDisk(supplierWindow._supplierdataset, filesRow.GUID);
+                    string productcarddestination = Helpers.GetFullFilePathOnDisk(supplierWindow._supplierdataset, filesRow.GUID);
                     // The product card has to be on disk first, because getProductCardFiles reads
                     // it to map file GUIDs to target paths. If the card fails, none of its listed
                     // files are fetched and the result is false.
-                    if (ClientDatabase.Helpers.checkAndDownload(alternative.SupplierGUID, attRow.FileGUID, productcarddestination))
+                    if (Helpers.checkAndDownload(alternative.SupplierGUID, attRow.FileGUID, productcarddestination))
                     {
                         var fileNameMapping = getProductCardFiles(productcarddestination);
                         foreach (var fileGUID in fileNameMapping.Keys)
                         {
-                            retval &= ClientDatabase.Helpers.checkAndDownload(alternative.SupplierGUID, fileGUID, fileNameMapping[fileGUID]);
+                            retval &= Helpers.checkAndDownload(alternative.SupplierGUID, fileGUID, fileNameMapping[fileGUID]);
                         }
                     }
                     else
@@ -372,7 +334,7 @@ namespace SolriTia.ClientUI
                 else
                 {
                     var fileRow = supplierWindow._supplierdataset.Files.FirstOrDefault(x => x.GUID == attRow.FileGUID);
-                    retval &= ClientDatabase.Helpers.checkAndDownload(alternative.SupplierGUID, attRow.FileGUID, ClientDatabase.Helpers.GetFullFilePathOnDisk(supplierWindow._supplierdataset, fileRow.GUID));
+                    retval &= Helpers.checkAndDownload(alternative.SupplierGUID, attRow.FileGUID, Helpers.GetFullFilePathOnDisk(supplierWindow._supplierdataset, fileRow.GUID));
                 }
 
               
@@ -381,9 +343,9 @@ namespace SolriTia.ClientUI
             // The thumbnail is taken from the chosen attachment only, not from the linked rows
             // gathered for Creo. An empty GUID counts as no thumbnail.
             if (!currentAttRow.IsThumbnailImageFileGUIDNull() && currentAttRow.ThumbnailImageFileGUID != "")
-                retval &= ClientDatabase.Helpers.checkAndDownload(
+                retval &= Helpers.checkAndDownload(
                     alternative.SupplierGUID, currentAttRow.ThumbnailImageFileGUID,
-                    ClientDatabase.Helpers.GetFullFilePathOnDisk(supplierWindow._supplierdataset, currentAttRow.ThumbnailImageFileGUID));
+                    Helpers.GetFullFilePathOnDisk(supplierWindow._supplierdataset, currentAttRow.ThumbnailImageFileGUID));
 
             return retval;
         }

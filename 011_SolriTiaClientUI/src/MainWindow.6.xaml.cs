@@ -3,21 +3,10 @@ using log4net.Repository;
 using Microsoft.Win32;
 using MyLibrary;
 using SolriTia.CADTools;
-using SolriTia.ClientUI.Prompts;
-using SolriTia.ClientUI.Report;
-using SolriTia.ClientUI.SupplierSelection;
-using SolriTia.ClientUI.TabContentProviders.Components;
-using SolriTia.ClientUI.TabContentProviders.Revit;
-using SolriTia.ClientUI.TabContentProviders.SceneComposer;
-using SolriTia.ClientUI.TabContentProviders.Tips;
-using SolriTia.ClientUI.TabContentProviders.Web;
-using SolriTia.ClientUI.Viewers;
-using SolriTia.CommonUI.Prompts;
 using SolriTia.UserManager;
 using ElreRia;
 using VeldeVo;
 using DaldeVo;
-using DaldeVo.WindowsFormsControls;
 using System;
 using System.IO.Compression;
 using System.Collections.Generic;
@@ -37,11 +26,7 @@ using MessageBoxButton = System.Windows.MessageBoxButton;
 using MessageBoxResult = System.Windows.MessageBoxResult;
 using Point = System.Windows.Point;
 using Window = System.Windows.Window;
-using AutocadPlugins_Common;
 using log4net;
-using SolriTia.ClientUI.TabContentProviders.Generic;
-using SolriTia.CommonUI.Tiles;
-using ElreRia.Solritia_Config;
 
 namespace SolriTia.ClientUI
 {
@@ -100,7 +85,7 @@ namespace SolriTia.ClientUI
                     var isActive = IsAlternativeActive( supplierWindow , att , allAttachments , modifiedPropertyValues );
                     Alternative.AlternativeTypes alternativeType = default(Alternative.AlternativeTypes);
                     ConstsAndEnums.StructuralTypes structuralType = default(ConstsAndEnums.StructuralTypes);
-                    Alternative.getAlternativeTypesWithFileTypeGUID(att.FileTypeGUID, ref alternativeType, ref structuralType);
+                    Alternative.getAlternativeTypesWithFileTypeGUID(att.FileTypeGUID, out alternativeType, out structuralType);
                     var structuralTypesOfAttachment = ConstsAndEnums.StructuralTypesFromString ( att.StructuralTypes );
                     // An empty StructuralTypes string falls back to the type implied by the file
                     // type. This way every attachment yields at least one candidate.
@@ -149,7 +134,7 @@ namespace SolriTia.ClientUI
 
                     if (alternative.Filetype == "dordadex")
                     {
-                        if (this.DORDADEXNotInitialized)
+                        if (this.DMDNotInitialized)
                         {
                             var alternativeLoading = new Alternative();
                             alternativeLoading.Text = "Loading...";
@@ -367,7 +352,7 @@ namespace SolriTia.ClientUI
         {
             Alternative.AlternativeTypes alternativeType = default(Alternative.AlternativeTypes);
             ConstsAndEnums.StructuralTypes structuralType = default(ConstsAndEnums.StructuralTypes);
-            Alternative.getAlternativeTypesWithFileTypeGUID(fileTypeGUID, ref alternativeType, ref structuralType);
+            Alternative.getAlternativeTypesWithFileTypeGUID(fileTypeGUID, out alternativeType, out structuralType);
             alternative.AlternativeType = alternativeType;
             alternative.StructuralType = structuralType;
         }
@@ -384,7 +369,7 @@ namespace SolriTia.ClientUI
 
             Alternative.AlternativeTypes alternativeType = default(Alternative.AlternativeTypes);
             ConstsAndEnums.StructuralTypes structuralType = default(ConstsAndEnums.StructuralTypes);
-            Alternative.getAlternativeTypesWithFileTypeGUID(att.FileTypeGUID, ref alternativeType, ref structuralType);
+            Alternative.getAlternativeTypesWithFileTypeGUID(att.FileTypeGUID, out alternativeType, out structuralType);
 
             var structuralTypesOfAttachment = ConstsAndEnums.StructuralTypesFromString ( att.StructuralTypes );
             if ( structuralTypesOfAttachment.Count == 0 ) { structuralTypesOfAttachment.Add(structuralType); }
@@ -661,7 +646,7 @@ namespace SolriTia.ClientUI
 
                 // The class name is taken from the script file name, and the script is loaded from
                 // that file's folder.
-                resultString = CrossSection.ReadShapesAndDrawingPrimitives(ClassName, folder.FullName, csharpPreviewValues ,false , true , null , ref shapes , ref drawingPrimitives , ref resultString );
+                resultString = CrossSection.ReadShapesAndDrawingPrimitives(ClassName, folder.FullName, csharpPreviewValues ,false , true , null , out shapes , out drawingPrimitives , out resultString );
 
                 if (resultString != "")
                 {

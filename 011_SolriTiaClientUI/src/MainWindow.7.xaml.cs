@@ -1,7 +1,5 @@
 using ElreRia;
 using VeldeVo;
-using SolriTia.CommonUI;
-using SolriTia.ControlLib;
 using SolriTia.TemplateEngine;
 using System;
 using System.Collections.Generic;
@@ -10,9 +8,6 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using SolriTia.CommonUI.Controls;
-using static SolriTia.ClientUI.PropertyValueControl;
-using SolriTia.Common.Localization;
 using static VeldeVo.ConstsAndEnums;
 
 namespace SolriTia.ClientUI {
@@ -364,7 +359,7 @@ namespace SolriTia.ClientUI {
                                 RadioButton rbcomponent = new RadioButton();
                                 rbcomponent.Content = "Insert as component";
                                 rbcomponent.Margin = new Thickness(10, 0, 10, 0);
-                                rbcomponent.VerticalAlignment = VerticalAlignment.Center;
+                                rbcomponent.VerticalAlignment = System.Windows.VerticalAlignment.Center;
                                 rbcomponent.Tag = new AlternativeInfo(StructuralTypes.DS_Component, parametersrows);
                                 StackPanel_Alternatives.Children.Add(rbcomponent);
                             }
@@ -372,7 +367,7 @@ namespace SolriTia.ClientUI {
                                 RadioButton rbbeam = new RadioButton();
                                 rbbeam.Content = "Insert as beam";
                                 rbbeam.Margin = new Thickness(10, 0, 10, 0);
-                                rbbeam.VerticalAlignment = VerticalAlignment.Center;
+                                rbbeam.VerticalAlignment = System.Windows.VerticalAlignment.Center;
                                 rbbeam.Tag = new AlternativeInfo(StructuralTypes.DS_Beam, parametersrows);
                                 StackPanel_Alternatives.Children.Add(rbbeam);
                                 if (disabledstructuraltypes.Contains(StructuralTypes.DS_Beam)) {
@@ -383,7 +378,7 @@ namespace SolriTia.ClientUI {
                                 RadioButton rbcolumn = new RadioButton();
                                 rbcolumn.Content = "Insert as column";
                                 rbcolumn.Margin = new Thickness(10, 0, 10, 0);
-                                rbcolumn.VerticalAlignment = VerticalAlignment.Center;
+                                rbcolumn.VerticalAlignment = System.Windows.VerticalAlignment.Center;
                                 rbcolumn.Tag = new AlternativeInfo(StructuralTypes.DS_Column, parametersrows);
                                 StackPanel_Alternatives.Children.Add(rbcolumn);
                                 if (disabledstructuraltypes.Contains(StructuralTypes.DS_Column)) {
@@ -401,7 +396,7 @@ namespace SolriTia.ClientUI {
                                     rbwall.Content = "Add to project wall types";
                                 }
                                 rbwall.Margin = new Thickness(10, 0, 10, 0);
-                                rbwall.VerticalAlignment = VerticalAlignment.Center;
+                                rbwall.VerticalAlignment = System.Windows.VerticalAlignment.Center;
                                 rbwall.Tag = new AlternativeInfo(StructuralTypes.DS_Wall, parametersrows);
                                 StackPanel_Alternatives.Children.Add(rbwall);
                                 if (disabledstructuraltypes.Contains(StructuralTypes.DS_Wall)) {
@@ -416,7 +411,7 @@ namespace SolriTia.ClientUI {
                                     rbfloor.Content = "Add to project floor types";
                                 }
                                 rbfloor.Margin = new Thickness(10, 0, 10, 0);
-                                rbfloor.VerticalAlignment = VerticalAlignment.Center;
+                                rbfloor.VerticalAlignment = System.Windows.VerticalAlignment.Center;
                                 rbfloor.Tag = new AlternativeInfo(StructuralTypes.DS_Floor, parametersrows);
                                 StackPanel_Alternatives.Children.Add(rbfloor);
                                 if (disabledstructuraltypes.Contains(StructuralTypes.DS_Floor)) {
@@ -431,7 +426,7 @@ namespace SolriTia.ClientUI {
                                     rbroof.Content = "Add to project roof types";
                                 }
                                 rbroof.Margin = new Thickness(10, 0, 10, 0);
-                                rbroof.VerticalAlignment = VerticalAlignment.Center;
+                                rbroof.VerticalAlignment = System.Windows.VerticalAlignment.Center;
                                 rbroof.Tag = new AlternativeInfo(StructuralTypes.DS_Roof, parametersrows);
                                 StackPanel_Alternatives.Children.Add(rbroof);
                                 if (disabledstructuraltypes.Contains(StructuralTypes.DS_Roof)) {
@@ -480,7 +475,7 @@ namespace SolriTia.ClientUI {
                                     // or a recompute was requested; DetermineDMDAlternatives fills
                                     // the panel itself.
                                     if (recomputeDMD || isInitialShow) {
-                                        DetermineDMDAlternatives(supplierGUID, row, StackPanel_Alternatives, isInitialShow, itemGUID, alternative);
+                                        DetermineDMDAlternatives(supplierGUID, row, StackPanel_Alternatives, isInitialShow, itemGUID, alternative, false);
                                     }
                                 } else {
                                     // C# and VB shape scripts are presented as DWG output, with

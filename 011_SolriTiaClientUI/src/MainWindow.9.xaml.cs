@@ -12,6 +12,7 @@ using System.Windows.Input;
 using System.Xml.XPath;
 using System.Globalization;
 using System.Windows.Threading;
+using static VeldeVo.ConstsAndEnums;
 
 using SolriTia.CADTools;
 using SolriTia.PDFTools;

@@ -199,12 +199,12 @@ namespace SolriTia.ClientUI
             Dictionary<string, PropertyValueInfo> propvalues = new Dictionary<string, PropertyValueInfo>();
             // The modified values replace the empty dictionary created just above.
             propvalues = GetModifiedPropertyValues(alternative.ItemGUID, alternative.SupplierGUID);
-            InsertObject(alternative, propvalues, "", _reopenUI: _reopenUI);
+            InsertObject(alternative, propvalues, "", SelectedUITab2, reopenafterinsert: _reopenUI);
         }
 
         public void insertAlternative(Alternative alternative, Dictionary<string, PropertyValueInfo> propvalues)
         {
-            InsertObject(alternative, propvalues, "", _reopenUI: _reopenUI);
+            InsertObject(alternative, propvalues, "", SelectedUITab2, reopenafterinsert: _reopenUI);
         }
     }
 }

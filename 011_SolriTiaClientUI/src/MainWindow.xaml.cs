@@ -3,8 +3,6 @@ using CefSharp.WinForms;
 using log4net;
 using MyLibrary;
 
-using SolriTia.ClientUI.Code;
-using SolriTia.ClientUI.Code.Website;
 using ElreRia;
 using DaldeVo;
 using VeldeVo;
@@ -60,8 +58,6 @@ namespace SolriTia.ClientUI
 		public bool updateEnabled = false;
 		public string PreselectedItemGUID = "";
 		public string updateAttachmentName = "";
-		public delegate void OnInsertRequestedEventHandler(object sender, ObjectForScripting item);
-
 		private event OnInsertRequestedEventHandler _onInsertRequested;
 
 		public event OnInsertRequestedEventHandler OnInsertRequested
@@ -69,8 +65,6 @@ namespace SolriTia.ClientUI
 			add { _onInsertRequested += value; }
 			remove { _onInsertRequested -= value; }
 		}
-
-		public delegate void OnCADExtensionRequestedEventHandler(object sender, ObjectForScripting item);
 
 		private event OnCADExtensionRequestedEventHandler _onCADExtensionRequested;
 

@@ -171,7 +171,7 @@ namespace SolriTia.ClientUI
                     };
                     ThreadMessageHandler.ExtensionCallDatas.Add(requestGUID, callData);
 
-                    ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.ExtensionCall, requestGUID));
+                    ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.CallCADExtension, requestGUID));
                     return "Awaiting";
                 }
             }
@@ -218,7 +218,7 @@ namespace SolriTia.ClientUI
 
         public void selectItemWithIndex(int index)
         {
-            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.selectItemWithIndex, index.ToString()));
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.SetSelectedItemWithIndex, index.ToString()));
         }
 
         //Some things are not ready at the time of the first load of the web page so we need these wrapper api's
@@ -727,7 +727,7 @@ namespace SolriTia.ClientUI
         public void selectItemWithGUID(object itemguid = null)
         {
             if (itemguid != null && itemguid is string)
-                ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.selectItemWithGUID, itemguid as string));
+                ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.SetSelectedItemGUID, itemguid as string));
         }
 
         public string getSelectedItemGUID(string supplierGUID_ = null)
@@ -829,8 +829,10 @@ namespace SolriTia.ClientUI
                                                                        .Select(p => new supplierPageProperties(p.Name, p.Index,
                                                                                                                Helpers.GetFullFilePathOnDisk(_supplierdataset, p.HTMLFileGUID),
                                                                                                                Helpers.GetFullFilePathOnDisk(_supplierdataset, p.ImageFileGUID),
-                                                                                                               showInBrowser: !p.IsPlainBrowserInstanceNull() && p.PlainBrowserInstance,
-                                                                                                               instanceUrl: p.IsPlainInstanceUrlNull() ? "" : p.PlainInstanceUrl))
+                                                                                                               supplierGuid: _supplierGUID,
+                                                                                                               plainBrowserInstance: !p.IsPlainBrowserInstanceNull() && p.PlainBrowserInstance,
+                                                                                                               plainInstanceUrl: p.IsPlainInstanceUrlNull() ? "" : p.PlainInstanceUrl,
+                                                                                                               isItemPage: false))
                                                                        .ToList();
             supplierProperties ret = new supplierProperties();
             List<string> groupNames = _supplierdataset.Groups.Select(g => g.Name).ToList();
@@ -912,7 +914,7 @@ namespace SolriTia.ClientUI
                                                                 buildUpPage.Index + buildUpSpId,
                                                                 Helpers.GetFullFilePathOnDisk(buildUpWindow._supplierdataset, buildUpPage.HTMLFileGUID),
                                                                 Helpers.GetFullFilePathOnDisk(buildUpWindow._supplierdataset, buildUpPage.ImageFileGUID),
-                                                                SystemExtension.BuildUpSupplierGUID);
+                                                                SystemExtension.BuildUpSupplierGUID, false, "", false);
                             ret.pages.Add(sp);
 
                             if (string.IsNullOrEmpty(supplierPage.iconPath))
@@ -1400,7 +1402,7 @@ namespace SolriTia.ClientUI
 
         public void unselectItem()
         {
-            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.unselectItem, ""));
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.UnselectItem, ""));
         }
 
         public void setPreselectedItemGuid(string guid)
@@ -1438,7 +1440,7 @@ namespace SolriTia.ClientUI
                 return;
 
             Alternative alternative = alternatives[index];
-            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.dragDrop, alternative));
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.DragDropItem, alternative));
         }
 
         public void openAttachment(int index)
@@ -1447,7 +1449,7 @@ namespace SolriTia.ClientUI
                 return;
 
             Alternative alternative = alternatives[index];
-            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.openAttachment, alternative));
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.OpenItem, alternative));
         }
 
         public void insertAttachment(int index)
@@ -1456,7 +1458,7 @@ namespace SolriTia.ClientUI
                 return;
 
             Alternative alternative = alternatives[index];
-            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.insertAttachment, alternative));
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.InsertItem, alternative));
         }
 
         public void downloadAttachment(int index)
@@ -1554,9 +1556,9 @@ namespace SolriTia.ClientUI
             }
 
             if (initial)
-                ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.RequestInitialAlternatives, commandData));
+                ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.CreateAlternativesInitial, commandData));
             else
-                ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.RequestAlternatives, commandData));
+                ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.CreateAlternatives, commandData));
 
         }
 
@@ -1576,7 +1578,7 @@ namespace SolriTia.ClientUI
         public void requestLibraryVersionCheck()
         {
             libraryUpdateAvailable = BoolRequestStatus.Awaiting;
-            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.CheckLibraryUpdateAvailable, _supplierGUID, ""));
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.CheckLibraryVersion, _supplierGUID, ""));
         }
 
         public string pollLibraryVersion()
@@ -1595,7 +1597,7 @@ namespace SolriTia.ClientUI
         public void requestSoftwareVersionCheck()
         {
             softwareUpdateAvailable = BoolRequestStatus.Awaiting;
-            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.CheckSoftwareUpdateAvailable, "", ""));
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.CheckSoftwareVersion, "", ""));
         }
 
         public string pollSoftwareVersion()
@@ -1756,7 +1758,7 @@ namespace SolriTia.ClientUI
 
         public void recomputeDMD()
         {
-            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.recomputeDMD, "", ""));
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.RecomputeDMD, "", ""));
         }
 
         public string[] getPropertyNames(object catoritemguid)
@@ -1975,12 +1977,12 @@ namespace SolriTia.ClientUI
 
         public void setAttachmentFilterPattern(object value)
         {
-            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.setAttachmentFilterPattern, (string)value));
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.SetAttachmentFilter, (string)value));
         }
 
         public void setAttachmentFilterPattern2()
         {
-            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.setAttachmentFilterPattern2, ""));
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(this._ownerWindowGUID, ActionInformation.Actions.SetAttachmentFilter2, ""));
         }
 
         public keyValuePairs getCADLevels()

@@ -18,7 +18,7 @@ namespace SolriTia.ClientUI
         /// The item last set through SelectedItem. Only AnyItemWasClickedMethod and outside callers
         /// update it.
         /// </summary>
-        private ProdLibTreeViewItem _selectedItem;
+        private SolriTiaTreeViewItem _selectedItem;
 
         /// <summary>
         /// Indentation added at each depth, indexed by Level. Nine entries allow depth 0 to 8. A
@@ -203,7 +203,7 @@ namespace SolriTia.ClientUI
         /// The selected-changed handlers run only when the new value is a different reference and
         /// at least one handler is attached. The new item is passed as the sender.
         /// </summary>
-        public ProdLibTreeViewItem SelectedItem
+        public SolriTiaTreeViewItem SelectedItem
         {
             get
             {
@@ -211,7 +211,7 @@ namespace SolriTia.ClientUI
             }
             set
             {
-                ProdLibTreeViewItem selectedItem = _selectedItem;
+                SolriTiaTreeViewItem selectedItem = _selectedItem;
                 _selectedItem = value;
 
                 if (_onSelectedItemChanged != null)
@@ -305,14 +305,14 @@ namespace SolriTia.ClientUI
         {
             foreach (UIElement uiElement in StackPanel_Items.Children)
             {
-                ProdLibTreeViewItem item = uiElement as ProdLibTreeViewItem;
+                SolriTiaTreeViewItem item = uiElement as SolriTiaTreeViewItem;
 
                 if(item != null)
                 {
                     // Plain assignment rather than +=, so running this again replaces the callback
                     // instead of stacking duplicates.
-                    item.AnyItemWasClicked = new ProdLibTreeViewItem.AnyItemWasClickedDelegate(this.AnyItemWasClickedMethod);
-                    item.AnyChildWasChanged = new ProdLibTreeViewItem.AnyChildWasChangedDelegate(this.AnyItemWasChangedMethod);
+                    item.AnyItemWasClicked = new SolriTiaTreeViewItem.AnyItemWasClickedDelegate(this.AnyItemWasClickedMethod);
+                    item.AnyChildWasChanged = new SolriTiaTreeViewItem.AnyChildWasChangedDelegate(this.AnyItemWasChangedMethod);
                 }
             }
 
@@ -325,14 +325,14 @@ namespace SolriTia.ClientUI
         /// Single selection: every item except the clicked one is unselected at all depths. The
         /// click event is raised only after the selection state is consistent.
         /// </summary>
-        public void AnyItemWasClickedMethod(ProdLibTreeViewItem sender)
+        public void AnyItemWasClickedMethod(SolriTiaTreeViewItem sender)
         {
-            ProdLibTreeViewItem clickedItem = sender;            
+            SolriTiaTreeViewItem clickedItem = sender;            
             
             this.SelectedItem = clickedItem;
 
             // Casts every child to the item type. Any other element type in the panel throws here.
-            foreach (ProdLibTreeViewItem treeViewItem in Children)
+            foreach (SolriTiaTreeViewItem treeViewItem in Children)
             {
                 if (treeViewItem != clickedItem)
                 {
@@ -348,15 +348,15 @@ namespace SolriTia.ClientUI
             }
         }
 
-        public void AnyItemWasChangedMethod(ProdLibTreeViewItem sender)
+        public void AnyItemWasChangedMethod(SolriTiaTreeViewItem sender)
         {
             // Levels and indentation are recomputed before the selection is cleared. Any
             // structural change restarts from depth 0 with no offset.
             SetItemPropertiesRecursively(this.Children, 0, 0);
 
-            ProdLibTreeViewItem clickedItem = sender;
+            SolriTiaTreeViewItem clickedItem = sender;
 
-            foreach (ProdLibTreeViewItem treeViewItem in Children)
+            foreach (SolriTiaTreeViewItem treeViewItem in Children)
             {
                 if (treeViewItem != clickedItem)
                 {
@@ -378,9 +378,9 @@ namespace SolriTia.ClientUI
                 if(frameworkElement != null)
                 {
                     // The as-cast yields null for non-item elements, which then throws on the next
-                    // line. Every child must be a ProdLibTreeViewItem whose Tag is an
+                    // line. Every child must be a SolriTiaTreeViewItem whose Tag is an
                     // ItemInformation.
-                    ProdLibTreeViewItem treeViewItem = frameworkElement as ProdLibTreeViewItem;
+                    SolriTiaTreeViewItem treeViewItem = frameworkElement as SolriTiaTreeViewItem;
 
                     treeViewItem.Level = level;
                     treeViewItem.Indentation = previousindent + _indentations[level];
@@ -408,14 +408,14 @@ namespace SolriTia.ClientUI
         /// Clears IsSelected on every descendant except selecteditem. The parent itself is left to
         /// the caller.
         /// </summary>
-        private void setNotSelectedRecursively(ProdLibTreeViewItem parentitem, ProdLibTreeViewItem selecteditem)
+        private void setNotSelectedRecursively(SolriTiaTreeViewItem parentitem, SolriTiaTreeViewItem selecteditem)
         {
             if(parentitem == null)
             {
                 return;
             }
 
-            foreach (ProdLibTreeViewItem treeViewItem in parentitem.Children)
+            foreach (SolriTiaTreeViewItem treeViewItem in parentitem.Children)
             {
                 if (treeViewItem != selecteditem)
                 {
@@ -445,7 +445,7 @@ namespace SolriTia.ClientUI
 
         private void item_OnTreeViewItemClicked(object sender, EventArgs e)
         {
-            MessageBox.Show((sender as ProdLibTreeViewItem).Tag.ToString());
+            MessageBox.Show((sender as SolriTiaTreeViewItem).Tag.ToString());
         }
 
         public UIElementCollection Children

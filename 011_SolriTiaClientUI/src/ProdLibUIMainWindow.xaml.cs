@@ -23,7 +23,6 @@ using MessageBoxImage = System.Windows.MessageBoxImage;
 using MessageBoxResult = System.Windows.MessageBoxResult;
 using Point = System.Windows.Point;
 using System.Windows.Interop;
-using ProdLib.ClientDatabase;
 using System.Globalization;
 
 

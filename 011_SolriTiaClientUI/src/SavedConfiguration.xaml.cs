@@ -147,7 +147,7 @@ namespace SolriTia.ClientUI
         {
             // Loading goes through the message queue with FilePath, so the click returns at once
             // and the load happens wherever the queue is consumed.
-            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation("savedconfigurations", ActionInformation.Actions.LoadSavedConfiguration, FilePath, "", ""));            
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation("savedconfigurations", ActionInformation.Actions.OpenSavedConfiguration, FilePath, "", ""));            
         }
     }
 }

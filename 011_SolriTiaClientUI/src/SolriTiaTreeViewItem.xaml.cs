@@ -33,14 +33,14 @@ namespace SolriTia.ClientUI
 
         public bool IsDivider = false;
         
-        private SolriTiaTreeView _solritiaTreeView;
+        private ProdLibTreeView _solritiaTreeView;
 
         private bool _isExpanded = false;
         private double _indentation = 0;
         private bool _isSelected = false;
         private UIElement _header = new Grid();
 
-        public SolriTiaTreeViewItem(SolriTiaTreeView solritiaTreeView)
+        public SolriTiaTreeViewItem(ProdLibTreeView solritiaTreeView)
         {
             InitializeComponent();
             _solritiaTreeView = solritiaTreeView;

@@ -29,6 +29,16 @@ namespace SolriTia.ClientUI
 		public bool _isCustomLibrary;
 		public List<System.Collections.Generic.List<PropertyValueInfo>> _propertyValuesWithInfos;
 
+		/// <summary>
+		/// The values of a property's UIEditingMode, as ConstsAndEnums.VisualiseProperty names them.
+		/// </summary>
+		public enum PropertyModificationType
+		{
+			Hide = VeldeVo.ConstsAndEnums.VisualiseProperty.Hidden,
+			ReadOnly = VeldeVo.ConstsAndEnums.VisualiseProperty.ReadOnly,
+			Modify = VeldeVo.ConstsAndEnums.VisualiseProperty.EditEnabled
+		}
+
 
 		public SupplierWindow( string supplierGUID, bool isMainSupplier)
 		{

@@ -7,7 +7,6 @@ using SolriTia.TemplateEngine.Models;
 using ElreRia;
 using VeldeVo;
 using DaldeVo;
-using DaldeVo.Models;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -219,7 +218,7 @@ namespace SolriTia.ClientUI
             Alternative alt = alternatives[index];
 
             // Queued with the owner window GUID, which only setSupplierGUID fills in.
-            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.doOpenAlternative, alt));
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.OpenItem, alt));
         }
 
         public void insertAttachment(int index)
@@ -229,7 +228,7 @@ namespace SolriTia.ClientUI
 
             Alternative alt = alternatives[index];
 
-            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.doInsertAlternative, alt));
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.InsertItem, alt));
         }
         public string pollAlternatives()
         {
@@ -657,7 +656,7 @@ namespace SolriTia.ClientUI
             if (value == null) value = "";
             var pname = (string)propertyname;
             var pvalue = value.ToString();
-            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.doSetPropertyValue, pname, pvalue));
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.SetPropertyValue, pname, pvalue));
         }
 
         public string getSolritiaDataFolder()
@@ -731,7 +730,7 @@ namespace SolriTia.ClientUI
 
         public void selectItemWithIndex(int index)
         {
-            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.doSetCurrentItemToIndex, index.ToString()));
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.SetSelectedItemWithIndex, index.ToString()));
         }
         public void setSelectedItemGUID(object itemGUID, string supplierGUID = null)
         {
@@ -740,7 +739,7 @@ namespace SolriTia.ClientUI
             using (new SupplierScope(this, supplierGUID))
             {
                 if (itemGUID is string)
-                    ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.doSetCurrentItemWithGUID, (string)itemGUID));
+                    ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.SetSelectedItemGUID, (string)itemGUID));
             }
         }
 
@@ -750,7 +749,7 @@ namespace SolriTia.ClientUI
         {
             if (itemguid != null && itemguid is string)
             {
-                ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.doSetCurrentItemToGUID, (string)itemguid));
+                ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.SetSelectedItemGUID, (string)itemguid));
             }
         }
 
@@ -1117,7 +1116,7 @@ namespace SolriTia.ClientUI
             var dictionaryFour = MainWindow.getLocalizedTranslations();
             string tsString = "";
             // Runs the category's first attachment as a cross-section with the given values.
-            CrossSection.ReadShapesAndDrawingPrimitives(shortName, directory.FullName, obj, false, false, dictionaryFour, ref shapes, ref prims, ref tsString);
+            CrossSection.ReadShapesAndDrawingPrimitives(shortName, directory.FullName, obj, false, false, dictionaryFour, out shapes, out prims, out tsString);
 
             var stream = SolriTia.CADTools.GDIHelpers.GetShapePNGContents(prims, iconsize, iconsize);
             // Written to the temp folder under the new item GUID, without extension. iconsize
@@ -1553,7 +1552,7 @@ namespace SolriTia.ClientUI
             {
                 if (lastTag.All(c => char.IsNumber(c)))
                 {
-                    tags = tags.Reverse().Skip(1).Reverse().ToArray();
+                    tags = Enumerable.Reverse(tags).Skip(1).Reverse().ToArray();
                 }
             }
             return tags.Aggregate((a, b) => a + b);
@@ -2183,7 +2182,7 @@ namespace SolriTia.ClientUI
                         List<DrawingPrimitiveBase> prims = null;
                         var returnstring = "";
 
-                        var signal = CrossSection.ReadShapesAndDrawingPrimitives(shortName, directory.FullName, parameters, false, true, null, ref shapes, ref prims, ref returnstring);
+                        var signal = CrossSection.ReadShapesAndDrawingPrimitives(shortName, directory.FullName, parameters, false, true, null, out shapes, out prims, out returnstring);
                         // A non-empty result is an error text. It is shown, but the image is still
                         // built from whatever primitives came back.
                         if (signal != "")
@@ -2211,7 +2210,7 @@ namespace SolriTia.ClientUI
                         d.Add("target", target);
                         // The path is returned at once. Writing the image is left to the queued
                         // doAddImagesToAlternatives action, which gets the drawing and the target.
-                        ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.doAddImagesToAlternatives, d));
+                        ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.csToPng, d));
                         return target;
 
                     }

@@ -13,15 +13,17 @@ using System.Linq;
 using SolriTia.ClientUI;
 using DaldeVo;
 using System.Collections.Generic;
-using ElreRia.ExtensionMethods;
 using System.Web.Script.Serialization;
+using MyLibrary;
 
 namespace SolriTia.ClientUI
 {
     public class UpdateManager
     {
         private static readonly ILog _log = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
-        public static string UPDATE_URL = "https://updates.example/php/updater/";
+        // The registry value update_url (beside data_path) points the updater at another server,
+        // e.g. http://127.0.0.1:8765/ for the web service's replacement.
+        public static string UPDATE_URL = RegistryHelpers.ReadRegistryValue(@"hkey_local_machine\SOFTWARE\SolriTia\SolriTia", "update_url", "https://updates.example/php/updater/") as string;
         public bool libraryUpdateCancelled;
         private FileDownloader filedownloader;
 
@@ -335,7 +337,7 @@ namespace SolriTia.ClientUI
             }
 
             string orguserName = "";
-            UserManagerHelpers.GetCurrentUser(ref orguserName);
+            UserManagerHelpers.GetCurrentUser(out orguserName);
 
             try
             {
@@ -636,7 +638,7 @@ namespace SolriTia.ClientUI
                 }
 
                 string userName = "";
-                UserManagerHelpers.GetCurrentUser(ref userName);
+                UserManagerHelpers.GetCurrentUser(out userName);
                 FileDownloader fd = new FileDownloader(SolriTiaVersion.GetVersionString());
                 if (fd.DownloadFileDirectly(apiadr + "/" + dir + "/versioninfo.xml", destPath)) return true;
 
@@ -672,7 +674,7 @@ namespace SolriTia.ClientUI
                 string destPath = FileHelpers.PathCombine(Helpers.GetPublicSolritiaDataFolderPath(), "LatestSoftwareVersion.xml");
 
                 string userName = "";
-                UserManagerHelpers.GetCurrentUser(ref userName);
+                UserManagerHelpers.GetCurrentUser(out userName);
                 FileDownloader fd = new FileDownloader(SolriTiaVersion.GetVersionString());
                 fd.DownloadFileDirectly(apiadr + "/solritia/versioninfo.xml", destPath);
                 if (System.IO.File.Exists(destPath))

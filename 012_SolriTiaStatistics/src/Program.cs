@@ -70,9 +70,9 @@ namespace SolriTia.Statistics
 
 						}).ToArray(); ;
 
-                        // This default is sent when GetCurrentUser leaves the ref value unchanged.
+                        // GetCurrentUser gives its own anonymous default when no user is signed in.
                         var email = "anonymous@auth.example";
-                        UserManagerHelpers.GetCurrentUser(ref email);
+                        UserManagerHelpers.GetCurrentUser(out email);
 
 						string versionString = SolriTiaVersion.GetVersionString();													
 

@@ -126,7 +126,7 @@ namespace SolriTia.WebLib
 
             #region browser init
 
-            _webBrowser = new ChromiumWebBrowser(@"https://www.solritia.com/library?cadplatform=1", null)
+            _webBrowser = new ChromiumWebBrowser(Properties.Settings.Default.WebAddress + @"/library?cadplatform=1", null)
             {
                 BrowserSettings =
                 {
@@ -289,7 +289,7 @@ namespace SolriTia.WebLib
             _insertReqArgs.StructuralType = ConstsAndEnums.StructuralTypes.SingleComponent;
             using (var client = new HttpClient())
             {
-                client.BaseAddress = new Uri("https://www.solritia.com");
+                client.BaseAddress = new Uri(Properties.Settings.Default.WebAddress);
 
                 var response = await client.GetAsync($"api/v1/suppliers/{_insertReqArgs.SupplierGUID}/items/{_insertReqArgs.ItemGUID}");
 

@@ -22,7 +22,10 @@ namespace ElreRia
                                 ChangeSoftwareSettings, RevitExtension_Insert, RevitExtension_Edit, RestartUI, Unhide, ShowSolriTiaLicense,
                                 CallCADExtension, DownloadAttachment, ActivateConfiguratorBrowser, HideConfiguratorBrowsers,
                                 ExecuteJSCodeInMainWindowBrowser,
-                                RevitExtension_SetShemaToElements
+                                RevitExtension_SetShemaToElements,
+                                Insert, NoGraphics, BOM,
+                                GroupButtonPressed, Back, ResizeBrowser, LibraryHTMLLoaded, OpenOpenCADExpress, enableBackButton, doInserBeamFamily, DeleteAllSavedConfigurations,
+                                Restart_ButtonsAndMenu, Callback
                               }
 
         /// <summary>

@@ -27,7 +27,14 @@ namespace ElreRia
         public enum AlternativeTypes { None, NativeType_, DxfFile, ShapeFile, RevitComponent, RevitProject, DMDFile,
                                             PYFile, RevitItemExtension, RevitSharedParametersTxt, RevitPropertySetTxt,
                                             PdfFile, DwgFile, File3D, SketchupFile, BcadItemExtension,TeklaCustomItem,
-                                            TeklaProfile, RevitTxt, ProductCard}
+                                            TeklaProfile, RevitTxt, ProductCard,
+                                            Attachment_CAD, Attachment_PDF, AutoCADDWG, AutoCADDXF, Autocad_Dwg, Autocad_Mvblock, CADData_Attachments, CADData_Buildup, CADData_BuildupAssembly, CADData_CreoParametric,
+                                            CADData_attachments, DWG, DWG_PDF, DataCADGeometry, DrawingImage, Dstv, Dxf, DynamoScript, ExportedArchicadListing, File,
+                                            File2d, FileBelowAboveM30, FileBelowM30, FilePropertyDrawing, FilePropertyDxf, GenericFile, IDW, IESDMD, IPT, Ifc,
+                                            InsertBcadItem, InsertRevitItem, InsertTeklaItem, Model3D, NavisworksTimeliner, ObjectMill, PDF, PDFFile, PDFFileMillDrawing, ProductCatalogCard,
+                                            PropertyPdf, RFA_PDF, Revit, RevitChart, RevitFamily, RevitItemDll, RevitPset, RevitSchedule, RevitTXT, Revit_Family,
+                                            SKP, Script, SketchUpModel, StorageFile, Svg, TKU_PDF, TXT_PDF, UEL_PDF, UNDEFINED, ZIP_RFA,
+                                            ZIP_RVT, ZIP_TFA }
 
 		/// <summary>
 		/// Maps a file-type key to an alternative type and structural type. Keys not listed, and
@@ -345,8 +352,9 @@ namespace ElreRia
         /// Flags values are distinct bits, but the code above only ever assigns a single value.
         /// </summary>
         [Flags]
-        public enum AlternativeFunctionalities { Open = 1, Insert = 2, Export = 4 }
-        public enum AlternativeCategories { None, PDF, DwgDxf, Revit, Tekla, BricsCAD }
+        public enum AlternativeFunctionalities { Open = 1, Insert = 2, Export = 4, Insertion = Insert, InsertionAttributes = 8, createWhenClicked = 16, openWhenClicked = 32 }
+        public enum AlternativeCategories { None, PDF, DwgDxf, Revit, Tekla, BricsCAD, AttachmentOrRevit, BIM, Brochure, CAD, OTHERS,
+                                            REVIT = Revit, DWG = DwgDxf, TEKLA = Tekla, BRICSCAD = BricsCAD, BCad = BricsCAD }
 
 		#region Attributes
 		public string Text { get; set; }

@@ -25,7 +25,8 @@ namespace ElreRia
             {
                 LockedFile,
                 LockedDllFile,
-                Other
+                Other,
+                Checksums_are_wrong
             }
 
             public ECause Cause;
@@ -44,13 +45,15 @@ namespace ElreRia
             SolriTiaPATFile,
             AppearanceFolder,
             BrandsFolder,
-            CategoriesFolder
+            CategoriesFolder,
+            Products
         }
 
         public enum PageURLs
         {
             URLTroubleshooting,
-            URLPrivacyPolicy
+            URLPrivacyPolicy,
+            DownloadingProductsHelp
         }
         public enum WebMethods
         {
@@ -66,7 +69,11 @@ namespace ElreRia
             DownloadsAddress,
             RegisterDatabase,
             LoggerAPI,
-            LoggerAPI2
+            LoggerAPI2,
+            LOGS,
+            DownloadSupplier,
+            LatestSoftwareVersion,
+            SolriTiaWebService
         }
 
         public static string AssemblyDirectory
@@ -877,6 +884,19 @@ namespace ElreRia
             return GetPublicDataFolderPath("SolriTia", "SolriTia");
         }
 
+        /// <summary>
+        /// Splits a value such as "12.5mm" into its unit's multiplier to metres (1 when the unit is not
+        /// a length), the number and the unit: (0.001, 12.5, "mm"). A value without a number gives 0.
+        /// </summary>
+        public static Tuple<double, double, string> getUnitMultiplyer(string value)
+        {
+            var match = System.Text.RegularExpressions.Regex.Match(value.Trim(), @"^([-+]?[0-9]*[.,]?[0-9]+)\s*(.*)$");
+            double number = match.Success ? double.Parse(match.Groups[1].Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture) : 0;
+            string unit = match.Success ? match.Groups[2].Value.Trim() : value.Trim();
+            double multiplier = unit == "mm" ? 0.001 : unit == "cm" ? 0.01 : unit == "dm" ? 0.1 : unit == "km" ? 1000 : 1;
+            return new Tuple<double, double, string>(multiplier, number, unit);
+        }
+
         public static string GetPublicDMDFolderPath()
         {
             return GetPublicDataFolderPath("SolriTia", "DMD");
@@ -1132,6 +1152,9 @@ namespace ElreRia
                     break;
                 case MaterialsPaths.CategoriesFolder:
                     resultPath = FileHelpers.PathCombine(materialsFolderPath, "Categories");
+                    break;
+                case MaterialsPaths.Products:
+                    resultPath = FileHelpers.PathCombine(materialsFolderPath, "Products");
                     break;
             }
 
@@ -2001,7 +2024,9 @@ namespace ElreRia
         /// <returns></returns>
         public static bool GetAddressFile()
         {
-            string serveraddress = "www.solritia.example";
+            // The registry value address_server (beside data_path) points the client at another
+            // server, e.g. http://127.0.0.1:8765 for the web service's replacement.
+            string serveraddress = RegistryHelpers.ReadRegistryValue(@"hkey_local_machine\SOFTWARE\SolriTia\SolriTia", "address_server", "https://www.solritia.example") as string;
             string filename = "Addresses.xml";
 
             // In test mode the test addresses file is downloaded, but it is stored under the same
@@ -2011,7 +2036,7 @@ namespace ElreRia
                 filename = "Addressestest.xml";
             }
 
-            string addressesallstring = @"https://" + serveraddress + "/" + filename;
+            string addressesallstring = serveraddress + "/" + filename;
             string addressesdestpath = GetAddressesFilePath();
 
             FileDownloader fileDownloader = new FileDownloader(SolriTiaVersion.GetVersionString());

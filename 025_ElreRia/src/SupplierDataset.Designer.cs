@@ -5540,6 +5540,8 @@ namespace ElreRia {
             
             private global::System.Data.DataColumn columnHideProperty;
             
+            private global::System.Data.DataColumn columnItemGUID;
+            
             public OverriddenPropertyValuesDataTable() {
                 this.TableName = "OverriddenPropertyValues";
                 this.BeginInit();
@@ -5589,6 +5591,12 @@ namespace ElreRia {
                 }
             }
             
+            public global::System.Data.DataColumn ItemGUIDColumn {
+                get {
+                    return this.columnItemGUID;
+                }
+            }
+            
             public int Count {
                 get {
                     return this.Rows.Count;
@@ -5632,6 +5640,7 @@ namespace ElreRia {
                 this.columnNotInheriting = base.Columns["NotInheriting"];
                 this.columnLanguages = base.Columns["Languages"];
                 this.columnHideProperty = base.Columns["HideProperty"];
+                this.columnItemGUID = base.Columns["ItemGUID"];
             }
             
             private void InitClass() {
@@ -5649,6 +5658,8 @@ namespace ElreRia {
                 base.Columns.Add(this.columnLanguages);
                 this.columnHideProperty = new global::System.Data.DataColumn("HideProperty", typeof(bool), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.columnHideProperty);
+                this.columnItemGUID = new global::System.Data.DataColumn("ItemGUID", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnItemGUID);
             }
             
             protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
@@ -5780,6 +5791,24 @@ namespace ElreRia {
             
             public bool IsHidePropertyNull() {
                 return this.IsNull(this.tableOverriddenPropertyValues.HidePropertyColumn);
+            }
+            
+            public string ItemGUID {
+                get {
+                    try {
+                        return ((string)(this[this.tableOverriddenPropertyValues.ItemGUIDColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'ItemGUID\' in table \'OverriddenPropertyValues\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableOverriddenPropertyValues.ItemGUIDColumn] = value;
+                }
+            }
+            
+            public bool IsItemGUIDNull() {
+                return this.IsNull(this.tableOverriddenPropertyValues.ItemGUIDColumn);
             }
         }
         

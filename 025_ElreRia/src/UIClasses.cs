@@ -8,6 +8,7 @@ namespace ElreRia
         None,
         Documents,
         SavedConfigurations,
-        Configurator
+        Configurator,
+        NotDefined
     }
 }

@@ -1,0 +1,15 @@
+// Plain stand-in for the AutoCAD host program's .NET API, written from this project's calls (015): a
+// palette set, which keeps whether it is visible. It shows nothing.
+using System;
+
+namespace Autodesk.AutoCAD.Windows
+{
+    public class PaletteSet
+    {
+        public PaletteSet(string name, string cmd, Guid toolID)
+        {
+        }
+
+        public bool Visible { get; set; }
+    }
+}
