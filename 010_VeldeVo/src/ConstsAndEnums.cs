@@ -134,7 +134,15 @@ namespace VeldeVo
             CurtainMullion = CurtainWallMullion,
             Single = Component,
             COLUMN = Column,
-            SingleComponent = Component
+            SingleComponent = Component,
+            // Revit item kinds (002): a family instance is a component; a schedule is the Shedule value.
+            FamilyInstance = Component,
+            Schedule = Shedule,
+            Furniture = 36,
+            UserInterface = 37,
+            AnnotationSymbol = 38,
+            Specialty = 39,
+            Unspecified = 40
         }
 
         // How a property value is shown on an item page (PropertyValues.UIEditingMode).
@@ -161,7 +169,10 @@ namespace VeldeVo
             SoftInsulation,
             WaterInsulation,
             SoilFill,
-            Gravel
+            Gravel,
+            Hollow,
+            EPS,
+            MineralWool
 
         }
         public enum HorizontalAlignment

@@ -6,6 +6,7 @@ using ZwSoft.Windows;
 using System.Collections.Generic;
 using SolriTia.Logger;
 using VeldeVo;
+using ElreRia;
 
 namespace ObteNor
 {

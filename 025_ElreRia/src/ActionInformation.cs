@@ -25,7 +25,10 @@ namespace ElreRia
                                 RevitExtension_SetShemaToElements,
                                 Insert, NoGraphics, BOM,
                                 GroupButtonPressed, Back, ResizeBrowser, LibraryHTMLLoaded, OpenOpenCADExpress, enableBackButton, doInserBeamFamily, DeleteAllSavedConfigurations,
-                                Restart_ButtonsAndMenu, Callback
+                                Restart_ButtonsAndMenu, Callback,
+                                // The Revit plug-in's (002) queue of work for Idling, and its calls to the main window.
+                                update_suppliers, update_fisp_info, InsertRequest, EditRequest, Modeltransfer_Request, Store_fisp,
+                                set_Qs_focus, ShowToastNotification
                               }
 
         /// <summary>

@@ -46,7 +46,11 @@ namespace System.Windows.Media
         public SolidColorBrush(Color color) { Color = color; }
         public Color Color { get; set; }
     }
-    public static class Brushes { public static SolidColorBrush Transparent { get { return new SolidColorBrush(Colors.Transparent); } } }
+    public static class Brushes
+    {
+        public static SolidColorBrush Transparent { get { return new SolidColorBrush(Colors.Transparent); } }
+        public static SolidColorBrush Black { get { return new SolidColorBrush(Colors.Black); } }
+    }
 
     public class FontFamily
     {
@@ -56,6 +60,7 @@ namespace System.Windows.Media
 
     public class Typeface
     {
+        public Typeface(string typefaceName) : this(new FontFamily(typefaceName), FontStyles.Normal, new FontWeight(), new FontStretch()) { }
         public Typeface(FontFamily fontFamily, FontStyle style, FontWeight weight, FontStretch stretch)
         {
             FontFamily = fontFamily;
@@ -66,12 +71,16 @@ namespace System.Windows.Media
     }
 
     /// <summary>
-    /// Measures the text with System.Drawing in the typeface's family, scaled to emSize.
+    /// Measures the text with System.Drawing in the typeface's family, scaled to emSize; its outline
+    /// comes from System.Drawing too (Geometry.FromText).
     /// </summary>
     public class FormattedText
     {
         public FormattedText(string textToFormat, CultureInfo culture, FlowDirection flowDirection, Typeface typeface, double emSize, Brush foreground)
         {
+            _text = textToFormat;
+            _typeface = typeface;
+            _emSize = emSize;
             const float fMeasureSize = 100f;
             Drawing.FontStyle eStyle = typeface.Style.Value == 0 ? Drawing.FontStyle.Regular : Drawing.FontStyle.Italic;
             using (Drawing.Bitmap oBitmap = new Drawing.Bitmap(1, 1))
@@ -83,7 +92,11 @@ namespace System.Windows.Media
                 Height = oFont.GetHeight(oGraphics) * emSize / fMeasureSize;
             }
         }
+        readonly string _text;
+        readonly Typeface _typeface;
+        readonly double _emSize;
         public double Width { get; }
         public double Height { get; }
+        public Geometry BuildGeometry(Point origin) { return Geometry.FromText(_text, _typeface, _emSize, origin); }
     }
 }

@@ -9,6 +9,12 @@ namespace System.Windows
 {
     public class FrameworkElement { }
 
+    // Empty, so that a class holding a window or the application in a field loads (021's Program);
+    // no window is shown and no application runs.
+    public class Window : FrameworkElement { }
+
+    public class Application { }
+
     public enum MessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 }
 
     public static class MessageBox
@@ -17,6 +23,21 @@ namespace System.Windows
         {
             Console.Error.WriteLine(messageBoxText);
             return MessageBoxResult.OK;
+        }
+
+        public static MessageBoxResult Show(string messageBoxText, string caption)
+        {
+            return Show(messageBoxText);
+        }
+
+        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button)
+        {
+            return Show(messageBoxText);
+        }
+
+        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon)
+        {
+            return Show(messageBoxText);
         }
     }
 }

@@ -1,0 +1,113 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Xml.Linq;
+using BricscadApp;
+using ElreRia;
+using Microsoft.Win32;
+using ProdLib_BcadExtension;
+using VeldeVo;
+using Xunit;
+using Application = Bricscad.ApplicationServices.Application;
+using Document = Bricscad.ApplicationServices.Document;
+
+namespace SolriTia_BcadExtension.Tests
+{
+    /// <summary>
+    /// The host's part, as the BricsCAD example program plays it: a data folder (through the
+    /// registry value the setup program writes) with two installed suppliers, one drawing, the
+    /// plug-in started and its first Idle run. SolriTia.IPCProcess.exe is a script beside it that
+    /// writes down its arguments.
+    /// </summary>
+    public class BricsCADSession : IDisposable
+    {
+        const string Key = @"SOFTWARE\SolriTia\SolriTia";
+        public readonly string DataFolder = Path.Combine(Path.GetTempPath(), "BcadTests_" + Guid.NewGuid().ToString("N"));
+        readonly string _previousDataPath = RegistryHelpers.ReadRegistryValue(@"hkey_local_machine\" + Key, "data_path", null) as string;
+        public readonly ApplicationClass App = new ApplicationClass();
+        public readonly string IpcArgs = Path.Combine(AppContext.BaseDirectory, "SolriTia.IPCProcess.exe.args");
+
+        public BricsCADSession()
+        {
+            Directory.CreateDirectory(DataFolder);
+            SetDataPath(DataFolder);
+            Helpers.UseWorkingFolder = false;
+            var solritia = new SolriTiaDataset();
+            solritia.Suppliers.AddSuppliersRow("sup-b", "Acme Steel Doors", 0, "", "", false, "", (int)ConstsAndEnums.CADSoftware.BricsCAD, "", "", "", "", "", "en", "", "", "", "", "", 0, "", true, "", 0, 0, "", "");
+            solritia.Suppliers.AddSuppliersRow("sup-a", "Bolt", 1, "", "", false, "", (int)ConstsAndEnums.CADSoftware.AutoCAD, "", "", "", "", "", "en", "", "", "", "", "", 0, "", true, "", 0, 0, "", "");
+            solritia.WriteXml(Helpers.GetSolriTiaDatasetPath());
+            var installed = new InstalledSuppliersDataset();
+            installed.InstalledSuppliers.AddInstalledSuppliersRow("i1", "sup-b", 0, "", 0, true, "", "");
+            installed.InstalledSuppliers.AddInstalledSuppliersRow("i2", "sup-a", 1, "", 0, true, "", "");
+            installed.WriteXml(Helpers.GetInstalledSuppliersDatasetPath());
+
+            string recorder = Path.Combine(AppContext.BaseDirectory, "SolriTia.IPCProcess.exe");
+            File.Delete(IpcArgs);
+            File.WriteAllText(recorder, "#!/bin/sh\necho \"$@\" > \"" + IpcArgs + "\"\n");
+            Process.Start("chmod", "+x \"" + recorder + "\"").WaitForExit();
+
+            Application.Version = "22.1.0";
+            Application.MainWindow.Handle = new IntPtr(77);
+            Document = new Document(new Teigha.DatabaseServices.Database());
+            Application.DocumentManager.Add(Document);
+            App.Initialize();
+            Application.RaiseIdle();
+        }
+
+        public Document Document { get; }
+
+        static void SetDataPath(string path)
+        {
+            using (var key = Registry.LocalMachine.CreateSubKey(Key))
+            {
+                if (path == null)
+                    key.DeleteValue("data_path", false);
+                else
+                    key.SetValue("data_path", path);
+            }
+        }
+
+        public void Dispose()
+        {
+            SetDataPath(_previousDataPath);
+            try { Directory.Delete(DataFolder, true); } catch (IOException) { }
+        }
+    }
+
+    public class BcadTests : IClassFixture<BricsCADSession>
+    {
+        readonly BricsCADSession _session;
+
+        public BcadTests(BricsCADSession session)
+        {
+            _session = session;
+        }
+
+        [Fact]
+        public void Startup_WritesAndLoadsTheMenuOfBricsCADSuppliers()
+        {
+            MenuGroup group = ((ComApplication)Application.AcadApplication).MenuGroups.Cast<MenuGroup>().Single();
+            Assert.Equal(Path.Combine(Helpers.GetPublicDMDFolderPath(), "prodlib4bcad.cui"), group.MenuFileName);
+            XDocument cui = XDocument.Load(group.MenuFileName);
+            XElement macro = cui.Descendants("MenuMacro").Single();
+            Assert.Equal("prodlib_acme_steel_doors", (string)macro.Attribute("UID"));
+            Assert.Equal("^c^c_PRODLIB_SHOWUI sup-b", macro.Descendants("Command").Single().Value);
+            Assert.Equal("Launch Acme Steel Doors User Interface", macro.Descendants("HelpString").Single().Value);
+            Assert.Equal("Acme\nSteel Doors", cui.Descendants("PopMenuItem").Single().Element("NameRef").Value);
+        }
+
+        [Fact]
+        public void ShowUI_StartsTheIPCProcessForTheMainWindowOfThisHost()
+        {
+            _session.Document.Editor.Input.Enqueue("sup-b");
+            // The command then waits for the window process to answer, which the recorder never does.
+            new Thread(() => { try { _session.App.PRODLIB_SHOWUI(); } catch (Exception) { } }) { IsBackground = true }.Start();
+            for (int waited = 0; !File.Exists(_session.IpcArgs) && waited < 20000; waited += 100)
+                Thread.Sleep(100);
+            Thread.Sleep(200);
+            Assert.Matches("^/ClientPipe=Client(\\w{32}) /ServerPipe=Server\\1 /ClientProcessId=" + Process.GetCurrentProcess().Id + " /ClientWindowHwnd=77 /App=MainWindow\n$", File.ReadAllText(_session.IpcArgs));
+        }
+    }
+}
