@@ -102,6 +102,7 @@ namespace SolriTia.ClientUI
           case ActionInformation.Actions.HideLoadingMessage:
             TextBlock_Loading.Visibility = System.Windows.Visibility.Hidden;
             break;
+          case ActionInformation.Actions.RecomputeDMD: // ObjectForScripting.recomputeDMD: the selected item again, its DMD recomputed
           case ActionInformation.Actions.Back:
             setSelectedItem(s.SupplierGUID, s.SelectedItemGUID, false, false, "", "", false, true);
             break;

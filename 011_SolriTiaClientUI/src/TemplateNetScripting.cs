@@ -952,7 +952,7 @@ namespace SolriTia.ClientUI
             data.Add("alt", alternative);
             data.Add("pvals", propertyvaluesCat);
             // The alternative and the values travel under the keys "alt" and "pvals".
-            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.doInserBeamFamily, data));
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.InsertItemWithPropertyValues, data));
         }
 
         public void dragAndDrop(String values, String categoryGUID, String itemref, String logitemguid = "")

@@ -69,6 +69,7 @@ namespace SolriTia.ClientUI
                 return false;
             }
             string responseFromServer2 = new System.IO.StreamReader(response.GetResponseStream()).ReadToEnd();
+            response.Close(); // frees the connection for the downloads below (Mono keeps it until then)
             
             FileCollectionIntegrityInfo collectionInfo = new JavaScriptSerializer().Deserialize<FileCollectionIntegrityInfo>(responseFromServer2);
 
@@ -141,6 +142,7 @@ namespace SolriTia.ClientUI
                 return false;
             }
             string responseFromServer = new System.IO.StreamReader(response.GetResponseStream()).ReadToEnd();
+            response.Close(); // frees the connection for the downloads below (Mono keeps it until then)
 
             FileIntegrityInfo info = new JavaScriptSerializer().Deserialize<FileIntegrityInfo>(responseFromServer);
 
@@ -200,6 +202,7 @@ namespace SolriTia.ClientUI
                 return false;
             }
             string responseFromServer2 = new System.IO.StreamReader(response.GetResponseStream()).ReadToEnd();
+            response.Close(); // frees the connection for the downloads below (Mono keeps it until then)
 
             FileCollectionIntegrityInfo collectionInfo = new JavaScriptSerializer().Deserialize<FileCollectionIntegrityInfo>(responseFromServer2);
 

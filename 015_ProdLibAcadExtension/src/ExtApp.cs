@@ -22,13 +22,13 @@ using System.Data;
 using ElreRia;
 
 using SolriTia.Logger;
-using VeldeVo.ConstsAndEnums;
+using static VeldeVo.ConstsAndEnums;
 using DaldeVo;
 
 
 namespace ProdLib_AcadExtension
 {
-	public class ExtApp
+	public class ExtApp : IExtensionApplication
 	{
 		private const string appText = "ProdLib";
 		private const string appDesc = "ProdLib";
@@ -175,7 +175,7 @@ namespace ProdLib_AcadExtension
 					{
 						if (suppliersRow.IsCADPlatformsNull() || (suppliersRow.CADPlatforms & 1) == 0)
 							continue;
-						ImageSource supplierSmallLogoBitmap = Helpers.GetSupplierSmallLogoImage(suppliersRow.GUID).ImageToImageSource();
+						ImageSource supplierSmallLogoBitmap = UIHelpers.ImageToImageSource(Helpers.GetSupplierSmallLogoImage(suppliersRow.GUID));
 
 						RibbonMenuItem item1 = new RibbonMenuItem();
 						item1.Id = "ribbonMenuItemID_" + suppliersRow.Name;

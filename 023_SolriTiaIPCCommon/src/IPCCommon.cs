@@ -675,7 +675,7 @@ namespace SolriTia.IPCCommon
         private const int SC_CLOSE = 0xF060;
 
         // Use the same root folder as the .dll is in
-        private string _exeFilePath = @"SolriTia.IPCProcess\bin\SolriTia.IPCProcess.exe";
+        private string _exeFilePath = Path.Combine("SolriTia.IPCProcess", "bin", "SolriTia.IPCProcess.exe");
         public string ExeFilePath
         {
             get

@@ -62,7 +62,8 @@ namespace SolriTia.IPCCommon
             // Skips the remote call when no process runs, and returns true in every case.
             if (IPCManager.IsServerProcessRunning(IPCWrapper_WebLib.AppId))
             {
-                IPCWrapper.MakeCallNoArg(IPCWrapper_WebLib.AppId, RemoteTypeName, "CloseLastInstance");
+                // The web window closes as a form does (WebLibForm has no CloseLastInstance).
+                IPCWrapper.MakeCallNoArg(IPCWrapper_WebLib.AppId, RemoteTypeName, "Close");
                 // Stops the process only after the remote close request has been sent.
                 IPCManager.StopServerProcess(IPCWrapper_WebLib.AppId);
             }

@@ -34,7 +34,7 @@ namespace ElreRia
                                             InsertBcadItem, InsertRevitItem, InsertTeklaItem, Model3D, NavisworksTimeliner, ObjectMill, PDF, PDFFile, PDFFileMillDrawing, ProductCatalogCard,
                                             PropertyPdf, RFA_PDF, Revit, RevitChart, RevitFamily, RevitItemDll, RevitPset, RevitSchedule, RevitTXT, Revit_Family,
                                             SKP, Script, SketchUpModel, StorageFile, Svg, TKU_PDF, TXT_PDF, UEL_PDF, UNDEFINED, ZIP_RFA,
-                                            ZIP_RVT, ZIP_TFA }
+                                            ZIP_RVT, ZIP_TFA, ParameterFile, IFC }
 
 		/// <summary>
 		/// Maps a file-type key to an alternative type and structural type. Keys not listed, and

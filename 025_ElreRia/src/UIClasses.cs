@@ -9,6 +9,7 @@ namespace ElreRia
         Documents,
         SavedConfigurations,
         Configurator,
-        NotDefined
+        NotDefined,
+        Size
     }
 }

@@ -1,6 +1,6 @@
 // Plain stand-in for the AutoCAD host program's .NET API, written from this project's calls (015): the
-// application with its documents, idle event and version. The host example program fills in what a
-// running host would (documents, version, the command in progress) and raises Idle.
+// application with its documents, main window, idle event and version. The host example program fills in
+// what a running host would (documents, version, the command in progress) and raises Idle.
 using System;
 using System.Collections.Generic;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -11,6 +11,8 @@ namespace Autodesk.AutoCAD.ApplicationServices
     public static class Application
     {
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
+
+        public static Windows.Window MainWindow { get; } = new Windows.Window();
 
         /// <summary>Host side: set by the host example.</summary>
         public static Version Version { get; set; }
@@ -93,9 +95,26 @@ namespace Autodesk.AutoCAD.ApplicationServices
         /// <summary>Host side: the strings sent to the command line, in order, for the host to run.</summary>
         public Queue<string> StringsToExecute { get; } = new Queue<string>();
 
+        public DocumentLock LockDocument()
+        {
+            return new DocumentLock();
+        }
+
         public void SendStringToExecute(string command, bool activate, bool wrapUpInactiveDoc, bool echoCommand)
         {
             StringsToExecute.Enqueue(command);
+        }
+    }
+
+    /// <summary>The stand-in runs one command at a time, so a lock has nothing to hold off.</summary>
+    public sealed class DocumentLock : IDisposable
+    {
+        internal DocumentLock()
+        {
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

@@ -1,11 +1,14 @@
 // Plain stand-in for the AutoCAD host program's .NET API, written from this project's calls (015): a
-// drawing database that holds the objects added to it (block references, registered application names)
-// with their extended data, and transactions that close what they opened and, when aborted, erase what
-// was added under them.
+// drawing database that holds the objects added to it (blocks, block references, registered application
+// names) with their extended data, and transactions that close what they opened and, when aborted, erase
+// what was added under them. It reads no drawing files: DxfIn and ReadDwgFile only check that the file is
+// there, so a drawing read in stays empty.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
@@ -66,6 +69,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public ObjectId ObjectId { get; internal set; }
 
+        public Database Database { get; internal set; }
+
         /// <summary>True while the object is new or opened by a transaction that has not ended.</summary>
         public bool IsReadEnabled
         {
@@ -83,17 +88,87 @@ namespace Autodesk.AutoCAD.DatabaseServices
             get { return _xdata == null ? null : new ResultBuffer(_xdata.ToArray()); }
             set { _xdata = value == null ? null : new List<TypedValue>(value.values); }
         }
+
+        /// <summary>A copy that is in no database yet, with the same values and extended data.</summary>
+        internal virtual DBObject Copy()
+        {
+            var copy = (DBObject)MemberwiseClone();
+            copy.ObjectId = new ObjectId();
+            copy.Database = null;
+            copy.open = true;
+            copy.erased = false;
+            copy._xdata = _xdata == null ? null : new List<TypedValue>(_xdata);
+            return copy;
+        }
     }
 
-    public class BlockReference : DBObject
+    public class Entity : DBObject
     {
-        /// <summary>Host side.</summary>
-        public BlockReference(string blockName)
+        internal ObjectId ownerId;
+
+        /// <summary>The name of the block (or space) that holds the entity; null while it is in none.</summary>
+        public string BlockName
         {
-            BlockName = blockName;
+            get { return ownerId.IsValid ? ((SymbolTableRecord)ownerId.Object).Name : null; }
+        }
+    }
+
+    public class BlockReference : Entity
+    {
+        private DynamicBlockReferencePropertyCollection _properties = new DynamicBlockReferencePropertyCollection();
+
+        public BlockReference(Point3d position, ObjectId blockTableRecord)
+        {
+            Position = position;
+            BlockTableRecord = blockTableRecord;
         }
 
-        public string BlockName { get; }
+        public ObjectId BlockTableRecord { get; }
+        public Point3d Position { get; set; }
+
+        /// <summary>Radians about the Z axis.</summary>
+        public double Rotation { get; set; }
+
+        public void TransformBy(Matrix3d transform)
+        {
+            Position = Position.TransformBy(transform);
+            Rotation += transform.RotationAboutZ;
+        }
+
+        /// <summary>A reference starts with no dynamic properties; it is dynamic once one is added.</summary>
+        public DynamicBlockReferencePropertyCollection DynamicBlockReferencePropertyCollection
+        {
+            get { return _properties; }
+        }
+
+        public bool IsDynamicBlock
+        {
+            get { return _properties.Count > 0; }
+        }
+
+        /// <summary>The copy has the position, rotation and extended data, but no dynamic properties.</summary>
+        internal override DBObject Copy()
+        {
+            var copy = (BlockReference)base.Copy();
+            copy._properties = new DynamicBlockReferencePropertyCollection();
+            return copy;
+        }
+    }
+
+    public class DynamicBlockReferenceProperty
+    {
+        public DynamicBlockReferenceProperty(string propertyName, object value)
+        {
+            PropertyName = propertyName;
+            Value = value;
+        }
+
+        public string PropertyName { get; }
+        public object Value { get; set; }
+    }
+
+    public class DynamicBlockReferencePropertyCollection : List<DynamicBlockReferenceProperty>
+    {
     }
 
     public delegate void ObjectEventHandler(object sender, ObjectEventArgs e);
@@ -108,27 +183,69 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public DBObject DBObject { get; }
     }
 
-    public class Database
+    public class Database : IDisposable
     {
-        /// <summary>Host side: a database with an empty registered application table.</summary>
-        public Database()
+        /// <summary>Every database starts with a block table holding the model space, and an empty
+        /// registered application table; the two flags are not used.</summary>
+        public Database(bool buildDefaultDrawing, bool noDocument)
         {
             TransactionManager = new TransactionManager();
-            RegAppTableId = Add(new RegAppTable(this));
+            var blockTable = new BlockTable();
+            BlockTableId = AddObject(blockTable);
+            CurrentSpaceId = blockTable.Add(new BlockTableRecord { Name = "*Model_Space" });
+            RegAppTableId = AddObject(new RegAppTable());
         }
 
         public TransactionManager TransactionManager { get; }
+        public ObjectId BlockTableId { get; }
+        public ObjectId CurrentSpaceId { get; }
         public ObjectId RegAppTableId { get; }
 
         public event ObjectEventHandler ObjectAppended;
 
-        /// <summary>Host side: adds an object, as the host's own commands do, and raises ObjectAppended.</summary>
-        public ObjectId Add(DBObject obj)
+        public void DxfIn(string fileName, string logFilename)
         {
+            CheckFile(fileName);
+        }
+
+        public void ReadDwgFile(string fileName, FileShare fileSharing, bool allowCPConversion, string password)
+        {
+            CheckFile(fileName);
+        }
+
+        /// <summary>Defines a block of that name holding copies of the model space of the given database,
+        /// and returns its id. A block that already has the name is kept as it is.</summary>
+        public ObjectId Insert(string blockName, Database dataBase, bool preserveSourceDatabase)
+        {
+            var blockTable = (BlockTable)BlockTableId.Object;
+            if (blockTable.Has(blockName))
+                return blockTable[blockName];
+
+            var block = new BlockTableRecord { Name = blockName };
+            blockTable.Add(block);
+            foreach (ObjectId id in (BlockTableRecord)dataBase.CurrentSpaceId.Object)
+                block.AppendEntity((Entity)id.Object.Copy());
+            return block.ObjectId;
+        }
+
+        /// <summary>The stand-in holds nothing outside managed memory, so there is nothing to release.</summary>
+        public void Dispose()
+        {
+        }
+
+        internal ObjectId AddObject(DBObject obj)
+        {
+            obj.Database = this;
             obj.ObjectId = ObjectId.Register(obj);
             TransactionManager.Top?.created.Add(obj);
             ObjectAppended?.Invoke(this, new ObjectEventArgs(obj));
             return obj.ObjectId;
+        }
+
+        private static void CheckFile(string fileName)
+        {
+            if (!File.Exists(fileName))
+                throw new InvalidOperationException("Cannot read " + fileName);
         }
     }
 
@@ -215,30 +332,74 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    public class RegAppTableRecord : DBObject
+    public class SymbolTableRecord : DBObject
     {
         public string Name { get; set; }
     }
 
-    public class RegAppTable : DBObject
+    public class SymbolTable : DBObject
     {
-        private readonly Database _database;
-        private readonly List<RegAppTableRecord> _records = new List<RegAppTableRecord>();
-
-        internal RegAppTable(Database database)
-        {
-            _database = database;
-        }
+        private readonly List<SymbolTableRecord> _records = new List<SymbolTableRecord>();
 
         public bool Has(string name)
         {
-            return _records.Any(r => !r.erased && r.Name == name);
+            return Find(name) != null;
         }
 
-        public ObjectId Add(RegAppTableRecord record)
+        public ObjectId this[string name]
+        {
+            get
+            {
+                SymbolTableRecord record = Find(name);
+                if (record == null)
+                    throw new InvalidOperationException("No record is named " + name);
+                return record.ObjectId;
+            }
+        }
+
+        public ObjectId Add(SymbolTableRecord record)
         {
             _records.Add(record);
-            return _database.Add(record);
+            return Database.AddObject(record);
+        }
+
+        private SymbolTableRecord Find(string name)
+        {
+            return _records.FirstOrDefault(r => !r.erased && r.Name == name);
+        }
+    }
+
+    public class RegAppTable : SymbolTable
+    {
+    }
+
+    public class RegAppTableRecord : SymbolTableRecord
+    {
+    }
+
+    public class BlockTable : SymbolTable
+    {
+    }
+
+    public class BlockTableRecord : SymbolTableRecord, IEnumerable<ObjectId>
+    {
+        private readonly List<Entity> _entities = new List<Entity>();
+
+        public ObjectId AppendEntity(Entity entity)
+        {
+            entity.ownerId = ObjectId;
+            _entities.Add(entity);
+            return Database.AddObject(entity);
+        }
+
+        public IEnumerator<ObjectId> GetEnumerator()
+        {
+            return _entities.Where(e => !e.erased).Select(e => e.ObjectId).ToList().GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 

@@ -55,11 +55,12 @@ namespace System.Windows.Media
     {
         public new Enumerator GetEnumerator() { return new Enumerator { _items = base.GetEnumerator() }; }
 
-        public struct Enumerator
+        public struct Enumerator : IDisposable
         {
             internal List<Geometry>.Enumerator _items;
             public Geometry Current { get { return _items.Current; } }
             public bool MoveNext() { return _items.MoveNext(); }
+            public void Dispose() { }
         }
     }
 
@@ -80,11 +81,12 @@ namespace System.Windows.Media
     {
         public new Enumerator GetEnumerator() { return new Enumerator { _items = base.GetEnumerator() }; }
 
-        public struct Enumerator
+        public struct Enumerator : IDisposable
         {
             internal List<PathSegment>.Enumerator _items;
             public PathSegment Current { get { return _items.Current; } }
             public bool MoveNext() { return _items.MoveNext(); }
+            public void Dispose() { }
         }
     }
 

@@ -3,6 +3,12 @@
 namespace System.Windows.Controls
 {
     public enum Orientation { Horizontal, Vertical }
+
+    // Empty, so that a class holding a page or a tab control in a field loads (002's ApplicationClass and
+    // its panel page); no page is shown.
+    public class Page : FrameworkElement { }
+
+    public class TabControl : FrameworkElement { }
 }
 
 namespace System.Windows

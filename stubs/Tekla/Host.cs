@@ -44,6 +44,16 @@ namespace Tekla.Structures
 
         /// <summary>Host side: the objects inserted into drawings, in order.</summary>
         public static List<object> DrawingObjects { get; set; } = new List<object>();
+
+        /// <summary>Host side: Tekla Structures closes, and tells the handlers registered through Model.Events.</summary>
+        public static void Exit()
+        {
+            Running = false;
+            if (Exited != null)
+                Exited();
+        }
+
+        internal static event Action Exited;
     }
 
     public static class TeklaStructuresInfo

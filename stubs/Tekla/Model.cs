@@ -28,6 +28,20 @@ namespace Tekla.Structures.Model
         }
     }
 
+    // The host's events: a TeklaStructuresExit handler is called when the host closes
+    // (TeklaStructuresHost.Exit), once Register has been called.
+    public class Events
+    {
+        public delegate void TeklaStructuresExitDelegate();
+
+        public event TeklaStructuresExitDelegate TeklaStructuresExit;
+
+        public void Register()
+        {
+            TeklaStructuresHost.Exited += () => TeklaStructuresExit?.Invoke();
+        }
+    }
+
     public class ModelInfo
     {
         public string ModelPath { get; set; }

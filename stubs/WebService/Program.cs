@@ -8,6 +8,7 @@
 //                                             Suppliers/{s}/SupplierData.xml under the folder
 //   GET  /GetDatabase?supplierguid=           Suppliers/{s}[/workingfolder]/SupplierData.xml, each file's
 //                                             MD5Hash computed from the file under .../Files/<folders>/
+//                                             (SolriTia: SolriTiaData.xml; /downloads/prodlib/prodlibdatahash.txt is its MD5)
 //   GET  /DownloadSupplier, /GetFile, /SolriTiaWebService?supplierguid=&fileguid=   that file
 //   GET  /RegisterUser?email=&supplier=       appended to received/RegisterUser.jsonl (so is each
 //                                             GetDatabase&storeversion=true, to received/storeversion.jsonl)
@@ -73,6 +74,8 @@ namespace SolriTia.WebService
             { "GET /standalone_materials_updater_version/getfile.php", c => ServeUpdaterFile(c, "standalone_materials_updater_version") },
             { "GET /standalone_classifications_updater/getclassificationhash.php", c => SendJson(c, new { path = "ClassificationData.xml", hash = Sha256(Path.Combine(_root, "standalone_classifications_updater", "ClassificationData.xml")) }) },
             { "GET /standalone_classifications_updater/getclassifications.php", c => SendFile(c, Path.Combine(_root, "standalone_classifications_updater", "ClassificationData.xml")) },
+            // 014 UpdateChecker: the MD5 of SolriTiaData.xml as /GetDatabase?supplierguid=SolriTia serves it (it has no Files rows).
+            { "GET /downloads/prodlib/prodlibdatahash.txt", c => Reply(c, 200, string.Concat(System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(XDocument.Load(Path.Combine(_root, "SolriTiaData.xml")).ToString())).Select(b => b.ToString("x2")))) },
         };
 
         static int Main(string[] args)
@@ -160,7 +163,8 @@ namespace SolriTia.WebService
         static void ServeSupplierDatabase(HttpListenerContext context)
         {
             var folder = SupplierFolder(context);
-            var path = Path.Combine(folder, "SupplierData.xml");
+            // The main dataset (supplierguid=SolriTia) lies beside Suppliers/, as on the client (025 Helpers.GetDatabaseFile).
+            var path = context.Request.QueryString["supplierguid"] == "SolriTia" ? Path.Combine(_root, "SolriTiaData.xml") : Path.Combine(folder, "SupplierData.xml");
             if (!File.Exists(path))
             {
                 Reply(context, 404, "No such supplier");

@@ -12,7 +12,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using ElreRia;
 using MelsaZa;
-using ProdLib;
 using SolriTia.IPCCommon;
 using VeldeVo;
 using System.Globalization;
@@ -252,7 +251,7 @@ namespace BriteRia
         
         public static void queue_window_OnCADEXtensionRequested(object sender, CADRequestEventArgs e)
         {
-            ApplicationClass.ProcessActions.Enqueue(new ActionInformation(null, ActionInformation.Actions.CADExtension, e));
+            ApplicationClass.ProcessActions.Enqueue(new ActionInformation(null, ActionInformation.Actions.Modeltransfer_Request, e));
 
         }
 
@@ -340,7 +339,7 @@ namespace BriteRia
             }
 
             //Else return the custom control by the supplier name
-            return "CustomCtrl_%CustomCtrl_%ProdLib%Libraries%" + supplierName;
+            return "CustomCtrl_%CustomCtrl_%SolriTia%Libraries%" + supplierName;
 
         }
 
@@ -497,7 +496,7 @@ namespace BriteRia
 
         protected void queue_window_OnInsertRequested(object sender, InsertRequestEventArgs e)
         {
-            ApplicationClass.ProcessActions.Enqueue(new ActionInformation(null, ActionInformation.Actions.InsertRequested, e));
+            ApplicationClass.ProcessActions.Enqueue(new ActionInformation(null, ActionInformation.Actions.InsertRequest, e));
 
         }
 

@@ -9,7 +9,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using ElreRia;
 using BriteRia.RevitAddInUtility;
-using BriteRia.ElementServicesNS;
 using RevitUtilsUI;
  
 namespace BriteRia

@@ -26,6 +26,7 @@ using Path = System.IO.Path;
 using RibbonPanel = Autodesk.Revit.UI.RibbonPanel;
 using StackPanel = Autodesk.Revit.UI.RibbonPanel;
 using TextBox = Autodesk.Revit.UI.TextBox;
+using CADPlatforms = VeldeVo.ConstsAndEnums.CADSoftware;
 
 namespace BriteRia
 {
@@ -365,11 +366,11 @@ namespace BriteRia
                                             if (existingItemsCustomLib.FirstOrDefault(x => x.Name == foundsuppliersrow.Name) == null)    //Only add the button if it is not already there.
                                             {
                                                 // Centralized custom libraries are offset by the
-                                                // number of local ones, so their command class names
-                                                // do not collide. For example, with 3 local
-                                                // libraries, a row with Index 2 uses
-                                                // CommandClassCL5.
-                                                AddNewButton(foundsuppliersrow, ribbonPanel_CustomSuppliers, assemblyfile, "https://www.objectcatalog.example", "BriteRia.CommandClassCL", countcustomlibsCADSpecific);
+                                                // number of local ones, as the command reads them
+                                                // back, so their command class names do not
+                                                // collide. For example, with 3 local libraries, a
+                                                // row with Index 2 uses CommandClassCL5.
+                                                AddNewButton(foundsuppliersrow, ribbonPanel_CustomSuppliers, assemblyfile, "https://www.objectcatalog.example", "BriteRia.CommandClassCL", Pcustom.Suppliers.Count);
                                             }
                                         }
                                     }
@@ -393,10 +394,10 @@ namespace BriteRia
                 ex.ToString();
             }
 
-            // Without a "Libraries" panel the method returns before the Idling handler is
-            // reattached. This means application_Idling stops running for the rest of the session.
             if (ribbonPanel_Companies == null)
             {
+                if (app != null)
+                    app.Idling += new EventHandler<IdlingEventArgs>(application_Idling);
                 return success;
             }
 
@@ -643,7 +644,7 @@ namespace BriteRia
                         if (AbstractCommandClass._currentCommandClassInstance is EditCommandClass)
                             ((EditCommandClass)AbstractCommandClass._currentCommandClassInstance).window_OnEditRequested(null, process.InsertRequestEventArgs);
                         break;
-                    case ActionInformation.Actions.Restart_Revit_UI:
+                    case ActionInformation.Actions.RestartUI:
                         {
                             try
                             {
@@ -860,6 +861,10 @@ namespace BriteRia
             _ribbonPanel_LibraryManager = application.CreateRibbonPanel(_tabName, _tabName);
 
             CreateLibraryManagerButton(_ribbonPanel_LibraryManager, resMan, ContextualHelp);
+            CreateOnlineSearchButton(_ribbonPanel_LibraryManager, resMan, ContextualHelp);
+            CreateDockableLibraryManagerButton(_ribbonPanel_LibraryManager, resMan, ContextualHelp);
+            // The panel is registered once Revit has started, with the UIApplication of the started host.
+            application.ControlledApplication.ApplicationInitialized += (sender, e) => RegisterDockableManager(new UIApplication((Autodesk.Revit.ApplicationServices.Application)sender));
 
             // This must run before isBuildUpInstalled is read below, because the flag is set while
             // the buttons are built.

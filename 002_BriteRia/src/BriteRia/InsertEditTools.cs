@@ -14,8 +14,7 @@ using Autodesk.Revit.DB.Analysis;
 using Autodesk.Revit.ApplicationServices ;
 using VelleTra ;
 using ElreRia ;
-using ElreRia.Alternative;
-using ElreRia.DatabaseSchema;
+using static ElreRia.Alternative;
 using System.Data;
 using RevitUtils;
 using RevitUtilsUI;
@@ -2029,7 +2028,7 @@ namespace BriteRia
                     return;
                 }
 
-                _instance = new InsertEditTools(acc.UIDoc, acc.CommandData, accSupp?._supplierDataset, accSupp?._solritiadataset);
+                _instance = new InsertEditTools(acc.UIDoc, acc.CommandData, accSupp?._supplierDataset, accSupp?._prodlibdataset);
 
                 acc.CommandData.Application.Application.DocumentChanged += new EventHandler<Autodesk.Revit.DB.Events.DocumentChangedEventArgs>(ApplicationClass.applicationOnDocumentChanged);
 
@@ -2096,7 +2095,7 @@ namespace BriteRia
                 AbstractCommandClassForSupplier accSupp = acc as AbstractCommandClassForSupplier;
                 if (_instance == null)
                 {
-                    _instance = new InsertEditTools(acc.UIDoc, acc.CommandData, accSupp?._supplierDataset, accSupp?._solritiadataset);                   
+                    _instance = new InsertEditTools(acc.UIDoc, acc.CommandData, accSupp?._supplierDataset, accSupp?._prodlibdataset);                   
                 }
 
                 List<ElementId> newaddedelements = ApplicationClass.GetAddedElementsIds();

@@ -27,7 +27,7 @@ namespace BriteRia
         public void RefreshContent(bool changed = false)
         {
             List<ProdL.SupplierList> panels = null;
-            panels = ProdL.Generator.GeneratePanels(ProdL.PanelSettings.ThemeColors.Light, ConstsAndEnums.CADSoftware.Revit);
+            panels = ProdL.Generator.GeneratePanels(ProdL.PanelSettings.ThemeColors.kRevit, ConstsAndEnums.CADSoftware.Revit);
             if (panels == null) { return; }
 
             // Tabs go on the shared MainDockableWindow instance, not necessarily this one.
@@ -74,7 +74,7 @@ namespace BriteRia
             if(e.CommandArgs != "")
             {
                 ApplicationClass.MainDockableWindow._tcSuppliersTab.Items.Clear();
-                var panel = ProdL.Generator.GenerateSearchResults(ProdL.PanelSettings.ThemeColors.Light, ConstsAndEnums.CADSoftware.Revit);
+                var panel = ProdL.Generator.GenerateSearchResults(ProdL.PanelSettings.ThemeColors.kRevit, ConstsAndEnums.CADSoftware.Revit);
                 AddEventTriggers(panel);
 
                 TabItem titem = new TabItem();

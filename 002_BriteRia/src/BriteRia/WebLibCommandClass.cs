@@ -124,7 +124,7 @@ namespace BriteRia
         }
 
         _commandClass.HideWebLib();
-        ApplicationClass.ProcessActions.Enqueue(new ActionInformation(null, ActionInformation.Actions.RevIt_AfterGetSingleElement, args));
+        ApplicationClass.ProcessActions.Enqueue(new ActionInformation(null, ActionInformation.Actions.InsertRequest, args));
 			}
       catch (Exception ex)
       {

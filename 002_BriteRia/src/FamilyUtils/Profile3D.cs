@@ -3,7 +3,6 @@ namespace FamilyUtils
     using System;
     using System.Linq;
     using System.Collections.Generic;
-    using SolriTiaExstensions;
     using RevitUtils;
     using Autodesk.Revit.DB;
 

@@ -1,0 +1,234 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using BIM.IFC.Export.UI;
+using ElreRia;
+using VeldeVo;
+using VelleTra;
+using Xunit;
+
+namespace BriteRia.Tests
+{
+    // A supplier's extensions as the plug-in loads them from a DLL: the CAD extension and the annotate
+    // extension (Update Hatches). They note what they were handed.
+    public class TestExtension : ICADExtension
+    {
+        public string Execute(object commanddata, string parameters)
+        {
+            return parameters + " for Revit " + ((ExternalCommandData)commanddata).Application.Application.VersionNumber;
+        }
+    }
+
+    public class TestAnnotateExtension : IAnnotateExtension
+    {
+        public static AnnotateEventArgs Annotated;
+
+        public string Execute(object commanddata, EventArgs e)
+        {
+            Annotated = (AnnotateEventArgs)e;
+            return "";
+        }
+    }
+
+    class Pane : IDockablePaneProvider
+    {
+        public void SetupDockablePane(DockablePaneProviderData data) { }
+    }
+
+    public class BriteRiaTests : IClassFixture<RevitSession>
+    {
+        readonly RevitSession _session;
+
+        public BriteRiaTests(RevitSession session)
+        {
+            _session = session;
+        }
+
+        RibbonPanel Panel(string name)
+        {
+            return _session.Controlled.RibbonTabs["SolriTia"].Single(p => p.Name == name);
+        }
+
+        static IEnumerable<string> Commands(RibbonPanel panel)
+        {
+            return panel.GetItems().Select(i => ((PushButton)i).ClassName);
+        }
+
+        // A supplier command as a button press leaves it, handed the UI's requests from then on.
+        CommandClass3 StartSupplierCommand()
+        {
+            var command = new CommandClass3();
+            command.SetCommandEntryPoint(new ExternalCommandData(_session.UIApplication));
+            AbstractCommandClass._currentCommandClassInstance = command;
+            return command;
+        }
+
+        // The main window's callback, as the IPC wrapper raises it, then the host's idle time.
+        void Request(AbstractCommandClassForSupplier command, string handler, EventArgs e)
+        {
+            typeof(AbstractCommandClassForSupplier).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static)
+                .Invoke(command, new object[] { null, e });
+            // Revit idles again and again; each pass handles one queued action.
+            do _session.Controlled.RaiseIdling(); while (RevitSession.ProcessActions.Count > 0);
+        }
+
+        InsertRequestEventArgs Args(string file, ConstsAndEnums.StructuralTypes type)
+        {
+            string path = Path.Combine(_session.DataFolder, file);
+            File.WriteAllText(path, "");
+            return new InsertRequestEventArgs { FullFilename = path, TypeName = Path.GetFileNameWithoutExtension(file), SupplierGUID = "sup-a", ItemGUID = "item-1",
+                StructuralType = type, PropertyValueInfos = new Dictionary<string, PropertyValueInfo>(), AttachementName = "" };
+        }
+
+        [Fact]
+        public void Startup_BuildsTheRibbonFromTheInstalledSuppliers()
+        {
+            Assert.Equal(new[] { "BriteRia.LibraryManagerCommandClass", "BriteRia.WebLibCommandClass", "BriteRia.ShowHideDockableWindow", "BriteRia.CommandClass5", "BriteRia.AnnotateCommandClass" },
+                Commands(Panel("SolriTia")));
+            // Only Revit suppliers get a button; the command class carries the supplier's index.
+            Assert.Equal(new[] { "BriteRia.CommandClass3" }, Commands(Panel("Libraries")));
+            Assert.Equal(new[] { "BriteRia.CommandClassCL1" }, Commands(Panel("My libraries")));
+            Assert.Equal(new[] { "BriteRia.EditCommandClass" }, Commands(Panel("Edit")));
+            Assert.True(UpdaterRegistry.IsUpdaterRegistered(new ElementUpdater(_session.Controlled.ActiveAddInId).GetUpdaterId()));
+        }
+
+        [Fact]
+        public void InsertRequest_RunsInIdling_PlacesTheFamilyAndMarksThePlacedInstance()
+        {
+            var command = StartSupplierCommand();
+            Request(command, "queue_window_OnInsertRequested", Args("Door 900.rfa", ConstsAndEnums.StructuralTypes.FamilyInstance));
+
+            var symbol = (FamilySymbol)_session.UIApplication.ActiveUIDocument.RequestedPlacement;
+            Assert.Equal("Door 900", symbol.Name);
+            using (var placing = new Transaction(_session.Document, "place"))
+            {
+                placing.Start();
+                new FamilyInstance(_session.Document, symbol);
+                placing.Commit();
+            }
+            _session.Controlled.RaiseIdling();
+
+            FamilyInstance placed = new FilteredElementCollector(_session.Document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Single(i => i.Symbol == symbol);
+            var schema = new SchemaDbObject();
+            Assert.True(schema.Load(placed));
+            Assert.Equal("sup-a", schema.SupplierGuid);
+            Assert.Null(command._insertInProgress);
+        }
+
+        [Fact]
+        public void InsertRequest_CopiesTheSchedulesOfAProjectFile()
+        {
+            InsertRequestEventArgs args = Args("Schedules.rvt", ConstsAndEnums.StructuralTypes.Schedule);
+            var source = new Document(_session.Application, args.FullFilename);
+            new ViewSchedule(source) { Name = "Door schedule" };
+            new ViewDrafting(source) { Name = "Legend" };
+
+            Request(StartSupplierCommand(), "queue_window_OnInsertRequested", args);
+
+            Assert.Equal(new[] { "Door schedule" }, new FilteredElementCollector(_session.Document).OfClass(typeof(ViewSchedule)).Select(v => v.Name));
+            Assert.DoesNotContain(source, _session.Application.Documents);
+        }
+
+        [Fact]
+        public void InsertRequest_SetsTheSharedParameterFileAndTheIfcPropertySets()
+        {
+            InsertRequestEventArgs parameters = Args("Shared parameters.txt", ConstsAndEnums.StructuralTypes.Unspecified);
+            parameters.AlternativeType = Alternative.AlternativeTypes.ParameterFile;
+            _session.Application.SharedParametersFilename = "";
+            Request(StartSupplierCommand(), "queue_window_OnInsertRequested", parameters);
+            Assert.Equal(parameters.FullFilename, _session.Application.SharedParametersFilename);
+
+            InsertRequestEventArgs ifc = Args("Psets.txt", ConstsAndEnums.StructuralTypes.Unspecified);
+            ifc.AlternativeType = Alternative.AlternativeTypes.IFC;
+            Request(StartSupplierCommand(), "queue_window_OnInsertRequested", ifc);
+            Assert.True(IFCExportConfiguration.GetInSession().ExportUserDefinedPsets);
+            Assert.Equal(ifc.FullFilename, IFCExportConfiguration.GetInSession().ExportUserDefinedPsetsFileName);
+        }
+
+        [Fact]
+        public void CADExtension_RunsTheSuppliersExtensionWithTheCommandData()
+        {
+            var call = new ExtensionCallData { DllFilePath = typeof(TestExtension).Assembly.Location, Parameters = "stair" };
+            Assert.Equal("stair for Revit 2023", AbstractCommandClassForSupplier.launchCADExtension(new ExternalCommandData(_session.UIApplication), call));
+
+        }
+
+        [Fact]
+        public void WindowRequests_AreQueuedUnderTheNamesTheIdlingHandlerTakes()
+        {
+            // Handled in Idling: a CAD-extension call, and a UI restart that posts the supplier's button command
+            // (found through MelsaZa's panel lists, which need WPF, so not followed further here).
+            RevitSession.ProcessActions.Clear();
+            AbstractCommandClassForSupplier.queue_window_OnCADEXtensionRequested(null, new CADRequestEventArgs());
+            typeof(AbstractCommandClassForSupplier).GetMethod("window_OnRestartUI", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(new CommandClass3(), new object[] { null, new RestartUIEventArgs { SupplierGUID = "sup-a", SupplierName = "Acme Doors" } });
+            Assert.Equal(new[] { ActionInformation.Actions.Modeltransfer_Request, ActionInformation.Actions.RestartUI }, RevitSession.ProcessActions.Select(a => a.Action).ToArray());
+            RevitSession.ProcessActions.Clear();
+        }
+
+        [Fact]
+        public void UpdateHatches_HandsTheSuppliersItemsInTheViewToItsAnnotateExtension()
+        {
+            string supplierData = Helpers.GetSupplierDatasetPath("sup-a");
+            File.WriteAllText(supplierData, "<SupplierDataset><Supplier><GUID>sup-a</GUID></Supplier>"
+                + "<Files><GUID>f1</GUID><Filename>" + Path.GetFileName(typeof(TestExtension).Assembly.Location) + "</Filename><FolderGUID>" + Path.GetDirectoryName(typeof(TestExtension).Assembly.Location) + "</FolderGUID></Files>"
+                + "<CADExtensions><Name>AnnotateExtensionForRevit</Name><FileGUID>f1</FileGUID></CADExtensions></SupplierDataset>");
+            var family = new Family(_session.Document) { Name = "Panel" };
+            var symbol = new FamilySymbol(family) { Name = "Panel 600" };
+            SchemaDbObject.CreateSupplierItemSchema(Args("Panel.rfa", ConstsAndEnums.StructuralTypes.FamilyInstance)).Save(symbol);
+            var instance = new FamilyInstance(_session.Document, symbol);
+
+            var command = (IExternalCommand)Activator.CreateInstance(typeof(CommandClass).Assembly.GetType("BriteRia.AnnotateCommandClass"));
+            Assert.Equal(Result.Succeeded, _session.Run(command));
+            Assert.Contains(instance.Id.IntegerValue, TestAnnotateExtension.Annotated.ElementsIds);
+            Assert.Same(_session.Document.ActiveView, TestAnnotateExtension.Annotated.View);
+        }
+
+        [Fact]
+        public void LibraryManager_StartsTheManagerBesideThePlugIn()
+        {
+            string folder = Path.Combine(Path.GetDirectoryName(new Uri(typeof(CommandClass).Assembly.CodeBase).LocalPath), "SolriTia.Application");
+            Directory.CreateDirectory(folder);
+            string exe = Path.Combine(folder, "SolriTia Manager.exe"), started = exe + ".started";
+            File.Delete(started);
+            File.WriteAllText(exe, "#!/bin/sh\npwd > '" + started + "'\n");
+            if (Path.DirectorySeparatorChar == '/')
+                Process.Start("chmod", "+x \"" + exe + "\"").WaitForExit();
+
+            Assert.Equal(Result.Succeeded, _session.Run(new LibraryManagerCommandClass()));
+            for (int waited = 0; !File.Exists(started) && waited < 10000; waited += 100)
+                Thread.Sleep(100);
+            Thread.Sleep(200);
+            Assert.Equal(folder, File.ReadAllText(started).Trim());
+        }
+
+        [Fact]
+        public void ShowHidePanel_TogglesTheRegisteredPane()
+        {
+            var id = new DockablePaneId(new Guid("{D67C470F-57A2-464F-9EE6-2317EE1DD814}"));
+            _session.UIApplication.RegisterDockablePane(id, "SolriTia Panel", new Pane());
+            Assert.Equal(Result.Succeeded, _session.Run(new ShowHideDockableWindow()));
+            Assert.True(_session.UIApplication.GetDockablePane(id).IsShown());
+            _session.Run(new ShowHideDockableWindow());
+            Assert.False(_session.UIApplication.GetDockablePane(id).IsShown());
+        }
+
+        [Fact]
+        public void Shutdown_UnregistersTheUpdater()
+        {
+            var ui = new UIControlledApplication(_session.UIApplication, new AddInId(Guid.NewGuid()));
+            var app = (IExternalApplication)Activator.CreateInstance(RevitSession.AppType);
+            UpdaterId id = new ElementUpdater(ui.ActiveAddInId).GetUpdaterId();
+            app.OnStartup(ui);
+            Assert.True(UpdaterRegistry.IsUpdaterRegistered(id));
+            Assert.Equal(Result.Succeeded, app.OnShutdown(ui));
+            Assert.False(UpdaterRegistry.IsUpdaterRegistered(id));
+        }
+    }
+}

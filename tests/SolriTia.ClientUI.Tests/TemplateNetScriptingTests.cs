@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Web.Script.Serialization;
+using ElreRia;
+using SolriTia.TemplateEngine.Models;
+using VeldeVo;
+using Xunit;
+
+namespace SolriTia.ClientUI.Tests
+{
+    /// <summary>
+    /// The templateNet bridge (TemplateNetScripting) as the page calls it, for the parts that run
+    /// without the main window: the template pages from pagedef.json, the category page data and
+    /// the alternatives of a category.
+    /// </summary>
+    [Collection("Machine")]
+    public class TemplateNetScriptingTests
+    {
+        readonly Machine _m;
+        readonly TemplateNetScripting _tns;
+
+        public TemplateNetScriptingTests(Machine machine)
+        {
+            _m = machine;
+            var edits = new PropertyValues();
+            edits["cat_root"] = new Dictionary<string, string> { { Helpers.ModifyParameterName("Width"), "150" } };
+            _tns = new TemplateNetScripting(new CADData(), new LibrarySettings(), edits, ConstsAndEnums.CADSoftware.Revit, 2024, new UserSettings());
+            _tns.setSimpleSupplierGUID("sup2");
+        }
+
+        [Fact]
+        public void TemplatePagesAreReadFromTheSuppliersPagedefJson()
+        {
+            var pagedef = Helpers.GetSupplierPageDefFile("sup2");
+            Assert.Null(_tns.getPageDefinitionAsTPD());
+            Assert.Empty(_tns.getPageDefinitionAsLT().TemplatePageDefinition);
+
+            Directory.CreateDirectory(Path.GetDirectoryName(pagedef));
+            File.WriteAllText(pagedef, "{\"TemplatePageDefinition\":[{\"Name\":\"Front\",\"pageType\":\"category\",\"layout\":\"grid\",\"nodeGUID\":\"cat_root\",\"modules\":{\"header\":\"logo\"}}]}");
+            var page = _tns.getPageDefinitionAsTPD().Single();
+            Assert.Equal(new[] { "category", "grid", "cat_root", "logo" }, new[] { page.pageType, page.layout, page.nodeGUID, page.modules["header"] });
+            Assert.Equal("Front", _tns.getPageDefinitionAsLT().TemplatePageDefinition.Single().Name);
+            File.Delete(pagedef);
+        }
+
+        [Fact]
+        public void ACategoryPageCarriesItsChildrenAndTheUsersValuesAndItsItemsAlternatives()
+        {
+            var ds = new SupplierDataset();
+            ds.ReadXml(new StringReader("<SupplierDataset>" +
+                "<Supplier><GUID>sup2</GUID><Name>Supplier 2</Name></Supplier>" +
+                Category("cat_root", "") + Category("cat_child", "cat_root") + Category("cat_other", "") +
+                Item("item1", "cat_root") + Item("item2", "cat_child") +
+                "<Properties><GUID>prop_w</GUID><Name>Width</Name><PropertyTypeGUID>pt_dim</PropertyTypeGUID><ValueTypeGUID>valuetype_string</ValueTypeGUID><UnitGUID>unit_mm</UnitGUID><UnitTypeGUID></UnitTypeGUID></Properties>" +
+                "<PropertyValues><GUID>pv1</GUID><ParentGUID>cat_root</ParentGUID><PropertyGUID>prop_w</PropertyGUID><Value>100</Value><UIEditingMode>0</UIEditingMode><CADPlatforms>0</CADPlatforms><NotInheritable>false</NotInheritable><IsProjectProperty>false</IsProjectProperty></PropertyValues>" +
+                "</SupplierDataset>"));
+            var solritia = new SolriTiaDataset();
+            solritia.Units.Rows.Add("unit_mm", "mm", "0,001");
+            solritia.PropertyTypes.Rows.Add("pt_dim", "Dimensions", 1);
+            _tns.setSupplierDataset(ds);
+            _tns.setSolriTiaDataset(solritia);
+
+            var front = new JavaScriptSerializer().Deserialize<CategoryTemplate>(_tns.getSupplierFrontpage());
+            Assert.Equal(new[] { "cat_root", "cat_other" }, front.ChildCategories.Select(c => c.GUID));
+
+            var page = new JavaScriptSerializer().Deserialize<CategoryTemplate>(_tns.getSupplierCategory("cat_root"));
+            Assert.Equal("cat_child", page.ChildCategories.Single().GUID);
+            Assert.Equal("item1", page.ChildItems.Single().GUID);
+            Assert.Equal("100", page.PropertyValues.Single().Value);
+            var width = page.PropertyValueInfos.First().propertyValueInfos.Single();
+            Assert.Equal(new[] { "Width", "150" }, new[] { width.PropertyName, width.FinalValue });
+
+            // The alternatives of the category's own items only, once the last request has answered.
+            _tns.alternatives.AddRange(new[] { new Alternative { ItemGUID = "item1" }, new Alternative { ItemGUID = "item2" }, null });
+            Assert.Single(new JavaScriptSerializer().Deserialize<List<Alternative>>(_tns.pollAlternativesFilterByCategory("cat_root")));
+            _tns.alternativeRequestId++;
+            Assert.Equal("", _tns.pollAlternativesFilterByCategory("cat_root"));
+        }
+
+        static string Category(string guid, string parent)
+        {
+            return "<Categories><GUID>" + guid + "</GUID><Name>" + guid + "</Name>" + (parent == "" ? "" : "<ParentCategoryGUID>" + parent + "</ParentCategoryGUID>") +
+                "<Index>0</Index><CADPlatforms>0</CADPlatforms><IsDivider>false</IsDivider></Categories>";
+        }
+
+        static string Item(string guid, string parent)
+        {
+            return "<Items><GUID>" + guid + "</GUID><Name>" + guid + "</Name><ParentCategoryGUID>" + parent + "</ParentCategoryGUID><Index>0</Index><CADPlatforms>0</CADPlatforms></Items>";
+        }
+    }
+}

@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Linq;
+using ElreRia;
+using VeldeVo;
+using Xunit;
+
+namespace SolriTia.ClientUI.Tests
+{
+    /// <summary>
+    /// 011 UpdateManager against the web service's replacement. The library update
+    /// (UpdateSupplierDatabase) and the setup download (DownloadAndInstallLatestSetup) open WPF
+    /// windows first, which Mono cannot: their server calls are made here through the methods they
+    /// call, with the requests they build.
+    /// </summary>
+    [Collection("Machine")]
+    public class UpdateManagerTests
+    {
+        readonly Machine _m;
+
+        public UpdateManagerTests(Machine machine)
+        {
+            _m = machine;
+            _m.TakeRequests();
+        }
+
+        [Fact]
+        public void WebUIClassificationsAndMaterialsAreFetchedWhereTheirChecksumDiffers()
+        {
+            string v = SolriTiaVersion.GetVersionString();
+            _m.WriteWeb("standalone_file_updater_version/" + v + "/webUI/index.html", "new page");
+            _m.WriteWeb("standalone_file_updater_version/" + v + "/webUI/js/app.js", "same script");
+            _m.WriteWeb("standalone_classifications_updater/ClassificationData.xml", "<Classifications />");
+            _m.WriteWeb("standalone_materials_updater_version/" + v + "/Products/p1.xml", "<Product />");
+            Directory.CreateDirectory(Path.Combine(_m.Data, "webUI", "js"));
+            File.WriteAllText(Path.Combine(_m.Data, "webUI", "index.html"), "old page"); // its checksum is wrong
+            File.WriteAllText(Path.Combine(_m.Data, "webUI", "js", "app.js"), "same script");
+
+            var testmode = Path.Combine(_m.Data, "testmode.txt");
+            File.WriteAllText(testmode, "");
+            Assert.False(UpdateManager.updateDataFiles());
+            Assert.Empty(_m.TakeRequests());
+            File.Delete(testmode);
+
+            Assert.True(UpdateManager.updateDataFiles());
+            Assert.Equal("new page", File.ReadAllText(Path.Combine(_m.Data, "webUI", "index.html")));
+            Assert.Equal("<Classifications />", File.ReadAllText(Path.Combine(_m.Data, "ClassificationData.xml")));
+            Assert.Equal("<Product />", File.ReadAllText(Path.Combine(_m.Data, "Materials", "Products", "p1.xml")));
+            var downloads = _m.TakeRequests().Where(r => r.Contains("getfile.php") || r.Contains("getclassifications.php")).ToArray();
+            Assert.Equal(3, downloads.Length);
+            Assert.Contains(downloads, r => r.Contains("index.html"));
+            Assert.DoesNotContain(downloads, r => r.Contains("app.js"));
+
+            // All files now match their checksums: nothing is fetched again.
+            Assert.True(UpdateManager.updateDataFiles());
+            Assert.DoesNotContain(_m.TakeRequests(), r => r.Contains("getfile.php") || r.Contains("getclassifications.php"));
+        }
+
+        // CheckForSoftwareUpdates and DownloadAndInstallLatestSetup declare their WPF windows, so Mono
+        // compiles neither; the version file they read is fetched and read as 008 Desktop does.
+        [Fact]
+        public void TheLatestSoftwareVersionIsFetchedAndRead()
+        {
+            foreach (var dir in new[] { "solritia", "solritiax86" })
+                _m.WriteWeb("software/" + dir + "/versioninfo.xml", "<versioninfo><latestversion><buildnumber>4.2.0.0</buildnumber></latestversion></versioninfo>");
+
+            Assert.True(UpdateManager.GetSoftwareVersionFileFromServer());
+            Assert.Equal(new Version(4, 2, 0, 0), UpdateManager.GetSoftwareVersionFromFile());
+
+            foreach (var dir in new[] { "solritia", "solritiax86" })
+                _m.WriteWeb("software/" + dir + "/versioninfo.xml", "<versioninfo><latestversion><buildnumber>latest</buildnumber></latestversion></versioninfo>");
+            Assert.True(UpdateManager.GetSoftwareVersionFileFromServer());
+            Assert.Equal(new Version(0, 0), UpdateManager.GetSoftwareVersionFromFile());
+        }
+
+        [Fact]
+        public void ALibraryUpdateFetchesTheDatabaseAndTheFilesWhoseMD5Differs()
+        {
+            _m.WriteWeb("Suppliers/sup1/SupplierData.xml",
+                "<SupplierDataset><Supplier><GUID>sup1</GUID><Name>Supplier 1</Name></Supplier>" +
+                "<Folders><GUID>fold_a</GUID><Name>A</Name></Folders><Folders><GUID>fold_b</GUID><Name>B</Name><ParentFolderGUID>fold_a</ParentFolderGUID></Folders>" +
+                "<Files><GUID>file_pdf</GUID><Filename>doc.pdf</Filename><FolderGUID>fold_b</FolderGUID></Files>" +
+                "<Files><GUID>file_logo</GUID><Filename>logo.png</Filename><FolderGUID></FolderGUID></Files></SupplierDataset>");
+            _m.WriteWeb("Suppliers/sup1/Files/A/B/doc.pdf", "pdf 2");
+            _m.WriteWeb("Suppliers/sup1/Files/logo.png", "logo");
+            var files = Path.Combine(_m.Data, "Suppliers", "sup1", "Files");
+            Directory.CreateDirectory(Path.Combine(files, "A", "B"));
+            File.WriteAllText(Path.Combine(files, "A", "B", "doc.pdf"), "pdf 1");
+            File.WriteAllText(Path.Combine(files, "logo.png"), "logo");
+
+            // The metadata, as UpdateSupplierDatabase fetches it.
+            Helpers.DownloadSupplierDatabaseCheckFilesNotLocked("sup1", false, true, "tester@users.example", null);
+            var ds = new SupplierDataset();
+            ds.SafeReadXml(Helpers.GetSupplierDatasetPath("sup1"), ReadXmlExtension.Mode.MStreamEncoded);
+            Assert.Contains("\"supplier\":\"sup1\"", File.ReadAllText(Path.Combine(_m.Web, "received", "storeversion.jsonl")));
+
+            // The files whose MD5 differs from the database's, and their download.
+            var stale = ds.Files.Where(f => FileHelpers.GetMD5HashFromFile(Helpers.GetFullFilePathOnDisk(ds, f.GUID)) != f.MD5Hash).ToList();
+            Assert.Equal("file_pdf", stale.Single().GUID);
+            var path = Helpers.GetFullFilePathOnDisk(ds, "file_pdf");
+            var url = Helpers.GetWebAddress(Helpers.WebMethods.DownloadSupplier) + "?supplierguid=sup1&fileguid=file_pdf";
+            Assert.True(new FileDownloader(SolriTiaVersion.GetVersionString()).DownloadFile(url, path, false, "", null, ""));
+            Assert.Equal(stale.Single().MD5Hash, FileHelpers.GetMD5HashFromFile(path));
+            Assert.False(new FileDownloader(SolriTiaVersion.GetVersionString()).DownloadFile(url.Replace("file_pdf", "file_none"), path + "2", false, "", null, ""));
+
+            // Platforms the user has not installed are not downloaded; an unknown supplier has no database.
+            File.WriteAllText(Path.Combine(_m.Data, "Suppliers", "sup1", "InstalledPlatforms.txt"), "_acadRow false\n_revitRow true\n");
+            Assert.Equal(new[] { "_acadRow" }, Helpers.GetExcludedPlatforms("sup1"));
+            Assert.Throws<Exception>(() => Helpers.DownloadSupplierDatabaseCheckFilesNotLocked("nosuch", false, false, "", null));
+
+            // A supplier installed for the first time is registered for the user; one with BuildUp
+            // configurations updates BuildUp first.
+            Assert.True(UpdateManager.registerUserDatabase("tester%40users.example", "sup1"));
+            Assert.Contains("tester@users.example", File.ReadAllText(Path.Combine(_m.Web, "received", "RegisterUser.jsonl")));
+            Assert.False(UpdateManager.IsBuildUpEnabledSupplier("sup1"));
+            Directory.CreateDirectory(Path.Combine(files, "BuildUp"));
+            File.WriteAllText(Path.Combine(files, "BuildUp", "DefaultConfigurations.xml"), "");
+            Assert.True(UpdateManager.IsBuildUpEnabledSupplier("sup1"));
+        }
+    }
+}
