@@ -148,7 +148,7 @@ namespace SolriTia.Desktop
                 solritiaTarget = "solritiax86";
             }
 
-            string url = Helpers.GetWebAddress(Helpers.WebMethods.Online_SolriTiaSoftwareUpdates);
+            string url = Helpers.GetWebAddress(Helpers.WebMethods.LatestSoftwareVersion);
             if (url == "" || !SolriTia.ClientUI.UpdateManager.GetSoftwareVersionFileFromServer())
             {
                 MessageBox.Show("Could not load the new version", "SolriTia", MessageBoxButton.OK, MessageBoxImage.Error);

@@ -7,6 +7,7 @@ using FileDownloader = VeldeVo.FileDownloader;
 using ProdLibVersion = VeldeVo.SolriTiaVersion;
 using RegistryHelpers = VeldeVo.RegistryHelpers;
 using System.IO;
+using ElreRia;
 
 namespace UpdateChecker
 {
@@ -56,7 +57,7 @@ namespace UpdateChecker
         {
             try
             {
-                var webaddress = Helpers.GetWebAddress(Helpers.WebMethods.versionfile);
+                var webaddress = Helpers.GetWebAddress(Helpers.WebMethods.LatestSoftwareVersion);
                 // With no configured address, nothing is downloaded and the existing file stays in
                 // place.
                 if (webaddress == "")
@@ -64,12 +65,12 @@ namespace UpdateChecker
                     return;
                 }
                 var softwareFile = FileHelpers.PathCombine(Helpers.GetPublicSolritiaDataFolderPath(), "LatestSoftwareVersion.xml");
-                var downloaderName = "prodlib";
-                // On a 32-bit OS the version info comes from the prodlibx86 folder instead of
-                // prodlib.
+                var downloaderName = "solritia";
+                // On a 32-bit OS the version info comes from the solritiax86 folder instead of
+                // solritia.
                 if (!System.Environment.Is64BitOperatingSystem)
                 {
-                    downloaderName = "prodlibx86";
+                    downloaderName = "solritiax86";
                 }
                 FileDownloader downloader = new FileDownloader(ProdLibVersion.GetVersionString());
                 downloader.DownloadFileDirectly(webaddress + "/" + downloaderName + "/" + "versioninfo.xml", softwareFile);
@@ -85,12 +86,12 @@ namespace UpdateChecker
                 bool workFolder = false;
                 // The registry value must be an int; any other type makes the cast throw, which
                 // skips the whole check but still reports data files.
-                if ((int) RegistryHelpers.ReadRegistryValue("hkey_local_machine\\SOFTWARE\\ProdLib\\ProdLib", "download_workingfolder", 0) == 1)
+                if ((int) RegistryHelpers.ReadRegistryValue("hkey_local_machine\\SOFTWARE\\SolriTia\\SolriTia", "download_workingfolder", 0) == 1)
                 {
                     workFolder = true;
                 }
                 var userlevel = "";
-                UserManagerHelpers.GetCurrentUser(ref userlevel);
+                UserManagerHelpers.GetCurrentUser(out userlevel);
                 bool needRedownload = false;
                 var infoaddress = Helpers.GetSolriTiaDatasetPath();
                 if (!File.Exists(infoaddress))
@@ -99,7 +100,10 @@ namespace UpdateChecker
                 }
                 else
                 {
-                    var md5OnWeb = FileDownloader.DownloadFileContentAsString("https://www.vendor-downloads.example/downloads/prodlib/prodlibdatahash.txt");
+                    // The registry value downloads_server (beside data_path) points the hash file at
+                    // another server, e.g. the web service's replacement on this machine.
+                    var downloadsServer = RegistryHelpers.ReadRegistryValue(@"hkey_local_machine\SOFTWARE\SolriTia\SolriTia", "downloads_server", "https://www.vendor-downloads.example") as string;
+                    var md5OnWeb = FileDownloader.DownloadFileContentAsString(downloadsServer + "/downloads/prodlib/prodlibdatahash.txt");
                     var md5InPlace = FileHelpers.GetMD5HashFromFile(infoaddress);
                     // Any difference in the hash text, including case or trailing whitespace from
                     // the web file, counts as a mismatch and forces a download.
@@ -115,7 +119,7 @@ namespace UpdateChecker
                     // wrote it.
                     for (int i = 0; i < 5; i++)
                     {
-                        Helpers.GetDatabaseFile("ProdLib", "ProdLib", workFolder, true, userlevel, null, "");
+                        Helpers.GetDatabaseFile("SolriTia", "SolriTia", workFolder, true, userlevel, null, "");
                         var dataset = new ElreRia.SolriTiaDataset();
 
                         try

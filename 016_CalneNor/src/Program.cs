@@ -893,9 +893,8 @@ namespace CalneNor
                 foreach (string dirPath in softwareKey.GetSubKeyNames())
                 {
                     // Only keys shaped like "V21x64" count, meaning a leading "V" and a trailing
-                    // "x64". An empty key name would make Substring throw, and the outer catch
-                    // would then end the whole registration with false.
-                    if (dirPath.Substring(0, 1) != "V" || dirPath.Substring(dirPath.Length - 3) != "x64")
+                    // "x64", in any case, as the registry compares key names.
+                    if (!dirPath.StartsWith("V", StringComparison.OrdinalIgnoreCase) || !dirPath.EndsWith("x64", StringComparison.OrdinalIgnoreCase))
                     {
                         continue;
                     }
@@ -993,7 +992,7 @@ namespace CalneNor
 
                 foreach (string dirPath in sKey.GetSubKeyNames())
                 {
-                    if (dirPath.Substring(0, 1) != "V" || dirPath.Substring(dirPath.Length - 3) != "x64")
+                    if (!dirPath.StartsWith("V", StringComparison.OrdinalIgnoreCase) || !dirPath.EndsWith("x64", StringComparison.OrdinalIgnoreCase))
                     {
                         continue;
                     }
@@ -1370,7 +1369,7 @@ namespace CalneNor
                 foreach (FileInfo dirinfo in fileinfos)
                 {
                     DirectoryInfo currentdirinfo = dirinfo.Directory;
-                    DirectoryInfo selecteddirinfo = null;
+                    DirectoryInfo selecteddirinfo = currentdirinfo;
                     int i = 0;
                     // Walks up from each .apx file's folder until the ArchiCAD folder is reached
                     // and keeps the folder just below it. For example, <ArchiCAD>\Add-Ons\X\a.apx
@@ -1467,7 +1466,7 @@ namespace CalneNor
                 foreach (FileInfo dirinfo in fileinfos)
                 {
                     DirectoryInfo currentdirinfo = dirinfo.Directory;
-                    DirectoryInfo selecteddirinfo = null;
+                    DirectoryInfo selecteddirinfo = currentdirinfo;
                     int i = 0;
                     do
                     {

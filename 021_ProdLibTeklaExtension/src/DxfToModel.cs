@@ -2,7 +2,6 @@ using netDxf.Entities;
 using netDxf.Header;
 using VeldeVo;
 using VeldeVo.Drawing;
-using VeldeVo.Controls;
 using Tekla.Structures.Geometry3d;
 using ProdLib_TeklaExtension;
 using Tekla.Structures.Model.UI;
@@ -182,8 +181,9 @@ namespace ProdLib_TeklaExtension
 								arc2.CenterPoint = new Point2D(arc1.Center.X, arc1.Center.Y);
 								arc2.Radius = arc1.Radius;
 								arc2.IsLeftTurn = arc1.IsCounterclockwise;
-								arc2.StartAngle = arc1.StartAngle;
-								arc2.EndAngle = arc1.EndAngle;
+								// netDxf gives degrees, DrawingArc takes radians.
+								arc2.StartAngle = arc1.StartAngle / 180 * Math.PI;
+								arc2.EndAngle = arc1.EndAngle / 180 * Math.PI;
 								path2.Edges.Add(arc2);
 							}
 							break;

@@ -10,7 +10,6 @@ using Control = System.Windows.Forms.Control;
 using SolriTia.ClientUI;
 using VeldeVo;
 using VeldeVo.CommandLine;
-using VeldeVo.Controls;
 using ProdLib_TeklaExtension;
 using Tekla.Structures;
 using Tekla.Structures.Drawing;
@@ -110,6 +109,11 @@ namespace ProdLib_TeklaExtension
 					throw new Exception("Tekla Structures is not running.");
 				}
 
+				// Quit as soon as Tekla Structures closes, not only at the next timer tick.
+				Events teklaEvents = new Events();
+				teklaEvents.TeklaStructuresExit += Events_TeklaStructuresExit;
+				teklaEvents.Register();
+
 				// Note: The first parameter MUST be the Url launch command string.
 
 				// Example: "prodlibcommand:Instances(134e5b1a-414a-4b7b-b70f-36e5e9d595f1)"
@@ -135,8 +139,11 @@ namespace ProdLib_TeklaExtension
                 // Tekla plugin type (drawing or model)
                 _pluginType = (TeklaPluginType)Enum.Parse(typeof(TeklaPluginType), Args.AsString("PluginType", "Drawing"));
 
+                // The supplier GUID is the one the Url launch command names, as in "prodlibcommand:Instances(<guid>)|...".
+                string supplierGuid = System.Text.RegularExpressions.Regex.Match(urlCmd ?? "", "[0-9a-fA-F]{8}(-[0-9a-fA-F]{4}){3}-[0-9a-fA-F]{12}").Value;
+
                 // Create and configure Prodlib Standalone Client main application window.
-                Commands.OpenUI(ref _mainWindow, urlCmd, teklaVersionNumber, overridedUserConfigurationValue);
+                Commands.OpenUI(ref _mainWindow, supplierGuid, teklaVersionNumber, overridedUserConfigurationValue);
 
                 _mainWindow.ShowInTaskbar = true;
 
