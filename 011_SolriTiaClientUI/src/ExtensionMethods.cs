@@ -1,5 +1,6 @@
 using System.Windows;
 using System;
+using System.Windows.Threading;
 using SolriTia;
 namespace SolriTia.ClientUI
 {
@@ -7,9 +8,13 @@ namespace SolriTia.ClientUI
     {
         private static Action EmptyDelegate = delegate () { };
 
+        /// <summary>
+        /// Blocks until the dispatcher has run queued work at Render priority and above, so pending
+        /// layout and rendering happen before this call returns.
+        /// </summary>
         public static void Refresh(this UIElement uiElement)
         {
-            uiElement.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, EmptyDelegate);
+            uiElement.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
         }
     }
 }
