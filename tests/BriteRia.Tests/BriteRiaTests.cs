@@ -5,10 +5,13 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Threading;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using BIM.IFC.Export.UI;
 using ElreRia;
+using SolriTia.IPCCommon;
 using VeldeVo;
 using VelleTra;
 using Xunit;
@@ -34,6 +37,16 @@ namespace BriteRia.Tests
             Annotated = (AnnotateEventArgs)e;
             return "";
         }
+    }
+
+    // The main window as the IPC process (001) hands it to its invoker; it keeps what the plug-in sets.
+    public class MainWindow
+    {
+        public readonly ManualResetEventSlim Shown = new ManualResetEventSlim();
+        public string MainSupplierGUID { get; set; }
+        public ConstsAndEnums.CADSoftware CadSoftware { get; set; }
+        public bool Cancelled { get; set; }
+        public void Show() { Shown.Set(); }
     }
 
     class Pane : IDockablePaneProvider
@@ -122,6 +135,48 @@ namespace BriteRia.Tests
         }
 
         [Fact]
+        public void InsertRequest_CreatesAWallTypeWithALayerPerSubItem()
+        {
+            // The project template's basic wall type and a material, which the plug-in duplicates.
+            new WallType(_session.Document) { Name = "Basic 200", Kind = WallKind.Basic }.SetCompoundStructure(new CompoundStructure());
+            new Material(_session.Document) { Name = "Default" };
+            // The supplier's wall: sub-items out of their order, in mm; the foil a membrane, the board with a material.
+            string path = Helpers.GetSupplierDatasetPath("sup-a");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, "<SupplierDataset><Items><GUID>wall</GUID><Name>Wall</Name></Items>"
+                + "<Items><GUID>board</GUID><Name>Board</Name><MaterialGUID>m-board</MaterialGUID><UnitGUID>mm</UnitGUID></Items>"
+                + "<Items><GUID>wool</GUID><Name>Wool</Name><UnitGUID>mm</UnitGUID></Items><Items><GUID>foil</GUID><Name>Foil</Name><UnitGUID>mm</UnitGUID></Items>"
+                + "<SubItems><GUID>s3</GUID><ParentGUID>wall</ParentGUID><ItemGUID>wool</ItemGUID><Index>3</Index><Quantity>150</Quantity></SubItems>"
+                + "<SubItems><GUID>s1</GUID><ParentGUID>wall</ParentGUID><ItemGUID>board</ItemGUID><Index>1</Index><Quantity>13</Quantity></SubItems>"
+                + "<SubItems><GUID>s2</GUID><ParentGUID>wall</ParentGUID><ItemGUID>foil</ItemGUID><Index>2</Index><Quantity>1</Quantity></SubItems>"
+                + "<Properties><GUID>p-fn</GUID><Name>RevitMaterialFunction</Name></Properties>"
+                + "<PropertyValues><GUID>v-fn</GUID><ParentGUID>foil</ParentGUID><PropertyGUID>p-fn</PropertyGUID><Value>Membrane</Value></PropertyValues>"
+                + "<Materials><GUID>m-board</GUID><Name>Board</Name><Color>200,10,10</Color></Materials></SupplierDataset>");
+            // The datasets as the supplier button reads them for the window (ExecuteImpl).
+            var command = StartSupplierCommand();
+            command._supplierDataset = new SupplierDataset();
+            command._supplierDataset.SafeReadXml(path, ReadXmlExtension.Mode.IncludeSchema);
+            command._prodlibdataset = new SolriTiaDataset();
+            command._prodlibdataset.Units.Rows.Add("mm", "mm", "1000");
+            InsertRequestEventArgs args = Args("Wall 164.txt", ConstsAndEnums.StructuralTypes.Wall);
+            args.ItemGUID = "wall";
+
+            Request(command, "queue_window_OnInsertRequested", args);
+
+            var type = (WallType)_session.UIApplication.ActiveUIDocument.RequestedPlacement;
+            Assert.Equal("Wall 164", type.Name);
+            IList<CompoundStructureLayer> layers = type.GetCompoundStructure().GetLayers();
+            // In the sub-items' order, their quantity in feet; a membrane has no width.
+            Assert.Equal(new[] { 13.0, 0, 150 }, layers.Select(l => Math.Round(l.Width * 304.8, 6)));
+            Assert.Equal(MaterialFunctionAssignment.Membrane, layers[1].Function);
+            var board = (Material)_session.Document.GetElement(layers[0].MaterialId);
+            Assert.Equal(new object[] { "Board", (byte)200, (byte)10 }, new object[] { board.Name, board.Color.Red, board.Color.Green });
+            Assert.Equal(ElementId.InvalidElementId, layers[2].MaterialId);
+            _session.Controlled.RaiseIdling();
+            Assert.True(new SchemaDbObject().Load(type));
+        }
+
+        [Fact]
         public void InsertRequest_CopiesTheSchedulesOfAProjectFile()
         {
             InsertRequestEventArgs args = Args("Schedules.rvt", ConstsAndEnums.StructuralTypes.Schedule);
@@ -170,6 +225,51 @@ namespace BriteRia.Tests
                 .Invoke(new CommandClass3(), new object[] { null, new RestartUIEventArgs { SupplierGUID = "sup-a", SupplierName = "Acme Doors" } });
             Assert.Equal(new[] { ActionInformation.Actions.Modeltransfer_Request, ActionInformation.Actions.RestartUI }, RevitSession.ProcessActions.Select(a => a.Action).ToArray());
             RevitSession.ProcessActions.Clear();
+        }
+
+        [Fact]
+        public async Task SupplierButton_OpensTheMainWindowThroughTheIPCProcess()
+        {
+            // SolriTia.IPCProcess.exe beside the IPC library: a script that notes its arguments and stays up.
+            string exe = Path.Combine(Path.GetDirectoryName(typeof(IPCServerProcess).Assembly.Location), "SolriTia.IPCProcess.exe");
+            string argsFile = Path.Combine(_session.DataFolder, "ipc-args.txt");
+            File.WriteAllText(exe, "#!/bin/sh\necho \"$@\" > '" + argsFile + "'\nexec sleep 60\n");
+            Process.Start("chmod", "+x \"" + exe + "\"").WaitForExit();
+            // The child's end, as 001 opens it from those arguments, its window behind the invoker.
+            var window = new MainWindow();
+            string line = "";
+            var child = new Thread(() =>
+            {
+                while (!line.Contains("/App=")) { Thread.Sleep(50); line = File.Exists(argsFile) ? File.ReadAllText(argsFile).Trim() : ""; }
+                Func<string, string> arg = name => line.Split(' ').First(a => a.StartsWith("/" + name + "=")).Substring(name.Length + 2);
+                var invoker = new IPCGenericInvoker();
+                invoker.Instances.Add(window);
+                new IPCClientServerNamedPipe(arg("ServerPipe"), arg("ClientPipe")).RunServer(invoker);
+                Dispatcher.PushFrame(new DispatcherFrame());
+            }) { IsBackground = true };
+            child.SetApartmentState(ApartmentState.STA);
+            child.Start();
+            // An instance selected, to be updated: the plug-in then hands the window its values, where with none it
+            // sends a null, which Mono's JavaScriptSerializer cannot read back (.NET reads it as null).
+            var selected = new FamilyInstance(_session.Document, new FamilySymbol(new Family(_session.Document) { Name = "Door" }) { Name = "Door 900" });
+            _session.UIApplication.ActiveUIDocument.Selection.SetElementIds(new[] { selected.Id });
+            try
+            {
+                Task<Result> run = Task.Run(() => _session.Run(new CommandClass3()));
+                Assert.Same(run, await Task.WhenAny(run, Task.Delay(30000)));
+                Assert.Equal(Result.Succeeded, await run);
+                Assert.True(window.Shown.Wait(10000));
+                Assert.Matches("^/ClientPipe=Client(\\w{32}) /ServerPipe=Server\\1 /ClientProcessId=" + Process.GetCurrentProcess().Id
+                    + " /ClientWindowHwnd=" + (long)(IntPtr)RevitSession.AppType.GetField("_mainWndHandle").GetValue(null) + " /App=MainWindow$", line);
+                Assert.Equal("sup-a", window.MainSupplierGUID);
+                Assert.Equal(ConstsAndEnums.CADSoftware.Revit, window.CadSoftware);
+            }
+            finally
+            {
+                _session.UIApplication.ActiveUIDocument.Selection.SetElementIds(new ElementId[0]);
+                IPCManager.StopServerProcess(IPCWrapper_MainWindow.AppId);
+                File.Delete(exe);
+            }
         }
 
         [Fact]
