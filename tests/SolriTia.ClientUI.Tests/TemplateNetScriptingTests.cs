@@ -4,6 +4,7 @@ using System.Linq;
 using System.Web.Script.Serialization;
 using ElreRia;
 using SolriTia.TemplateEngine.Models;
+using UpdateChecker.Tests;
 using VeldeVo;
 using Xunit;
 

@@ -3,7 +3,10 @@ using System.IO;
 using System.Linq;
 using ElreRia;
 using VeldeVo;
+using UpdateChecker.Tests;
 using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace SolriTia.ClientUI.Tests
 {
@@ -28,10 +31,10 @@ namespace SolriTia.ClientUI.Tests
         public void WebUIClassificationsAndMaterialsAreFetchedWhereTheirChecksumDiffers()
         {
             string v = SolriTiaVersion.GetVersionString();
-            _m.WriteWeb("standalone_file_updater_version/" + v + "/webUI/index.html", "new page");
-            _m.WriteWeb("standalone_file_updater_version/" + v + "/webUI/js/app.js", "same script");
-            _m.WriteWeb("standalone_classifications_updater/ClassificationData.xml", "<Classifications />");
-            _m.WriteWeb("standalone_materials_updater_version/" + v + "/Products/p1.xml", "<Product />");
+            _m.WriteFile(Path.Combine(_m.Web, "standalone_file_updater_version/" + v + "/webUI/index.html"), "new page");
+            _m.WriteFile(Path.Combine(_m.Web, "standalone_file_updater_version/" + v + "/webUI/js/app.js"), "same script");
+            _m.WriteFile(Path.Combine(_m.Web, "standalone_classifications_updater/ClassificationData.xml"), "<Classifications />");
+            _m.WriteFile(Path.Combine(_m.Web, "standalone_materials_updater_version/" + v + "/Products/p1.xml"), "<Product />");
             Directory.CreateDirectory(Path.Combine(_m.Data, "webUI", "js"));
             File.WriteAllText(Path.Combine(_m.Data, "webUI", "index.html"), "old page"); // its checksum is wrong
             File.WriteAllText(Path.Combine(_m.Data, "webUI", "js", "app.js"), "same script");
@@ -62,13 +65,13 @@ namespace SolriTia.ClientUI.Tests
         public void TheLatestSoftwareVersionIsFetchedAndRead()
         {
             foreach (var dir in new[] { "solritia", "solritiax86" })
-                _m.WriteWeb("software/" + dir + "/versioninfo.xml", "<versioninfo><latestversion><buildnumber>4.2.0.0</buildnumber></latestversion></versioninfo>");
+                _m.WriteFile(Path.Combine(_m.Web, "software/" + dir + "/versioninfo.xml"), "<versioninfo><latestversion><buildnumber>4.2.0.0</buildnumber></latestversion></versioninfo>");
 
             Assert.True(UpdateManager.GetSoftwareVersionFileFromServer());
             Assert.Equal(new Version(4, 2, 0, 0), UpdateManager.GetSoftwareVersionFromFile());
 
             foreach (var dir in new[] { "solritia", "solritiax86" })
-                _m.WriteWeb("software/" + dir + "/versioninfo.xml", "<versioninfo><latestversion><buildnumber>latest</buildnumber></latestversion></versioninfo>");
+                _m.WriteFile(Path.Combine(_m.Web, "software/" + dir + "/versioninfo.xml"), "<versioninfo><latestversion><buildnumber>latest</buildnumber></latestversion></versioninfo>");
             Assert.True(UpdateManager.GetSoftwareVersionFileFromServer());
             Assert.Equal(new Version(0, 0), UpdateManager.GetSoftwareVersionFromFile());
         }
@@ -76,13 +79,13 @@ namespace SolriTia.ClientUI.Tests
         [Fact]
         public void ALibraryUpdateFetchesTheDatabaseAndTheFilesWhoseMD5Differs()
         {
-            _m.WriteWeb("Suppliers/sup1/SupplierData.xml",
+            _m.WriteFile(Path.Combine(_m.Web, "Suppliers/sup1/SupplierData.xml"),
                 "<SupplierDataset><Supplier><GUID>sup1</GUID><Name>Supplier 1</Name></Supplier>" +
                 "<Folders><GUID>fold_a</GUID><Name>A</Name></Folders><Folders><GUID>fold_b</GUID><Name>B</Name><ParentFolderGUID>fold_a</ParentFolderGUID></Folders>" +
                 "<Files><GUID>file_pdf</GUID><Filename>doc.pdf</Filename><FolderGUID>fold_b</FolderGUID></Files>" +
                 "<Files><GUID>file_logo</GUID><Filename>logo.png</Filename><FolderGUID></FolderGUID></Files></SupplierDataset>");
-            _m.WriteWeb("Suppliers/sup1/Files/A/B/doc.pdf", "pdf 2");
-            _m.WriteWeb("Suppliers/sup1/Files/logo.png", "logo");
+            _m.WriteFile(Path.Combine(_m.Web, "Suppliers/sup1/Files/A/B/doc.pdf"), "pdf 2");
+            _m.WriteFile(Path.Combine(_m.Web, "Suppliers/sup1/Files/logo.png"), "logo");
             var files = Path.Combine(_m.Data, "Suppliers", "sup1", "Files");
             Directory.CreateDirectory(Path.Combine(files, "A", "B"));
             File.WriteAllText(Path.Combine(files, "A", "B", "doc.pdf"), "pdf 1");
@@ -118,4 +121,7 @@ namespace SolriTia.ClientUI.Tests
             Assert.True(UpdateManager.IsBuildUpEnabledSupplier("sup1"));
         }
     }
+
+    [CollectionDefinition("Machine")]
+    public class MachineCollection : ICollectionFixture<Machine> { }
 }

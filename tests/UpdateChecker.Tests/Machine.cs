@@ -12,7 +12,7 @@ using Xunit;
 namespace UpdateChecker.Tests
 {
     /// <summary>
-    /// This machine as UpdateChecker.exe and CalneNor.exe see it. Mono keeps the registry under
+    /// This machine as the programs and libraries under test see it. Mono keeps the registry under
     /// MONO_REGISTRY_PATH and AppData under XDG_CONFIG_HOME: both point into the test's folder, set
     /// before the first registry use, for this process and the programs it starts. data_path,
     /// address_server, downloads_server and update_url point at a data folder and at the web
@@ -56,21 +56,29 @@ namespace UpdateChecker.Tests
             Directory.Delete(Root, true);
         }
 
+        /// <summary>The requests the server answered since the last call ("GET /path?query status").</summary>
+        public string[] TakeRequests()
+        {
+            Thread.Sleep(200); // the server logs a request after it has answered
+            string line;
+            var lines = new System.Collections.Generic.List<string>();
+            while (Requests.TryDequeue(out line)) lines.Add(line);
+            return lines.ToArray();
+        }
+
         /// <summary>
         /// Runs the program from this folder and returns what it prints; the requests the server
         /// answered meanwhile are in requests.
         /// </summary>
         public string Run(string program, string arguments, out string requests, string home = null)
         {
-            string line;
-            while (Requests.TryDequeue(out line)) { }
+            TakeRequests();
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Dir, program) + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true };
             if (home != null) info.EnvironmentVariables["HOME"] = home;
             var p = Process.Start(info);
             string output = p.StandardOutput.ReadToEnd();
             Assert.True(p.WaitForExit(120000));
-            Thread.Sleep(200); // the server logs a request after it has answered
-            requests = string.Join("\n", Requests.ToArray());
+            requests = string.Join("\n", TakeRequests());
             return output;
         }
 
