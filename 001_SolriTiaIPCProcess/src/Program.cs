@@ -78,6 +78,11 @@ namespace SolriTia.IPCProcess
             else if (Program._appId == "WebLib")
             {
                 _webLibWindow = new WebLibForm(false);
+                if (_webLibWindow.Cancelled)
+                {
+                    Shutdown();
+                    return;
+                }
                 _webLibWindow.ShowInTaskbar = true;
             }
 

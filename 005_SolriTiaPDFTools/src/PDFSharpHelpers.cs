@@ -391,13 +391,13 @@ namespace SolriTia.PDFTools
                 // frame.
                 if (Math.Abs(p1.X - p2.X) < epsilon)
                 {
-                    if (Math.Abs(p1.Y - _pageOrigin.Y) < borderEpsilon || Math.Abs(p1.Y - (_pageOrigin.Y + _pageSize.Height)) < borderEpsilon)
+                    if (Math.Abs(p1.X - _pageOrigin.X) < borderEpsilon || Math.Abs(p1.X - (_pageOrigin.X + _pageSize.Width)) < borderEpsilon)
                         return;
                 }
 
                 if (Math.Abs(p1.Y - p2.Y) < epsilon)
                 {
-                    if (Math.Abs(p1.X - _pageOrigin.X) < borderEpsilon || Math.Abs(p1.X - (_pageOrigin.X + _pageSize.Width)) < borderEpsilon)
+                    if (Math.Abs(p1.Y - _pageOrigin.Y) < borderEpsilon || Math.Abs(p1.Y - (_pageOrigin.Y + _pageSize.Height)) < borderEpsilon)
                         return;
                 }
             }

@@ -145,12 +145,13 @@ namespace VeldeVo
             Unspecified = 40
         }
 
-        // How a property value is shown on an item page (PropertyValues.UIEditingMode).
+        // How a property value is shown on an item page (PropertyValues.UIEditingMode); 2 is a
+        // value that is only calculated, which the page hides.
         public enum VisualiseProperty
         {
             Hidden = 0,
             ReadOnly = 1,
-            EditEnabled = 2
+            EditEnabled = 3
         }
 
         public enum MaterialCrossSectionTypes

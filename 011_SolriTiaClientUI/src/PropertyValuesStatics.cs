@@ -15,7 +15,7 @@ namespace SolriTia.ClientUI
             hidden = VeldeVo.ConstsAndEnums.VisualiseProperty.Hidden,
             readOnly = VeldeVo.ConstsAndEnums.VisualiseProperty.ReadOnly,
             editEnabled = VeldeVo.ConstsAndEnums.VisualiseProperty.EditEnabled,
-            onlyCalculated = 3
+            onlyCalculated = 2
         }
     }
 

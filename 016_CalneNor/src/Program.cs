@@ -508,7 +508,7 @@ namespace CalneNor
                         // repointed. Any other shortcut is left as it is.
                         if (link.Target.Path.Contains("SolriTia_StandAlone.exe"))
                         {
-                            link.Path = ElreRia.Helpers.AssemblyDirectory + @"\ProdLib.StandAlone.exe";
+                            link.Path = ElreRia.Helpers.AssemblyDirectory + @"\SolriTia.StandAlone.exe";
                             link.Save();
                         }
                     }
@@ -550,12 +550,12 @@ namespace CalneNor
         {
             //open SolriTia after installation complete
             string assemblydir = ElreRia.Helpers.AssemblyDirectory;
-            string filepath = FileHelpers.PathCombine(assemblydir, @"\ProdLib.Application\SolriTia Manager.exe");
+            string filepath = FileHelpers.PathCombine(assemblydir, @"\SolriTia.Application\SolriTia Manager.exe");
             if (File.Exists(filepath))
             {
                 System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo(filepath);
                 System.Diagnostics.Process p = new System.Diagnostics.Process();
-                startInfo.WorkingDirectory = FileHelpers.PathCombine(assemblydir, @"\ProdLib.Application");
+                startInfo.WorkingDirectory = FileHelpers.PathCombine(assemblydir, @"\SolriTia.Application");
                 System.Diagnostics.Process.Start(startInfo);
             }
             else

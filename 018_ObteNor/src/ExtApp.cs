@@ -195,9 +195,8 @@ namespace ObteNor
                         filteredList.Sort((emp1, emp2) => emp1.Name.CompareTo(emp2.Name));
                         foreach (var row in filteredList)
                         {
-                            // Only suppliers whose platform flags have the lowest bit set are
-                            // listed.
-                            if (!row.IsCADPlatformsNull() && (row.CADPlatforms & 0x01) > 0)
+                            // Only suppliers whose platform flags include ZwCAD are listed.
+                            if (!row.IsCADPlatformsNull() && (row.CADPlatforms & (int)ConstsAndEnums.CADSoftware.ZWCAD) > 0)
                             {
                                 var ico = ElreRia.Helpers.GetSupplierSmallLogoImage(row.GUID);
                                 System.Windows.Media.ImageSource img = DaldeVo.UIHelpers.ImageToImageSource(ico);

@@ -13,6 +13,8 @@ namespace SolriTia.WebLib
         static void Main(string[] args)
         {
             WebLibForm form = new WebLibForm(true);
+            if (form.Cancelled)
+                return;
 
             int cadParam = -1;
             if (args.Length > 0 && int.TryParse(args[0], out cadParam))

@@ -2420,11 +2420,11 @@ namespace ElreRia
 
         public static string MylibLogoAsString()
         {
-            using (var image = System.Drawing.Image.FromFile(Path.Combine(GetSolriTiaWebUIFolderPath(), @"resources", "MyLibTemplateFiles", "Files", "logo32.png"))) { return CommonHelpers.ImageToBase64String(image, System.Drawing.Imaging.ImageFormat.Png); }
+            using (var image = System.Drawing.Image.FromFile(Path.Combine(GetSolriTiaWebUIFolderPath(), @"resources", "MyLibTemplateFiles", "files", "logo32.png"))) { return CommonHelpers.ImageToBase64String(image, System.Drawing.Imaging.ImageFormat.Png); }
         }
         public static string getMyLibTemplateFiles()
         {
-            return Path.Combine(GetSolriTiaWebUIFolderPath(), @"resources", "MyLibTemplateFiles", "Files");
+            return Path.Combine(GetSolriTiaWebUIFolderPath(), @"resources", "MyLibTemplateFiles", "files");
         }
 
         public static SolriTiaDataset.SuppliersRow MyLibSolriTiaData(SolriTiaDataset solritiadata)

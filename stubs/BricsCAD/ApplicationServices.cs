@@ -11,7 +11,7 @@ namespace Bricscad.ApplicationServices
 {
     public static class Application
     {
-        /// <summary>Host side: set by the host example, e.g. "19.2.1".</summary>
+        /// <summary>Host side: set by the host example, e.g. "21.0".</summary>
         public static string Version { get; set; }
 
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();

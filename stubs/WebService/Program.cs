@@ -1,4 +1,4 @@
-// Working replacement of the product's own web service (BUILD.md, "Outside code"), written from
+// Working replacement of the product's own web service (README, "Stand-ins under `stubs/`"), written from
 // the client's calls (025 Helpers.GetWebAddress, 010 FileDownloader, 012 Statistics). It listens
 // on 127.0.0.1 and serves one folder:
 //   GET  /Addresses.xml, /Addressestest.xml   <addresses> with every address pointing at this server

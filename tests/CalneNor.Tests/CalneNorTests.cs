@@ -10,7 +10,7 @@ namespace CalneNor.Tests
 {
     /// <summary>
     /// CalneNor.exe as the installer runs it, with the switches that work on files and the registry.
-    /// The CAD plug-ins it registers are found beside it, where each test lays out empty ones.
+    /// The CAD plug-ins it registers are found beside it, as built; a test adds an empty older one.
     /// </summary>
     public class CalneNorTests : IClassFixture<Machine>
     {
@@ -75,8 +75,9 @@ namespace CalneNor.Tests
         [Fact]
         public void InstallBcRegistersTheNewestPluginNotNewerThanEachBricsCAD()
         {
+            // The plug-in as built lies beside CalneNor.exe; an older one is laid out for the test.
             string[] plugins = { "SolriTia_BcadExtension_19.dll", "SolriTia_BcadExtension_21.dll" };
-            foreach (var plugin in plugins) File.WriteAllText(Path.Combine(Machine.Dir, plugin), "");
+            File.WriteAllText(Path.Combine(Machine.Dir, plugins[0]), "");
             const string bcad = @"Software\Bricsys\BricsCAD\";
             CreateKeys(bcad + @"V16x64\en_US", bcad + @"V18x64\en_US", bcad + @"V20x64\en_US", bcad + @"V21x64\de_DE", bcad + @"V22x64\en_US", bcad + @"V22x86\en_US");
             try
@@ -85,7 +86,7 @@ namespace CalneNor.Tests
             }
             finally
             {
-                foreach (var plugin in plugins) File.Delete(Path.Combine(Machine.Dir, plugin));
+                File.Delete(Path.Combine(Machine.Dir, plugins[0]));
             }
 
             Assert.Equal(Path.Combine(Machine.Dir, plugins[0]), Value(bcad + @"V20x64\en_US\Applications\SolriTia", "Loader"));
@@ -102,8 +103,9 @@ namespace CalneNor.Tests
         [Fact]
         public void InstallZwcadRegistersTheMatchingOrNewestOlderPlugin()
         {
-            string[] plugins = { "ObteNor_2020.dll", "ObteNor_2022.dll" };
-            foreach (var plugin in plugins) File.WriteAllText(Path.Combine(Machine.Dir, plugin), "");
+            // The plug-in as built lies beside CalneNor.exe; an older one is laid out for the test.
+            string[] plugins = { "ObteNor_2020.dll", "ObteNor_2021.dll" };
+            File.WriteAllText(Path.Combine(Machine.Dir, plugins[0]), "");
             const string zwcad = @"SOFTWARE\ZWSOFT\ZWCAD\";
             CreateKeys(zwcad + @"2019\en-US\Applications", zwcad + @"2021\en-US\Applications", zwcad + @"2022\zh-CN\Applications");
             try
@@ -112,10 +114,10 @@ namespace CalneNor.Tests
             }
             finally
             {
-                foreach (var plugin in plugins) File.Delete(Path.Combine(Machine.Dir, plugin));
+                File.Delete(Path.Combine(Machine.Dir, plugins[0]));
             }
 
-            Assert.Equal(Path.Combine(Machine.Dir, plugins[0]), Value(zwcad + @"2021\en-US\Applications\SolriTia", "LOADER"));
+            Assert.Equal(Path.Combine(Machine.Dir, plugins[1]), Value(zwcad + @"2021\en-US\Applications\SolriTia", "LOADER"));
             Assert.Equal(Path.Combine(Machine.Dir, plugins[1]), Value(zwcad + @"2022\zh-CN\Applications\SolriTia", "LOADER"));
             Assert.Equal("1", Value(zwcad + @"2022\zh-CN\Applications\SolriTia", "MANAGED"));
             Assert.Equal("2", Value(zwcad + @"2022\zh-CN\Applications\SolriTia", "LOADCTRLS"));
@@ -155,12 +157,16 @@ namespace CalneNor.Tests
             try
             {
                 _m.WriteFile(Path.Combine(addins, "2018", "SolriTia.addin"), "<Assembly>PrireNo.dll</Assembly>");
-                _m.WriteFile(Path.Combine(addins, "2024", "SolriTia.addin"), @"<Assembly>C:\Program Files\SolriTia\SolriTia\BriteRia_2023.dll</Assembly>");
+                // The manifest as built, beside the plug-in it names.
+                Directory.CreateDirectory(Path.Combine(addins, "2024"));
+                File.Copy(Path.Combine(Machine.Dir, "SolriTia.addin"), Path.Combine(addins, "2024", "SolriTia.addin"));
 
-                Run("/configurepluginpaths /opt/SolriTia");
+                Run("/configurepluginpaths \"" + Machine.Dir + "\"");
 
-                Assert.Equal("<Assembly>/opt/SolriTia/PrireNo.dll</Assembly>", File.ReadAllText(Path.Combine(addins, "2018", "SolriTia.addin")));
-                Assert.Equal("<Assembly>/opt/SolriTia/BriteRia_2023.dll</Assembly>", File.ReadAllText(Path.Combine(addins, "2024", "SolriTia.addin")));
+                Assert.Equal("<Assembly>" + Machine.Dir + "/PrireNo.dll</Assembly>", File.ReadAllText(Path.Combine(addins, "2018", "SolriTia.addin")));
+                string plugin = XDocument.Load(Path.Combine(addins, "2024", "SolriTia.addin")).Descendants("Assembly").Single().Value;
+                Assert.Equal(Path.Combine(Machine.Dir, "BriteRia_2023.dll"), plugin);
+                Assert.True(File.Exists(plugin));
             }
             finally
             {

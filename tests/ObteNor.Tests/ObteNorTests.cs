@@ -30,8 +30,8 @@ namespace ObteNor.Tests
         {
             var button = (RibbonMenuButton)ComponentManager.QuickAccessToolBar.Items.Single();
             Assert.Equal("SolriTia", button.Text);
-            // The toolbar lists suppliers with the AutoCAD bit (both here).
-            Assert.Equal(new[] { "SOLRITIA_SHOWUI sup-zw ", "SOLRITIA_SHOWUI sup-acad " }, button.Items.Cast<RibbonMenuItem>().Select(i => (string)i.CommandParameter));
+            // The toolbar lists the ZwCAD supplier, not the AutoCAD-only one.
+            Assert.Equal(new[] { "SOLRITIA_SHOWUI sup-zw " }, button.Items.Cast<RibbonMenuItem>().Select(i => (string)i.CommandParameter));
 
             RibbonTab tab = ComponentManager.Ribbon.Tabs.Single(t => t.Id == "SolriTia");
             RibbonPanelSource libraries = tab.Panels.Select(p => p.Source).Single(s => s.Title == "Libraries");

@@ -35,7 +35,7 @@ namespace ObteNor.Tests
             Helpers.UseWorkingFolder = false;
 
             var solritia = new SolriTiaDataset();
-            solritia.Suppliers.AddSuppliersRow("sup-zw", "Acme Steel Doors", 0, "", "", false, "", (int)ConstsAndEnums.CADSoftware.All, "", "", "", "", "", "en", "", "", "", "", "", 0, "", true, "", 0, 0, "", "");
+            solritia.Suppliers.AddSuppliersRow("sup-zw", "Acme Steel Doors", 0, "", "", false, "", (int)ConstsAndEnums.CADSoftware.ZWCAD, "", "", "", "", "", "en", "", "", "", "", "", 0, "", true, "", 0, 0, "", "");
             solritia.Suppliers.AddSuppliersRow("sup-acad", "Bolt", 1, "", "", false, "", (int)ConstsAndEnums.CADSoftware.AutoCAD, "", "", "", "", "", "en", "", "", "", "", "", 0, "", true, "", 0, 0, "", "");
             solritia.WriteXml(Helpers.GetSolriTiaDatasetPath());
             var installed = new InstalledSuppliersDataset();

@@ -12,8 +12,8 @@ namespace SolriTia.ClientUI.Tests
 {
     /// <summary>
     /// The templateNet bridge (TemplateNetScripting) as the page calls it, for the parts that run
-    /// without the main window: the template pages from pagedef.json, the category page data and
-    /// the alternatives of a category.
+    /// without the main window: the template pages from pagedef.json, the category page data, the
+    /// alternatives of a category, and which property values the item page hides.
     /// </summary>
     [Collection("Machine")]
     public class TemplateNetScriptingTests
@@ -77,6 +77,37 @@ namespace SolriTia.ClientUI.Tests
             Assert.Single(new JavaScriptSerializer().Deserialize<List<Alternative>>(_tns.pollAlternativesFilterByCategory("cat_root")));
             _tns.alternativeRequestId++;
             Assert.Equal("", _tns.pollAlternativesFilterByCategory("cat_root"));
+        }
+
+        [Fact]
+        public void AnEditableValueIsShownAndACalculatedOneHiddenByBothPropertyReaders()
+        {
+            var ds = new SupplierDataset();
+            ds.ReadXml(new StringReader("<SupplierDataset>" + Category("cat_root", "") + Item("item1", "cat_root") +
+                Property("prop_w", "Width") + Property("prop_d", "Depth") +
+                Value("pv_w", "prop_w", (int)ConstsAndEnums.VisualiseProperty.EditEnabled) + Value("pv_d", "prop_d", (int)PropertyValuesStatics.UIEditingModes.onlyCalculated) +
+                "</SupplierDataset>"));
+            var solritia = new SolriTiaDataset();
+            solritia.PropertyTypes.Rows.Add("pt_dim", "Dimensions", 1);
+
+            // The item page (MainWindow) shows a value that is not hidden and is editable or read-only.
+            foreach (var values in new[] { Helpers.GetPropertyValuesWithInfo(ds, solritia, "item1", "en"), TemplateNetScripting.GetPropertyValuesWithInfo(ds, solritia, "item1", "en") })
+            {
+                var hidden = values.SelectMany(g => g).ToDictionary(v => v.PropertyName, v => v.HideProperty);
+                Assert.False(hidden["Width"]);
+                Assert.True(hidden["Depth"]);
+            }
+        }
+
+        static string Property(string guid, string name)
+        {
+            return "<Properties><GUID>" + guid + "</GUID><Name>" + name + "</Name><PropertyTypeGUID>pt_dim</PropertyTypeGUID><ValueTypeGUID>valuetype_string</ValueTypeGUID></Properties>";
+        }
+
+        static string Value(string guid, string property, int uiEditingMode)
+        {
+            return "<PropertyValues><GUID>" + guid + "</GUID><ParentGUID>item1</ParentGUID><PropertyGUID>" + property + "</PropertyGUID><Value>1</Value><UIEditingMode>" + uiEditingMode +
+                "</UIEditingMode><CADPlatforms>0</CADPlatforms><NotInheritable>false</NotInheritable><IsProjectProperty>false</IsProjectProperty></PropertyValues>";
         }
 
         static string Category(string guid, string parent)

@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using PdfSharp.Pdf;
+using PdfSharp.Pdf.Content;
+using PdfSharp.Pdf.Content.Objects;
 using PdfSharp.Pdf.IO;
 using VeldeVo;
 using VeldeVo.Drawing;
@@ -82,6 +85,24 @@ namespace SolriTia.PDFTools.Tests
             string text = PageText(pdf, 1);
             Assert.Contains("Title block", text);
             Assert.Contains("Section A-A", text);
+        }
+
+        [Fact]
+        public void ExportPDFFile_LeavesOutTheSheetsFrameButNotTheLinesStartingOnIt()
+        {
+            // A 100 x 100 frame, a horizontal and a vertical line starting on it, and a free line.
+            List<DrawingPrimitiveBase> drawing = new List<DrawingPrimitiveBase>
+            {
+                new DrawingLine(new Point2D(0, 0), new Point2D(100, 0)), new DrawingLine(new Point2D(100, 0), new Point2D(100, 100)),
+                new DrawingLine(new Point2D(100, 100), new Point2D(0, 100)), new DrawingLine(new Point2D(0, 100), new Point2D(0, 0)),
+                new DrawingLine(new Point2D(0, 50), new Point2D(60, 50)), new DrawingLine(new Point2D(20, 30), new Point2D(80, 30)),
+                new DrawingLine(new Point2D(50, 0), new Point2D(50, 20)),
+            };
+            string pdf = TempFile("frame.pdf");
+            PDFSharpHelpers.ExportPDFFile(pdf, drawing);
+
+            using (PdfDocument doc = PdfReader.Open(pdf, PdfDocumentOpenMode.Import))
+                Assert.Equal(3, ContentReader.ReadContent(doc.Pages[0]).OfType<COperator>().Count(op => op.OpCode.OpCodeName == OpCodeName.S));
         }
 
         [Fact]

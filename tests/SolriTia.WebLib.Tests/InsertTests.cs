@@ -24,7 +24,8 @@ namespace SolriTia.WebLib.Tests
     /// Chromium: the test plays the browser engine's part, calling the window's own handlers as the
     /// engine does. The window needs a display: Xvfb, unless one is set. Mono keeps the registry under
     /// MONO_REGISTRY_PATH and AppData under XDG_CONFIG_HOME: both point into this test's folder, so
-    /// nobody is signed in and the window opens after a refused sign-in.
+    /// nobody is signed in and the sign-in is refused: the program then ends without a window, and
+    /// what lies behind the sign-in is played through the window's own handlers.
     /// </summary>
     public class InsertTests : IDisposable
     {
@@ -49,7 +50,7 @@ namespace SolriTia.WebLib.Tests
             if (_server != null) { _server.Kill(); _server.WaitForExit(); }
             // Closing the window would end the process (OnFormClosing): it is disposed instead, before its display goes.
             if (_form != null) _form.Invoke(new MethodInvoker(_form.Dispose));
-            if (_xvfb != null) { _xvfb.Kill(); _xvfb.WaitForExit(); }
+            if (_xvfb != null) { _xvfb.Kill(); _xvfb.WaitForExit(); Environment.SetEnvironmentVariable("DISPLAY", null); }
             Directory.Delete(_root, true);
         }
 
@@ -74,6 +75,18 @@ namespace SolriTia.WebLib.Tests
         {
             public Request(string url) { Url = url; }
             public string Url { get; }
+        }
+
+        [Fact]
+        public void WithTheSignInRefusedTheProgramEndsAndShowsNoWindow()
+        {
+            using (Process program = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Dir, "SolriTia.WebLib.exe") + "\" 4") { UseShellExecute = false }))
+            {
+                bool ended = program.WaitForExit(30000);
+                if (!ended) program.Kill();
+                Assert.True(ended);
+                Assert.Equal(0, program.ExitCode);
+            }
         }
 
         [Fact]

@@ -17,7 +17,7 @@ namespace BricsCADHost
     {
         static int Main(string[] args)
         {
-            Application.Version = Environment.GetEnvironmentVariable("BRICSCAD_VERSION") ?? "19.2.1";
+            Application.Version = Environment.GetEnvironmentVariable("BRICSCAD_VERSION") ?? "21.0";
             var doc = new Document(new Database());
             Application.DocumentManager.Add(doc);
 
