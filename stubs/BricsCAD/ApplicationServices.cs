@@ -1,7 +1,7 @@
 // Plain stand-in for the BricsCAD host program's .NET API, written from this project's calls (022): the
-// application with its version, documents, idle event and COM application object (whose menu groups the
-// plug-in reaches through `dynamic`). The host example program sets the version, opens the documents and
-// raises Idle, as a running host would.
+// application with its version, documents (which can be locked), idle event and COM application object
+// (whose menu groups the plug-in reaches through `dynamic`). The host example program sets the version,
+// opens the documents and raises Idle, as a running host would.
 using System;
 using System.Collections.Generic;
 using Bricscad.EditorInput;
@@ -58,6 +58,23 @@ namespace Bricscad.ApplicationServices
         public TransactionManager TransactionManager
         {
             get { return Database.TransactionManager; }
+        }
+
+        public DocumentLock LockDocument()
+        {
+            return new DocumentLock();
+        }
+    }
+
+    /// <summary>The stand-in runs one command at a time, so a lock has nothing to hold off.</summary>
+    public sealed class DocumentLock : IDisposable
+    {
+        internal DocumentLock()
+        {
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

@@ -1,11 +1,14 @@
 // Plain stand-in for the BricsCAD host program's .NET API (Teigha), written from this project's calls
-// (022): a drawing database that holds the objects added to it (registered application names and what
-// the host adds) with their extended data, and transactions that, when aborted, erase what was added
-// under them.
+// (022): a drawing database that holds the objects added to it (registered application names, blocks,
+// block references and what the host adds) with their extended data, and transactions that, when
+// aborted, erase what was added under them. It reads no drawing files: DxfIn and ReadDwgFile only check
+// that the file is there, so a block read in from one is empty.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Teigha.Geometry;
 
 namespace Teigha.DatabaseServices
 {
@@ -78,17 +81,103 @@ namespace Teigha.DatabaseServices
         }
     }
 
-    public class Database
+    public class Entity : DBObject
     {
-        /// <summary>Host side: a database with an empty registered application table.</summary>
+    }
+
+    public class BlockReference : Entity
+    {
+        public BlockReference(Point3d position, ObjectId blockTableRecord)
+        {
+            Position = position;
+            BlockTableRecord = blockTableRecord;
+        }
+
+        public ObjectId BlockTableRecord { get; }
+        public Point3d Position { get; set; }
+    }
+
+    /// <summary>A block, or the model space: the entities appended to it.</summary>
+    public class BlockTableRecord : DBObject, IEnumerable<ObjectId>
+    {
+        private readonly List<Entity> _entities = new List<Entity>();
+        internal Database database;
+
+        public string Name { get; set; }
+
+        public ObjectId AppendEntity(Entity entity)
+        {
+            _entities.Add(entity);
+            return database.Add(entity);
+        }
+
+        public IEnumerator<ObjectId> GetEnumerator()
+        {
+            return _entities.Where(e => !e.erased).Select(e => e.ObjectId).ToList().GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    public class Database : IDisposable
+    {
+        private readonly List<BlockTableRecord> _blocks = new List<BlockTableRecord>();
+
+        /// <summary>Host side: a database with the model space and an empty registered application table.</summary>
         public Database()
         {
             TransactionManager = new TransactionManager();
             RegAppTableId = Add(new RegAppTable(this));
+            CurrentSpaceId = AddBlock("*Model_Space");
+        }
+
+        /// <summary>The same database; the two flags are not used.</summary>
+        public Database(bool buildDefaultDrawing, bool noDocument) : this()
+        {
         }
 
         public TransactionManager TransactionManager { get; }
         public ObjectId RegAppTableId { get; }
+        public ObjectId CurrentSpaceId { get; }
+
+        public void DxfIn(string fileName, string logFilename)
+        {
+            CheckFile(fileName);
+        }
+
+        public void ReadDwgFile(string fileName, FileShare fileSharing, bool allowCPConversion, string password)
+        {
+            CheckFile(fileName);
+        }
+
+        /// <summary>Defines a block of that name holding the model space of the given database (always empty
+        /// here) and returns its id. A block that already has the name is kept as it is.</summary>
+        public ObjectId Insert(string blockName, Database dataBase, bool preserveSourceDatabase)
+        {
+            BlockTableRecord block = _blocks.FirstOrDefault(b => !b.erased && b.Name == blockName);
+            return block != null ? block.ObjectId : AddBlock(blockName);
+        }
+
+        /// <summary>The stand-in holds nothing outside managed memory, so there is nothing to release.</summary>
+        public void Dispose()
+        {
+        }
+
+        private ObjectId AddBlock(string name)
+        {
+            var block = new BlockTableRecord { Name = name, database = this };
+            _blocks.Add(block);
+            return Add(block);
+        }
+
+        private static void CheckFile(string fileName)
+        {
+            if (!File.Exists(fileName))
+                throw new InvalidOperationException("Cannot read " + fileName);
+        }
 
         /// <summary>Host side: adds an object, as the host's own commands do.</summary>
         public ObjectId Add(DBObject obj)

@@ -1,7 +1,10 @@
 // Plain stand-in for the BricsCAD host program's .NET API, written from this project's calls (022): the
 // command-line editor. Prompts take their answers, in order, from Editor.Input, which the host example
 // fills from its own command line; a prompt with no answer left is cancelled.
+using System;
 using System.Collections.Generic;
+using System.Globalization;
+using Teigha.Geometry;
 
 namespace Bricscad.EditorInput
 {
@@ -9,14 +12,22 @@ namespace Bricscad.EditorInput
 
     public class Editor
     {
-        /// <summary>Host side: the answers to the coming prompts, in order.</summary>
-        public Queue<string> Input { get; } = new Queue<string>();
+        /// <summary>Host side: the answers to the coming prompts, in order (a string for a string, a
+        /// Point3d for a point).</summary>
+        public Queue<object> Input { get; } = new Queue<object>();
 
         public PromptResult GetString(PromptStringOptions options)
         {
             if (Input.Count == 0)
                 return new PromptResult(PromptStatus.Cancel, "");
-            return new PromptResult(PromptStatus.OK, Input.Dequeue());
+            return new PromptResult(PromptStatus.OK, Convert.ToString(Input.Dequeue(), CultureInfo.InvariantCulture));
+        }
+
+        public PromptPointResult GetPoint(PromptPointOptions options)
+        {
+            if (Input.Count == 0)
+                return new PromptPointResult(PromptStatus.Cancel, new Point3d());
+            return new PromptPointResult(PromptStatus.OK, (Point3d)Input.Dequeue());
         }
     }
 
@@ -32,14 +43,35 @@ namespace Bricscad.EditorInput
         public string StringResult { get; }
     }
 
-    public class PromptStringOptions
+    public class PromptPointResult : PromptResult
     {
-        public PromptStringOptions(string message)
+        internal PromptPointResult(PromptStatus status, Point3d value) : base(status, "")
+        {
+            Value = value;
+        }
+
+        public Point3d Value { get; }
+    }
+
+    public class PromptOptions
+    {
+        public PromptOptions(string message)
         {
             Message = message;
         }
 
         public string Message { get; set; }
+    }
+
+    public class PromptStringOptions : PromptOptions
+    {
+        public PromptStringOptions(string message) : base(message) { }
+
         public bool AllowSpaces { get; set; }
+    }
+
+    public class PromptPointOptions : PromptOptions
+    {
+        public PromptPointOptions(string message) : base(message) { }
     }
 }

@@ -2,12 +2,15 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Xml.Linq;
 using BricscadApp;
 using ElreRia;
 using Microsoft.Win32;
 using ProdLib_BcadExtension;
+using Teigha.DatabaseServices;
+using Teigha.Geometry;
 using VeldeVo;
 using Xunit;
 using Application = Bricscad.ApplicationServices.Application;
@@ -108,6 +111,34 @@ namespace SolriTia_BcadExtension.Tests
                 Thread.Sleep(100);
             Thread.Sleep(200);
             Assert.Matches("^/ClientPipe=Client(\\w{32}) /ServerPipe=Server\\1 /ClientProcessId=" + Process.GetCurrentProcess().Id + " /ClientWindowHwnd=77 /App=MainWindow\n$", File.ReadAllText(_session.IpcArgs));
+        }
+
+        [Fact]
+        public void InsertRequests_PlaceTheFilesAsBlocksAtThePickedPointsWithProdLibXData_ACancelledPickNothing()
+        {
+            // The library window's requests, handed to the handler that PRODLIB_SHOWUI joins to the window.
+            Action<string, string> request = (itemGuid, file) => typeof(ApplicationClass).GetMethod("window_OnInsertRequested", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(_session.App, new object[] { null, new InsertRequestEventArgs { SupplierGUID = "sup-b", ItemGUID = itemGuid, FullFilename = file } });
+            string door = Path.Combine(_session.DataFolder, "Door.dxf"), window = Path.Combine(_session.DataFolder, "Window.dwg");
+            File.WriteAllText(door, "0\nEOF\n");
+            File.WriteAllText(window, "");
+            _session.Document.Editor.Input.Enqueue(new Point3d(10, 20, 0));
+            _session.Document.Editor.Input.Enqueue(new Point3d(30, 20, 0));
+            request("item-1", door);
+            request("item-2", window);
+            // No point is left to pick: the prompt is cancelled.
+            request("item-3", door);
+
+            Database db = _session.Document.Database;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var placed = ((BlockTableRecord)tr.GetObject(db.CurrentSpaceId, OpenMode.ForRead)).Select(id => (BlockReference)tr.GetObject(id, OpenMode.ForRead)).ToList();
+                Assert.Equal(new[] { "Door", "Window" }, placed.Select(r => ((BlockTableRecord)tr.GetObject(r.BlockTableRecord, OpenMode.ForRead)).Name));
+                Assert.Equal(new[] { new Point3d(10, 20, 0), new Point3d(30, 20, 0) }, placed.Select(r => r.Position));
+                Assert.Equal(new[] { new object[] { "ProdLib", "sup-b", "item-1", door }, new object[] { "ProdLib", "sup-b", "item-2", window } },
+                    placed.Select(r => r.XData.Select(v => v.Value).ToArray()));
+                tr.Commit();
+            }
         }
     }
 }

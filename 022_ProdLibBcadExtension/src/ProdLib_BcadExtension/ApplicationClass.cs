@@ -6,6 +6,7 @@ using Bricscad.ApplicationServices;
 using Bricscad.EditorInput;
 using ElreRia;
 using SolriTia.IPCCommon;
+using Teigha.DatabaseServices;
 using Teigha.Runtime;
 using VeldeVo;
 using Application = Bricscad.ApplicationServices.Application;
@@ -14,7 +15,8 @@ namespace ProdLib_BcadExtension
 {
     /// <summary>
     /// The plug-in's start: on the first idle it writes the partial menu with one item per installed
-    /// BricsCAD supplier and loads it; each item runs PRODLIB_SHOWUI with the supplier GUID.
+    /// BricsCAD supplier and loads it; each item runs PRODLIB_SHOWUI with the supplier GUID, which opens
+    /// the library window and inserts what it asks for.
     /// </summary>
     public class ApplicationClass : IExtensionApplication
     {
@@ -66,7 +68,52 @@ namespace ProdLib_BcadExtension
             wrapper_mainWindow.CadSoftware = ConstsAndEnums.CADSoftware.BricsCAD;
             wrapper_mainWindow.SoftwareVersion = prodLibSoftVer;
             IPCWrapper_MainWindow.MainSupplierGUID = supplierGuid;
+            wrapper_mainWindow.OnInsertRequested += window_OnInsertRequested;
             wrapper_mainWindow.Show();
+        }
+
+        /// <summary>
+        /// Reads the requested drawing (DXF or DWG) in as a block named after the file, asks for the
+        /// insertion point, places a reference to it in the current space and marks it with the "ProdLib"
+        /// XData. Cancelling the prompt leaves the drawing as it was.
+        /// </summary>
+        private void window_OnInsertRequested(object sender, InsertRequestEventArgs e)
+        {
+            Document doc = Application.DocumentManager.MdiActiveDocument;
+            using (doc.LockDocument())
+            {
+                Database db = doc.Database;
+                ObjectId blockRefId;
+                using (Transaction tr = db.TransactionManager.StartTransaction())
+                {
+                    ObjectId blockId;
+                    using (Database source = new Database(false, true))
+                    {
+                        if (Path.GetExtension(e.FullFilename).ToLower() == ".dxf")
+                        {
+                            source.DxfIn(e.FullFilename, FileHelpers.PathCombine(Helpers.GetApplicationDataFolderPath("SolriTia", "SolriTia"), "DxfInLog.txt"));
+                        }
+                        else
+                        {
+                            source.ReadDwgFile(e.FullFilename, FileShare.Read, false, "");
+                        }
+                        blockId = db.Insert(Path.GetFileNameWithoutExtension(e.FullFilename).Trim(' '), source, true);
+                    }
+
+                    PromptPointResult point = doc.Editor.GetPoint(new PromptPointOptions("\nSpecify the insertion point: "));
+                    if (point.Status != PromptStatus.OK)
+                    {
+                        return;
+                    }
+
+                    var blockRef = new BlockReference(point.Value, blockId);
+                    blockRefId = ((BlockTableRecord)tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite)).AppendEntity(blockRef);
+                    tr.AddNewlyCreatedDBObject(blockRef, true);
+                    tr.Commit();
+                }
+
+                XDataHelper.SetXData(blockRefId, e.SupplierGUID, e.ItemGUID, e.FullFilename);
+            }
         }
 
         public void CreateOrUpdateMenu()
