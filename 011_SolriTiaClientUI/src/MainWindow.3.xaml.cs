@@ -57,6 +57,9 @@ namespace SolriTia.ClientUI
           case ActionInformation.Actions.SetSelectedItemGUID: // a menu item was selected
             setSelectedItemGUID(s.SupplierGUID, info.Data);
             break;
+          case ActionInformation.Actions.UnselectItem: // ObjectForScripting.unselectItem: no item selected, as before the first
+            setSelectedItemGUID(s.SupplierGUID, "");
+            break;
           case ActionInformation.Actions.GroupButtonPressed: // a group item was selected
             string groupname = info.Data;
             {
@@ -197,6 +200,11 @@ namespace SolriTia.ClientUI
               _objectForScripting.alternatives = alternativesFromObjectForScripting;
             }
             break;
+          case ActionInformation.Actions.csToPng: // TemplateNetScripting: a script attachment's drawing, written as a PNG where its image path points
+            using (Stream png = GDIHelpers.GetShapePNGContents(((DrawingObjectDictionary)info.DataDict["drawing"]).Values.ToList(), (int)PlaceholderCanvas.Width, (int)PlaceholderCanvas.Height))
+            using (FileStream file = File.Create((string)info.DataDict["target"]))
+              png.CopyTo(file);
+            break;
           case ActionInformation.Actions.AnnounceDownloadCompleted:
             {
               if (ObjectForScripting.ShellExecuteDownloads)
@@ -299,6 +307,10 @@ namespace SolriTia.ClientUI
                 }
                 renderItemPage(s.SupplierGUID, s.SelectedItemGUID);
             });
+            break;
+          case ActionInformation.Actions.CheckLibraryVersion: // ObjectForScripting.requestLibraryVersionCheck and
+          case ActionInformation.Actions.CheckSoftwareVersion: // requestSoftwareVersionCheck: the answer for their poll
+            UpdateManager.CheckVersion(_objectForScripting, s._solritiadataset, info);
             break;
           case ActionInformation.Actions.UpdateSoftware:
             UpdateManager m2 = new UpdateManager();
@@ -486,6 +498,11 @@ namespace SolriTia.ClientUI
             if (OnShow != null)
               OnShow(this, true);
             break;
+          case ActionInformation.Actions.set_Qs_focus: // 002 after an insert that reopens the window: hidden for the insert, shown again with the focus
+            Show();
+            SetForegroundWindow(WindowHandle);
+            SetFocus(WindowHandle);
+            break;
           case ActionInformation.Actions.ShowSolriTiaLicense:
             string infoAboutText = SolriTiaVersion.GetVersionString();
             AboutBox box = new AboutBox(infoAboutText);
@@ -516,6 +533,15 @@ namespace SolriTia.ClientUI
             break;
           case ActionInformation.Actions.HideConfiguratorBrowsers:
             hideConfiguratorBrowsers(info.Data);
+            break;
+          case ActionInformation.Actions.OpenSavedConfiguration: // a SavedConfiguration tile (owner "savedconfigurations": the main supplier's window)
+            {
+              string configurationItemGUID;
+              using (StreamReader reader = new StreamReader(info.Data))
+                configurationItemGUID = _objectForScripting.loadUserConfiguration(UserConfiguration.Deserialize(reader).GUID);
+              if (configurationItemGUID != null)
+                renderItemPage(s.SupplierGUID, configurationItemGUID);
+            }
             break;
           default:
             break;

@@ -2209,7 +2209,7 @@ namespace SolriTia.ClientUI
                         d.Add("drawing", drawing);
                         d.Add("target", target);
                         // The path is returned at once. Writing the image is left to the queued
-                        // doAddImagesToAlternatives action, which gets the drawing and the target.
+                        // csToPng action (the main window), which gets the drawing and the target.
                         ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.csToPng, d));
                         return target;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Threading;
@@ -708,6 +709,28 @@ namespace SolriTia.ClientUI
             if (UI != null) 
                 UI.Close();
             return update;
+        }
+
+        /// <summary>
+        /// The main window's answer to the bridge's requestLibraryVersionCheck or requestSoftwareVersionCheck,
+        /// which its pollLibraryVersion / pollSoftwareVersion hand to the page: a library has an update when
+        /// the SolriTia dataset dates it later than its installed database; the software, when the latest
+        /// build on the server is newer than this one.
+        /// </summary>
+        public static void CheckVersion(ObjectForScripting bridge, SolriTiaDataset solritiadataset, ActionInformation info)
+        {
+            if (info.Action == ActionInformation.Actions.CheckLibraryVersion)
+            {
+                SolriTiaDataset.SuppliersRow supplier = solritiadataset.Suppliers.FindByGUID(info.Data);
+                bool libraryUpdate = supplier != null && !supplier.IsDatabaseDateNull()
+                    && DateTime.Parse(supplier.DatabaseDate, CultureInfo.InvariantCulture) > Helpers.GetDatabaseDateFast(Helpers.GetSupplierDatasetPath(info.Data));
+                bridge.libraryUpdateAvailable = libraryUpdate ? ObjectForScripting.BoolRequestStatus.True : ObjectForScripting.BoolRequestStatus.False;
+            }
+            else
+            {
+                bool softwareUpdate = GetSoftwareVersionFileFromServer() && GetSoftwareVersionFromFile() > SolriTiaVersion.GetVersion();
+                bridge.softwareUpdateAvailable = softwareUpdate ? ObjectForScripting.BoolRequestStatus.True : ObjectForScripting.BoolRequestStatus.False;
+            }
         }
 
         public static bool registerUserDatabase(string useremail, string supplierguid)

@@ -81,10 +81,17 @@ namespace Autodesk.Revit.ApplicationServices
 
         public event EventHandler<ApplicationInitializedEventArgs> ApplicationInitialized;
 
-        // Host side: raised once the host has started and loaded its add-ins.
+        // Host side: raised once the host has started and loaded its add-ins. Each handler is called on its
+        // own, so one that fails does not keep the next from running; the first failure is thrown after.
         public void RaiseApplicationInitialized()
         {
-            ApplicationInitialized?.Invoke(Application, new ApplicationInitializedEventArgs());
+            Exception failure = null;
+            foreach (Delegate handler in ApplicationInitialized?.GetInvocationList() ?? new Delegate[0])
+            {
+                try { ((EventHandler<ApplicationInitializedEventArgs>)handler)(Application, new ApplicationInitializedEventArgs()); }
+                catch (Exception e) { failure = failure ?? e; }
+            }
+            if (failure != null) throw failure;
         }
     }
 }

@@ -135,6 +135,53 @@ namespace BriteRia.Tests
         }
 
         [Fact]
+        public void ElementUpdater_CollectsTheFamilyInstancesACommitAddsDuringAnInsert()
+        {
+            // A second project, whose DocumentChanged no insert handler listens to: what is collected comes through the updater.
+            var document = new Document(new Autodesk.Revit.ApplicationServices.Application("2023"), "Project2.rvt");
+            var symbol = new FamilySymbol(new Family(document) { Name = "Chair" }) { Name = "Chair" };
+            Func<ElementId> place = () =>
+            {
+                using (var placing = new Transaction(document, "place"))
+                {
+                    placing.Start();
+                    var instance = new FamilyInstance(document, symbol);
+                    new Material(document) { Name = "Oak" };
+                    placing.Commit();
+                    return instance.Id;
+                }
+            };
+            Func<string, object> call = name => RevitSession.AppType.GetMethod(name).Invoke(null, null);
+            var command = StartSupplierCommand();
+            call("ClearAddedElementsIds");
+
+            place();
+            Assert.Empty((List<ElementId>)call("GetAddedElementsIds"));
+            command._insertInProgress = Args("Chair.rfa", ConstsAndEnums.StructuralTypes.FamilyInstance);
+            ElementId placed = place();
+            Assert.Equal(new[] { placed }, (List<ElementId>)call("GetAddedElementsIds"));
+            command._insertInProgress = null;
+            call("ClearAddedElementsIds");
+        }
+
+        [Fact]
+        public void AnnotateButton_MovesIntoRevitsAnnotateTabOnceRevitHasStarted()
+        {
+            var annotate = new Autodesk.Windows.RibbonTab { Id = "Annotate", Title = "Annotate" };
+            var detail = new Autodesk.Windows.RibbonPanelSource { Id = "detail_shr", Title = "Detail" };
+            annotate.Panels.Add(new Autodesk.Windows.RibbonPanel { Source = detail });
+            Autodesk.Windows.ComponentManager.Ribbon.Tabs.Add(annotate);
+            Assert.Contains(Autodesk.Windows.ComponentManager.Ribbon.Tabs, t => t.Id == "ProdLib Annotate Tools");
+
+            // The SolriTia panel (MelsaZa) registered at the same time is WPF, which fails under Mono.
+            Record.Exception(() => _session.Controlled.ControlledApplication.RaiseApplicationInitialized());
+
+            Assert.Equal(new[] { "Update\nHatches" }, detail.Items.Select(i => i.Text).Distinct());
+            Assert.DoesNotContain(Autodesk.Windows.ComponentManager.Ribbon.Tabs, t => t.Id == "ProdLib Annotate Tools");
+            Autodesk.Windows.ComponentManager.Ribbon.Tabs.Remove(annotate);
+        }
+
+        [Fact]
         public void InsertRequest_CreatesAWallTypeWithALayerPerSubItem()
         {
             // The project template's basic wall type and a material, which the plug-in duplicates.

@@ -76,6 +76,46 @@ namespace SolriTia.ClientUI.Tests
             Assert.Equal(new Version(0, 0), UpdateManager.GetSoftwareVersionFromFile());
         }
 
+        // The main window's answer to the page's version checks (its CheckLibraryVersion and
+        // CheckSoftwareVersion cases), which the bridge's poll hands back once.
+        [Fact]
+        public void TheBridgesVersionChecksAreAnsweredForItsPoll()
+        {
+            _m.WriteFile(Path.Combine(_m.Data, "Suppliers", "sup3", "SupplierData.xml"),
+                "<SupplierDataset><Supplier><GUID>sup3</GUID><DatabaseDate>2024-01-15</DatabaseDate></Supplier></SupplierDataset>");
+            var solritia = new SolriTiaDataset();
+            solritia.ReadXml(new StringReader("<SolriTiaDataset><Suppliers><GUID>sup3</GUID><Name>Supplier 3</Name><DatabaseDate>2024-03-01</DatabaseDate></Suppliers></SolriTiaDataset>"));
+            var bridge = new ObjectForScripting(new CADData(), new LibrarySettings(), new PropertyValues(), ConstsAndEnums.CADSoftware.Revit, 2024, new UserSettings());
+            ThreadMessageHandler.MessageQueue.Clear();
+            Action answer = () =>
+            {
+                ActionInformation check = ThreadMessageHandler.MessageQueue.Dequeue();
+                if (check.Action == ActionInformation.Actions.CheckLibraryVersion)
+                    check.Data = "sup3"; // the page's supplier, which setSupplierGUID gets through the main window (WPF)
+                UpdateManager.CheckVersion(bridge, solritia, check);
+            };
+
+            // The SolriTia dataset dates the library later than its installed database, then the same.
+            bridge.requestLibraryVersionCheck();
+            Assert.Equal("Awaiting", bridge.pollLibraryVersion());
+            answer();
+            Assert.Equal(new[] { "True", "Undefined" }, new[] { bridge.pollLibraryVersion(), bridge.pollLibraryVersion() });
+            solritia.Suppliers[0].DatabaseDate = "2024-01-15";
+            bridge.requestLibraryVersionCheck();
+            answer();
+            Assert.Equal("False", bridge.pollLibraryVersion());
+
+            // The server's latest build, newer than this one, then older.
+            foreach (var build in new[] { "99.0.0.0", "1.0.0.0" })
+            {
+                foreach (var dir in new[] { "solritia", "solritiax86" })
+                    _m.WriteFile(Path.Combine(_m.Web, "software/" + dir + "/versioninfo.xml"), "<versioninfo><latestversion><buildnumber>" + build + "</buildnumber></latestversion></versioninfo>");
+                bridge.requestSoftwareVersionCheck();
+                answer();
+                Assert.Equal(build == "99.0.0.0" ? "True" : "False", bridge.pollSoftwareVersion());
+            }
+        }
+
         [Fact]
         public void ALibraryUpdateFetchesTheDatabaseAndTheFilesWhoseMD5Differs()
         {

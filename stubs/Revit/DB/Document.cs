@@ -1,6 +1,7 @@
 // Plain stand-in for the Revit API, written from the calls of this project's Revit plug-in (002):
 // a document holds the elements added to it, its categories and parameter bindings; element ids; the
-// IFC export options and the updater registry keep what is handed to them.
+// IFC export options keep what is handed to them; the updater registry runs the updaters whose triggers
+// match the elements a commit adds.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -210,7 +211,22 @@ namespace Autodesk.Revit.DB
 
     public interface IUpdater
     {
+        void Execute(UpdaterData data);
         UpdaterId GetUpdaterId();
+        string GetUpdaterName();
+        string GetAdditionalInformation();
+        ChangePriority GetChangePriority();
+    }
+
+    public enum ChangePriority { FreeStandingComponents }
+
+    public class UpdaterData
+    {
+        private readonly ICollection<ElementId> _addedIds;
+
+        internal UpdaterData(ICollection<ElementId> addedIds) { _addedIds = addedIds; }
+
+        public ICollection<ElementId> GetAddedElementIds() { return new List<ElementId>(_addedIds); }
     }
 
     public class ChangeType
@@ -220,7 +236,8 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>
-    /// Keeps the registered updaters and their triggers; the stand-in runs no updater.
+    /// Keeps the registered updaters and their triggers. The stand-in tracks the elements a transaction adds,
+    /// so only addition triggers fire: a commit runs each updater with the added elements its filter passes.
     /// </summary>
     public static class UpdaterRegistry
     {
@@ -238,6 +255,17 @@ namespace Autodesk.Revit.DB
         public static void AddTrigger(UpdaterId id, ElementFilter filter, ChangeType change)
         {
             _triggers.Add(Tuple.Create(id, filter, change));
+        }
+
+        internal static void Execute(Document document, ICollection<ElementId> addedIds)
+        {
+            foreach (IUpdater updater in _updaters.Values.ToList())
+            {
+                var triggered = addedIds.Where(id => _triggers.Any(t => t.Item1.Equals(updater.GetUpdaterId())
+                    && t.Item3 == Element.GetChangeTypeElementAddition() && t.Item2.PassesElement(document.GetElement(id)))).ToList();
+                if (triggered.Count > 0)
+                    updater.Execute(new UpdaterData(triggered));
+            }
         }
 
         // Host side: whether an updater is registered, and its triggers.

@@ -36,12 +36,14 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>
-        /// Ends the transaction and raises the application's DocumentChanged with the elements it added.
+        /// Ends the transaction: the updaters triggered by the elements it added run, then the application's
+        /// DocumentChanged is raised with them.
         /// </summary>
         public TransactionStatus Commit()
         {
             if (_document.OpenTransaction == this) _document.OpenTransaction = null;
             _status = TransactionStatus.Committed;
+            UpdaterRegistry.Execute(_document, AddedIds);
             _document.Application.RaiseDocumentChanged(new List<ElementId>(AddedIds));
             return _status;
         }

@@ -1,6 +1,7 @@
 // Example program for the Revit stand-in: plays the host's part and no more. It opens one empty project
-// with a view, loads the add-in named by the manifest (SolriTia.addin) beside the plug-in assembly, runs
-// its OnStartup, lists the ribbon it built, raises ApplicationInitialized and Idling, then runs the
+// with a view and Revit's own Annotate tab, loads the add-in named by the manifest (SolriTia.addin) beside
+// the plug-in assembly, runs its OnStartup, lists the ribbon it built, raises ApplicationInitialized, lists
+// the ribbon's tabs and the Annotate tab's panels, raises Idling, then runs the
 // command class named on its command line (on the elements given as ids after it, as the selection) and
 // reports what the command left for the host: posted commands, a type to place, a message.
 // Usage: RevitHost.exe <plug-in.dll> [<command class> [<element id>...]]
@@ -12,6 +13,7 @@ using System.Xml.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using AdWindows = Autodesk.Windows;
 
 namespace RevitHost
 {
@@ -24,6 +26,9 @@ namespace RevitHost
             document.ActiveView = new View(document) { Name = "Level 1" };
             application.ActiveDocument = document;
             var uiApplication = new UIApplication(application);
+            var annotate = new AdWindows.RibbonTab { Id = "Annotate", Title = "Annotate" };
+            annotate.Panels.Add(new AdWindows.RibbonPanel { Source = new AdWindows.RibbonPanelSource { Id = "detail_shr", Title = "Detail" } });
+            AdWindows.ComponentManager.Ribbon.Tabs.Add(annotate);
 
             string pluginPath = Path.GetFullPath(args[0]);
             XElement addIn = XDocument.Load(Path.Combine(Path.GetDirectoryName(pluginPath), "SolriTia.addin")).Root.Element("AddIn");
@@ -37,6 +42,9 @@ namespace RevitHost
                     Console.WriteLine("Ribbon: " + tab.Key + " / " + panel.Name + (panel.Visible ? "" : " (hidden)") + ": "
                         + string.Join(", ", panel.GetItems().Select(i => i.Name.Replace("\n", " ") + " -> " + (i as PushButton)?.ClassName)));
             Report("ApplicationInitialized", () => { controlled.ControlledApplication.RaiseApplicationInitialized(); return Result.Succeeded; });
+            Console.WriteLine("Ribbon tabs: " + string.Join(", ", AdWindows.ComponentManager.Ribbon.Tabs.Select(t => t.Title)));
+            foreach (AdWindows.RibbonPanel panel in annotate.Panels)
+                Console.WriteLine("Ribbon: Annotate / " + panel.Source.Title + ": " + string.Join(", ", panel.Source.Items.Select(i => i.Text.Replace("\n", " "))));
             Report("Idling", () => { controlled.RaiseIdling(); return Result.Succeeded; });
 
             if (args.Length > 1)

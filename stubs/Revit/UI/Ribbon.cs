@@ -1,5 +1,6 @@
 // Plain stand-in for the Revit API's ribbon, written from the calls of this project's Revit plug-in
-// (002): panels keep the buttons added to them, buttons keep their images, tooltips and help.
+// (002): panels keep the buttons added to them, buttons keep their images, tooltips and help. As in Revit,
+// the add-in's panels and buttons are items of the AdWindows ribbon too (UI/AdWindows.cs).
 using System.Collections.Generic;
 using System.Windows.Media;
 
@@ -102,11 +103,14 @@ namespace Autodesk.Revit.UI
     public class RibbonPanel
     {
         private readonly List<RibbonItem> _items = new List<RibbonItem>();
+        private readonly Autodesk.Windows.RibbonPanelSource _source;
 
         internal RibbonPanel(string tabName, string name)
         {
             TabName = tabName;
             Name = name;
+            _source = new Autodesk.Windows.RibbonPanelSource { Id = "CustomCtrl_%" + tabName + "%" + name, Title = name };
+            Autodesk.Windows.ComponentManager.Ribbon.AddInTab(tabName).Panels.Add(new Autodesk.Windows.RibbonPanel { Source = _source });
         }
 
         public string TabName { get; }
@@ -120,7 +124,7 @@ namespace Autodesk.Revit.UI
         {
             var button = new PushButton(itemData);
             _items.Add(button);
-            RevitCommandId.AddButtonCommand(TabName, Name, itemData.Name);
+            _source.Items.Add(new Autodesk.Windows.RibbonItem { Id = RevitCommandId.AddButtonCommand(TabName, Name, itemData.Name), Text = itemData.Text });
             return button;
         }
 

@@ -62,6 +62,7 @@ namespace Autodesk.Revit.UI
         public void CreateRibbonTab(string tabName)
         {
             if (!_ribbonTabs.ContainsKey(tabName)) _ribbonTabs.Add(tabName, new List<RibbonPanel>());
+            Autodesk.Windows.ComponentManager.Ribbon.AddInTab(tabName);
         }
 
         public RibbonPanel CreateRibbonPanel(string tabName, string panelName)
@@ -158,10 +159,11 @@ namespace Autodesk.Revit.UI
             return name != null && _commands.TryGetValue(name, out id) ? id : null;
         }
 
-        internal static void AddButtonCommand(string tabName, string panelName, string buttonName)
+        internal static string AddButtonCommand(string tabName, string panelName, string buttonName)
         {
             string name = "CustomCtrl_%CustomCtrl_%" + tabName + "%" + panelName + "%" + buttonName;
             _commands[name] = new RevitCommandId(name);
+            return name;
         }
     }
 
