@@ -91,12 +91,6 @@ namespace SolriTia.UserManager {
                 }
             }
             
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
             public CurrentUserRow this[int index] {
                 get {
                     return ((CurrentUserRow)(this.Rows[index]));
@@ -156,18 +150,6 @@ namespace SolriTia.UserManager {
             public global::System.Data.DataColumn EmailColumn {
                 get {
                     return this.columnEmail;
-                }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public UsersRow this[int index] {
-                get {
-                    return ((UsersRow)(this.Rows[index]));
                 }
             }
             
@@ -244,18 +226,6 @@ namespace SolriTia.UserManager {
             public global::System.Data.DataColumn AuthenticationCodeColumn {
                 get {
                     return this.columnAuthenticationCode;
-                }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public AuthenticationRequestsRow this[int index] {
-                get {
-                    return ((AuthenticationRequestsRow)(this.Rows[index]));
                 }
             }
             

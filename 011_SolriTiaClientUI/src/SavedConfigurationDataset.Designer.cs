@@ -82,60 +82,6 @@ namespace SolriTia.ClientUI {
                     this["GUID"] = value;
                 }
             }
-            
-            public string SupplierGUID {
-                get {
-                    return ((string)(this["SupplierGUID"]));
-                }
-                set {
-                    this["SupplierGUID"] = value;
-                }
-            }
-            
-            public string ItemGUID {
-                get {
-                    return ((string)(this["ItemGUID"]));
-                }
-                set {
-                    this["ItemGUID"] = value;
-                }
-            }
-            
-            public string Description {
-                get {
-                    return ((string)(this["Description"]));
-                }
-                set {
-                    this["Description"] = value;
-                }
-            }
-            
-            public string Category {
-                get {
-                    return ((string)(this["Category"]));
-                }
-                set {
-                    this["Category"] = value;
-                }
-            }
-            
-            public string Screenshot {
-                get {
-                    return ((string)(this["Screenshot"]));
-                }
-                set {
-                    this["Screenshot"] = value;
-                }
-            }
-            
-            public string TargetEnvironment {
-                get {
-                    return ((string)(this["TargetEnvironment"]));
-                }
-                set {
-                    this["TargetEnvironment"] = value;
-                }
-            }
         }
         
         public partial class PropertyValuesDataTable : global::System.Data.TypedTableBase<PropertyValuesRow> {
@@ -168,42 +114,6 @@ namespace SolriTia.ClientUI {
             
             internal PropertyValuesRow(global::System.Data.DataRowBuilder rb) : base(rb) {
             }
-            
-            public string GUID {
-                get {
-                    return ((string)(this["GUID"]));
-                }
-                set {
-                    this["GUID"] = value;
-                }
-            }
-            
-            public string ConfigurationGUID {
-                get {
-                    return ((string)(this["ConfigurationGUID"]));
-                }
-                set {
-                    this["ConfigurationGUID"] = value;
-                }
-            }
-            
-            public string PropertyName {
-                get {
-                    return ((string)(this["PropertyName"]));
-                }
-                set {
-                    this["PropertyName"] = value;
-                }
-            }
-            
-            public string Value {
-                get {
-                    return ((string)(this["Value"]));
-                }
-                set {
-                    this["Value"] = value;
-                }
-            }
         }
         
         public partial class LevelOpeningsDataTable : global::System.Data.TypedTableBase<LevelOpeningsRow> {
@@ -234,33 +144,6 @@ namespace SolriTia.ClientUI {
         public partial class LevelOpeningsRow : global::System.Data.DataRow {
             
             internal LevelOpeningsRow(global::System.Data.DataRowBuilder rb) : base(rb) {
-            }
-            
-            public int Level {
-                get {
-                    return ((int)(this["Level"]));
-                }
-                set {
-                    this["Level"] = value;
-                }
-            }
-            
-            public bool FrontDoor {
-                get {
-                    return ((bool)(this["FrontDoor"]));
-                }
-                set {
-                    this["FrontDoor"] = value;
-                }
-            }
-            
-            public bool RearDoor {
-                get {
-                    return ((bool)(this["RearDoor"]));
-                }
-                set {
-                    this["RearDoor"] = value;
-                }
             }
         }
     }

@@ -24,7 +24,7 @@ namespace ElreRia
                                 ExecuteJSCodeInMainWindowBrowser,
                                 RevitExtension_SetShemaToElements,
                                 Insert, NoGraphics, BOM,
-                                GroupButtonPressed, Back, ResizeBrowser, LibraryHTMLLoaded, OpenOpenCADExpress, enableBackButton, doInserBeamFamily, DeleteAllSavedConfigurations,
+                                GroupButtonPressed, Back, ResizeBrowser, LibraryHTMLLoaded, OpenOpenCADExpress, enableBackButton, DeleteAllSavedConfigurations,
                                 Restart_ButtonsAndMenu, Callback,
                                 // The Revit plug-in's (002) queue of work for Idling, and its calls to the main window.
                                 update_suppliers, update_fisp_info, InsertRequest, EditRequest, Modeltransfer_Request, Store_fisp,

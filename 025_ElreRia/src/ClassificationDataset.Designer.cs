@@ -87,22 +87,6 @@ namespace ElreRia {
                 }
             }
             
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public ClassificationValuesRow this[int index] {
-                get {
-                    return ((ClassificationValuesRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddClassificationValuesRow(ClassificationValuesRow row) {
-                this.Rows.Add(row);
-            }
-            
             public override global::System.Data.DataTable Clone() {
                 ClassificationValuesDataTable cln = ((ClassificationValuesDataTable)(base.Clone()));
                 cln.InitVars();

@@ -83,10 +83,6 @@ namespace ElreRia {
                 }
             }
             
-            public void AddSinglesRow(SinglesRow row) {
-                this.Rows.Add(row);
-            }
-            
             public SinglesRow AddSinglesRow(bool UseCentralizedDataPath, string CentralizedDataPath) {
                 SinglesRow rowSinglesRow = ((SinglesRow)(this.NewRow()));
                 object[] columnValuesArray = new object[] {

@@ -89,18 +89,6 @@ namespace ElreRia {
                 }
             }
             
-            public global::System.Data.DataColumn DatabaseDateColumn {
-                get {
-                    return this.columnDatabaseDate;
-                }
-            }
-            
-            public global::System.Data.DataColumn CADPlatformsColumn {
-                get {
-                    return this.columnCADPlatforms;
-                }
-            }
-            
             public global::System.Data.DataColumn IsNewUIColumn {
                 get {
                     return this.columnIsNewUI;
@@ -123,16 +111,6 @@ namespace ElreRia {
                 get {
                     return this.Rows.Count;
                 }
-            }
-            
-            public InstalledSuppliersRow this[int index] {
-                get {
-                    return ((InstalledSuppliersRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddInstalledSuppliersRow(InstalledSuppliersRow row) {
-                this.Rows.Add(row);
             }
             
             public InstalledSuppliersRow AddInstalledSuppliersRow(string GUID, string SupplierGUID, int Index, string DatabaseDate, int CADPlatforms, bool IsNewUI, string CustomLibraryPath, string LogoFilePath) {
@@ -248,34 +226,6 @@ namespace ElreRia {
                 }
                 set {
                     this[this.tableInstalledSuppliers.IndexColumn] = value;
-                }
-            }
-            
-            public string DatabaseDate {
-                get {
-                    try {
-                        return ((string)(this[this.tableInstalledSuppliers.DatabaseDateColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'DatabaseDate\' in table \'InstalledSuppliers\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableInstalledSuppliers.DatabaseDateColumn] = value;
-                }
-            }
-            
-            public int CADPlatforms {
-                get {
-                    try {
-                        return ((int)(this[this.tableInstalledSuppliers.CADPlatformsColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'CADPlatforms\' in table \'InstalledSuppliers\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableInstalledSuppliers.CADPlatformsColumn] = value;
                 }
             }
             

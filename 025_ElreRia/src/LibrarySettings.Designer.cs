@@ -87,22 +87,6 @@ namespace ElreRia {
                 }
             }
             
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public LibrariesRow this[int index] {
-                get {
-                    return ((LibrariesRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddLibrariesRow(LibrariesRow row) {
-                this.Rows.Add(row);
-            }
-            
             public LibrariesRow AddLibrariesRow(string SupplierGUID, string Localization, int SelectedTab1, int SelectedTab2) {
                 LibrariesRow rowLibrariesRow = ((LibrariesRow)(this.NewRow()));
                 object[] columnValuesArray = new object[] {

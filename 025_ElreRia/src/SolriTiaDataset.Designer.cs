@@ -237,45 +237,9 @@ namespace ElreRia {
                 }
             }
             
-            public global::System.Data.DataColumn MinSoftwareVersionColumn {
-                get {
-                    return this.columnMinSoftwareVersion;
-                }
-            }
-            
             public global::System.Data.DataColumn LanguagesColumn {
                 get {
                     return this.columnLanguages;
-                }
-            }
-            
-            public global::System.Data.DataColumn FiletypesColumn {
-                get {
-                    return this.columnFiletypes;
-                }
-            }
-            
-            public global::System.Data.DataColumn AddressColumn {
-                get {
-                    return this.columnAddress;
-                }
-            }
-            
-            public global::System.Data.DataColumn EmailColumn {
-                get {
-                    return this.columnEmail;
-                }
-            }
-            
-            public global::System.Data.DataColumn TelephoneColumn {
-                get {
-                    return this.columnTelephone;
-                }
-            }
-            
-            public global::System.Data.DataColumn CountryColumn {
-                get {
-                    return this.columnCountry;
                 }
             }
             
@@ -285,45 +249,9 @@ namespace ElreRia {
                 }
             }
             
-            public global::System.Data.DataColumn RegionColumn {
-                get {
-                    return this.columnRegion;
-                }
-            }
-            
             public global::System.Data.DataColumn IsReleasedColumn {
                 get {
                     return this.columnIsReleased;
-                }
-            }
-            
-            public global::System.Data.DataColumn VersionColumn {
-                get {
-                    return this.columnVersion;
-                }
-            }
-            
-            public global::System.Data.DataColumn BuildUpStateColumn {
-                get {
-                    return this.columnBuildUpState;
-                }
-            }
-            
-            public global::System.Data.DataColumn SolriTiaPlatformsColumn {
-                get {
-                    return this.columnSolriTiaPlatforms;
-                }
-            }
-            
-            public global::System.Data.DataColumn ReleaseDateColumn {
-                get {
-                    return this.columnReleaseDate;
-                }
-            }
-            
-            public global::System.Data.DataColumn NoteColumn {
-                get {
-                    return this.columnNote;
                 }
             }
             
@@ -331,16 +259,6 @@ namespace ElreRia {
                 get {
                     return this.Rows.Count;
                 }
-            }
-            
-            public SuppliersRow this[int index] {
-                get {
-                    return ((SuppliersRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddSuppliersRow(SuppliersRow row) {
-                this.Rows.Add(row);
             }
             
             public SuppliersRow AddSuppliersRow(string GUID, string Name, int Index, string Category, string Description, bool PreInstalled, string LogoAsString, int CADPlatforms, string DatabaseDate, string LongDescription, string SupplierHyperlink, string EULAFileGUID, string MinSoftwareVersion, string Languages, string Filetypes, string Address, string Email, string Telephone, string Country, int Tags, string Region, bool IsReleased, string Version, int BuildUpState, int SolriTiaPlatforms, string ReleaseDate, string Note) {
@@ -646,20 +564,6 @@ namespace ElreRia {
                 }
             }
             
-            public string MinSoftwareVersion {
-                get {
-                    try {
-                        return ((string)(this[this.tableSuppliers.MinSoftwareVersionColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'MinSoftwareVersion\' in table \'Suppliers\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSuppliers.MinSoftwareVersionColumn] = value;
-                }
-            }
-            
             public string Languages {
                 get {
                     try {
@@ -671,76 +575,6 @@ namespace ElreRia {
                 }
                 set {
                     this[this.tableSuppliers.LanguagesColumn] = value;
-                }
-            }
-            
-            public string Filetypes {
-                get {
-                    try {
-                        return ((string)(this[this.tableSuppliers.FiletypesColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Filetypes\' in table \'Suppliers\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSuppliers.FiletypesColumn] = value;
-                }
-            }
-            
-            public string Address {
-                get {
-                    try {
-                        return ((string)(this[this.tableSuppliers.AddressColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Address\' in table \'Suppliers\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSuppliers.AddressColumn] = value;
-                }
-            }
-            
-            public string Email {
-                get {
-                    try {
-                        return ((string)(this[this.tableSuppliers.EmailColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Email\' in table \'Suppliers\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSuppliers.EmailColumn] = value;
-                }
-            }
-            
-            public string Telephone {
-                get {
-                    try {
-                        return ((string)(this[this.tableSuppliers.TelephoneColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Telephone\' in table \'Suppliers\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSuppliers.TelephoneColumn] = value;
-                }
-            }
-            
-            public string Country {
-                get {
-                    try {
-                        return ((string)(this[this.tableSuppliers.CountryColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Country\' in table \'Suppliers\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSuppliers.CountryColumn] = value;
                 }
             }
             
@@ -758,20 +592,6 @@ namespace ElreRia {
                 }
             }
             
-            public string Region {
-                get {
-                    try {
-                        return ((string)(this[this.tableSuppliers.RegionColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Region\' in table \'Suppliers\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSuppliers.RegionColumn] = value;
-                }
-            }
-            
             public bool IsReleased {
                 get {
                     try {
@@ -783,76 +603,6 @@ namespace ElreRia {
                 }
                 set {
                     this[this.tableSuppliers.IsReleasedColumn] = value;
-                }
-            }
-            
-            public string Version {
-                get {
-                    try {
-                        return ((string)(this[this.tableSuppliers.VersionColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Version\' in table \'Suppliers\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSuppliers.VersionColumn] = value;
-                }
-            }
-            
-            public int BuildUpState {
-                get {
-                    try {
-                        return ((int)(this[this.tableSuppliers.BuildUpStateColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'BuildUpState\' in table \'Suppliers\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSuppliers.BuildUpStateColumn] = value;
-                }
-            }
-            
-            public int SolriTiaPlatforms {
-                get {
-                    try {
-                        return ((int)(this[this.tableSuppliers.SolriTiaPlatformsColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'SolriTiaPlatforms\' in table \'Suppliers\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSuppliers.SolriTiaPlatformsColumn] = value;
-                }
-            }
-            
-            public string ReleaseDate {
-                get {
-                    try {
-                        return ((string)(this[this.tableSuppliers.ReleaseDateColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'ReleaseDate\' in table \'Suppliers\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSuppliers.ReleaseDateColumn] = value;
-                }
-            }
-            
-            public string Note {
-                get {
-                    try {
-                        return ((string)(this[this.tableSuppliers.NoteColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Note\' in table \'Suppliers\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSuppliers.NoteColumn] = value;
                 }
             }
             
@@ -931,22 +681,6 @@ namespace ElreRia {
                 get {
                     return this.columnFactor;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public UnitsRow this[int index] {
-                get {
-                    return ((UnitsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddUnitsRow(UnitsRow row) {
-                this.Rows.Add(row);
             }
             
             public UnitsRow FindByGUID(string GUID) {
@@ -1078,22 +812,6 @@ namespace ElreRia {
                 }
             }
             
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public PropertyTypesRow this[int index] {
-                get {
-                    return ((PropertyTypesRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddPropertyTypesRow(PropertyTypesRow row) {
-                this.Rows.Add(row);
-            }
-            
             public override global::System.Data.DataTable Clone() {
                 PropertyTypesDataTable cln = ((PropertyTypesDataTable)(base.Clone()));
                 cln.InitVars();
@@ -1217,16 +935,6 @@ namespace ElreRia {
                 }
             }
             
-            public SinglesRow this[int index] {
-                get {
-                    return ((SinglesRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddSinglesRow(SinglesRow row) {
-                this.Rows.Add(row);
-            }
-            
             public override global::System.Data.DataTable Clone() {
                 SinglesDataTable cln = ((SinglesDataTable)(base.Clone()));
                 cln.InitVars();
@@ -1341,22 +1049,6 @@ namespace ElreRia {
                 get {
                     return this.columnTranslation;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public PropertyTypeTranslationsRow this[int index] {
-                get {
-                    return ((PropertyTypeTranslationsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddPropertyTypeTranslationsRow(PropertyTypeTranslationsRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {

@@ -116,13 +116,7 @@ namespace ElreRia {
         
         private CADExtensionsDataTable tableCADExtensions;
         
-        private CatalogPropertiesDataTable tableCatalogProperties;
-        
-        private CatalogsDataTable tableCatalogs;
-        
         private CategoriesDataTable tableCategories;
-        
-        private ClassificationBindingsDataTable tableClassificationBindings;
         
         private ContactFieldsDataTable tableContactFields;
         
@@ -139,8 +133,6 @@ namespace ElreRia {
         private GroupBindingsDataTable tableGroupBindings;
         
         private GroupsDataTable tableGroups;
-        
-        private ItemExtensionsDataTable tableItemExtensions;
         
         private ItemsDataTable tableItems;
         
@@ -174,10 +166,6 @@ namespace ElreRia {
         
         private VersionHistoryDataTable tableVersionHistory;
         
-        private ViewPropertiesDataTable tableViewProperties;
-        
-        private ViewsDataTable tableViews;
-        
         private WordsDataTable tableWords;
         
         private AttachmentsDataTable tableAttachments;
@@ -206,27 +194,9 @@ namespace ElreRia {
             }
         }
         
-        public CatalogPropertiesDataTable CatalogProperties {
-            get {
-                return this.tableCatalogProperties;
-            }
-        }
-        
-        public CatalogsDataTable Catalogs {
-            get {
-                return this.tableCatalogs;
-            }
-        }
-        
         public CategoriesDataTable Categories {
             get {
                 return this.tableCategories;
-            }
-        }
-        
-        public ClassificationBindingsDataTable ClassificationBindings {
-            get {
-                return this.tableClassificationBindings;
             }
         }
         
@@ -275,12 +245,6 @@ namespace ElreRia {
         public GroupsDataTable Groups {
             get {
                 return this.tableGroups;
-            }
-        }
-        
-        public ItemExtensionsDataTable ItemExtensions {
-            get {
-                return this.tableItemExtensions;
             }
         }
         
@@ -380,18 +344,6 @@ namespace ElreRia {
             }
         }
         
-        public ViewPropertiesDataTable ViewProperties {
-            get {
-                return this.tableViewProperties;
-            }
-        }
-        
-        public ViewsDataTable Views {
-            get {
-                return this.tableViews;
-            }
-        }
-        
         public WordsDataTable Words {
             get {
                 return this.tableWords;
@@ -423,21 +375,9 @@ namespace ElreRia {
             if ((this.tableCADExtensions != null)) {
                 this.tableCADExtensions.InitVars();
             }
-            this.tableCatalogProperties = ((CatalogPropertiesDataTable)(base.Tables["CatalogProperties"]));
-            if ((this.tableCatalogProperties != null)) {
-                this.tableCatalogProperties.InitVars();
-            }
-            this.tableCatalogs = ((CatalogsDataTable)(base.Tables["Catalogs"]));
-            if ((this.tableCatalogs != null)) {
-                this.tableCatalogs.InitVars();
-            }
             this.tableCategories = ((CategoriesDataTable)(base.Tables["Categories"]));
             if ((this.tableCategories != null)) {
                 this.tableCategories.InitVars();
-            }
-            this.tableClassificationBindings = ((ClassificationBindingsDataTable)(base.Tables["ClassificationBindings"]));
-            if ((this.tableClassificationBindings != null)) {
-                this.tableClassificationBindings.InitVars();
             }
             this.tableContactFields = ((ContactFieldsDataTable)(base.Tables["ContactFields"]));
             if ((this.tableContactFields != null)) {
@@ -470,10 +410,6 @@ namespace ElreRia {
             this.tableGroups = ((GroupsDataTable)(base.Tables["Groups"]));
             if ((this.tableGroups != null)) {
                 this.tableGroups.InitVars();
-            }
-            this.tableItemExtensions = ((ItemExtensionsDataTable)(base.Tables["ItemExtensions"]));
-            if ((this.tableItemExtensions != null)) {
-                this.tableItemExtensions.InitVars();
             }
             this.tableItems = ((ItemsDataTable)(base.Tables["Items"]));
             if ((this.tableItems != null)) {
@@ -539,14 +475,6 @@ namespace ElreRia {
             if ((this.tableVersionHistory != null)) {
                 this.tableVersionHistory.InitVars();
             }
-            this.tableViewProperties = ((ViewPropertiesDataTable)(base.Tables["ViewProperties"]));
-            if ((this.tableViewProperties != null)) {
-                this.tableViewProperties.InitVars();
-            }
-            this.tableViews = ((ViewsDataTable)(base.Tables["Views"]));
-            if ((this.tableViews != null)) {
-                this.tableViews.InitVars();
-            }
             this.tableWords = ((WordsDataTable)(base.Tables["Words"]));
             if ((this.tableWords != null)) {
                 this.tableWords.InitVars();
@@ -567,14 +495,8 @@ namespace ElreRia {
             base.Tables.Add(this.tableBindingValueListValue);
             this.tableCADExtensions = new CADExtensionsDataTable();
             base.Tables.Add(this.tableCADExtensions);
-            this.tableCatalogProperties = new CatalogPropertiesDataTable();
-            base.Tables.Add(this.tableCatalogProperties);
-            this.tableCatalogs = new CatalogsDataTable();
-            base.Tables.Add(this.tableCatalogs);
             this.tableCategories = new CategoriesDataTable();
             base.Tables.Add(this.tableCategories);
-            this.tableClassificationBindings = new ClassificationBindingsDataTable();
-            base.Tables.Add(this.tableClassificationBindings);
             this.tableContactFields = new ContactFieldsDataTable();
             base.Tables.Add(this.tableContactFields);
             this.tableContactPage = new ContactPageDataTable();
@@ -591,8 +513,6 @@ namespace ElreRia {
             base.Tables.Add(this.tableGroupBindings);
             this.tableGroups = new GroupsDataTable();
             base.Tables.Add(this.tableGroups);
-            this.tableItemExtensions = new ItemExtensionsDataTable();
-            base.Tables.Add(this.tableItemExtensions);
             this.tableItems = new ItemsDataTable();
             base.Tables.Add(this.tableItems);
             this.tableLocalizations = new LocalizationsDataTable();
@@ -625,10 +545,6 @@ namespace ElreRia {
             base.Tables.Add(this.tableValueLists);
             this.tableVersionHistory = new VersionHistoryDataTable();
             base.Tables.Add(this.tableVersionHistory);
-            this.tableViewProperties = new ViewPropertiesDataTable();
-            base.Tables.Add(this.tableViewProperties);
-            this.tableViews = new ViewsDataTable();
-            base.Tables.Add(this.tableViews);
             this.tableWords = new WordsDataTable();
             base.Tables.Add(this.tableWords);
             this.tableAttachments = new AttachmentsDataTable();
@@ -701,22 +617,6 @@ namespace ElreRia {
                 get {
                     return this.columnLanguage;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public BindingValueListRow this[int index] {
-                get {
-                    return ((BindingValueListRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddBindingValueListRow(BindingValueListRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -904,27 +804,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class BindingValueListRowChangeEvent : global::System.EventArgs {
-            
-            private BindingValueListRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public BindingValueListRowChangeEvent(BindingValueListRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public BindingValueListRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -1009,22 +888,6 @@ namespace ElreRia {
                 get {
                     return this.columnLanguage;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public BindingValueListValueRow this[int index] {
-                get {
-                    return ((BindingValueListValueRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddBindingValueListValueRow(BindingValueListValueRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -1254,27 +1117,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class BindingValueListValueRowChangeEvent : global::System.EventArgs {
-            
-            private BindingValueListValueRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public BindingValueListValueRowChangeEvent(BindingValueListValueRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public BindingValueListValueRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -1297,12 +1139,6 @@ namespace ElreRia {
                 this.EndInit();
             }
             
-            public global::System.Data.DataColumn GUIDColumn {
-                get {
-                    return this.columnGUID;
-                }
-            }
-            
             public global::System.Data.DataColumn NameColumn {
                 get {
                     return this.columnName;
@@ -1319,22 +1155,6 @@ namespace ElreRia {
                 get {
                     return this.columnSoftwareVersion;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public CADExtensionsRow this[int index] {
-                get {
-                    return ((CADExtensionsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddCADExtensionsRow(CADExtensionsRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -1384,20 +1204,6 @@ namespace ElreRia {
             internal CADExtensionsRow(global::System.Data.DataRowBuilder rb) : 
                     base(rb) {
                 this.tableCADExtensions = ((CADExtensionsDataTable)(this.Table));
-            }
-            
-            public string GUID {
-                get {
-                    try {
-                        return ((string)(this[this.tableCADExtensions.GUIDColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'GUID\' in table \'CADExtensions\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableCADExtensions.GUIDColumn] = value;
-                }
             }
             
             public string Name {
@@ -1451,213 +1257,18 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class CADExtensionsRowChangeEvent : global::System.EventArgs {
-            
-            private CADExtensionsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public CADExtensionsRowChangeEvent(CADExtensionsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public CADExtensionsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
-        }
-        
-        /// <summary>
-        ///Represents the strongly named DataTable class.
-        ///</summary>
-        public partial class CatalogPropertiesDataTable : global::System.Data.TypedTableBase<CatalogPropertiesRow> {
-            
-            public CatalogPropertiesDataTable() {
-                this.TableName = "CatalogProperties";
-                this.BeginInit();
-                this.InitClass();
-                this.EndInit();
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public CatalogPropertiesRow this[int index] {
-                get {
-                    return ((CatalogPropertiesRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddCatalogPropertiesRow(CatalogPropertiesRow row) {
-                this.Rows.Add(row);
-            }
-            
-            public override global::System.Data.DataTable Clone() {
-                CatalogPropertiesDataTable cln = ((CatalogPropertiesDataTable)(base.Clone()));
-                cln.InitVars();
-                return cln;
-            }
-            
-            protected override global::System.Data.DataTable CreateInstance() {
-                return new CatalogPropertiesDataTable();
-            }
-            
-            internal void InitVars() {
-            }
-            
-            private void InitClass() {
-            }
-            
-            protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
-                return new CatalogPropertiesRow(builder);
-            }
-            
-            protected override global::System.Type GetRowType() {
-                return typeof(CatalogPropertiesRow);
-            }
-        }
-        
-        /// <summary>
-        ///Represents strongly named DataRow class.
-        ///</summary>
-        public partial class CatalogPropertiesRow : global::System.Data.DataRow {
-            
-            private CatalogPropertiesDataTable tableCatalogProperties;
-            
-            internal CatalogPropertiesRow(global::System.Data.DataRowBuilder rb) : 
-                    base(rb) {
-                this.tableCatalogProperties = ((CatalogPropertiesDataTable)(this.Table));
-            }
         }
         
         /// <summary>
         ///Row event argument class
         ///</summary>
         public class CatalogPropertiesRowChangeEvent : global::System.EventArgs {
-            
-            private CatalogPropertiesRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public CatalogPropertiesRowChangeEvent(CatalogPropertiesRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public CatalogPropertiesRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
-        }
-        
-        /// <summary>
-        ///Represents the strongly named DataTable class.
-        ///</summary>
-        public partial class CatalogsDataTable : global::System.Data.TypedTableBase<CatalogsRow> {
-            
-            public CatalogsDataTable() {
-                this.TableName = "Catalogs";
-                this.BeginInit();
-                this.InitClass();
-                this.EndInit();
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public CatalogsRow this[int index] {
-                get {
-                    return ((CatalogsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddCatalogsRow(CatalogsRow row) {
-                this.Rows.Add(row);
-            }
-            
-            public override global::System.Data.DataTable Clone() {
-                CatalogsDataTable cln = ((CatalogsDataTable)(base.Clone()));
-                cln.InitVars();
-                return cln;
-            }
-            
-            protected override global::System.Data.DataTable CreateInstance() {
-                return new CatalogsDataTable();
-            }
-            
-            internal void InitVars() {
-            }
-            
-            private void InitClass() {
-            }
-            
-            protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
-                return new CatalogsRow(builder);
-            }
-            
-            protected override global::System.Type GetRowType() {
-                return typeof(CatalogsRow);
-            }
-        }
-        
-        /// <summary>
-        ///Represents strongly named DataRow class.
-        ///</summary>
-        public partial class CatalogsRow : global::System.Data.DataRow {
-            
-            private CatalogsDataTable tableCatalogs;
-            
-            internal CatalogsRow(global::System.Data.DataRowBuilder rb) : 
-                    base(rb) {
-                this.tableCatalogs = ((CatalogsDataTable)(this.Table));
-            }
         }
         
         /// <summary>
         ///Row event argument class
         ///</summary>
         public class CatalogsRowChangeEvent : global::System.EventArgs {
-            
-            private CatalogsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public CatalogsRowChangeEvent(CatalogsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public CatalogsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -1821,12 +1432,6 @@ namespace ElreRia {
             public global::System.Data.DataColumn TextInDXFColumn {
                 get {
                     return this.columnTextInDXF;
-                }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
                 }
             }
             
@@ -2277,120 +1882,12 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class CategoriesRowChangeEvent : global::System.EventArgs {
-            
-            private CategoriesRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public CategoriesRowChangeEvent(CategoriesRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public CategoriesRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
-        }
-        
-        /// <summary>
-        ///Represents the strongly named DataTable class.
-        ///</summary>
-        public partial class ClassificationBindingsDataTable : global::System.Data.TypedTableBase<ClassificationBindingsRow> {
-            
-            public ClassificationBindingsDataTable() {
-                this.TableName = "ClassificationBindings";
-                this.BeginInit();
-                this.InitClass();
-                this.EndInit();
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public ClassificationBindingsRow this[int index] {
-                get {
-                    return ((ClassificationBindingsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddClassificationBindingsRow(ClassificationBindingsRow row) {
-                this.Rows.Add(row);
-            }
-            
-            public override global::System.Data.DataTable Clone() {
-                ClassificationBindingsDataTable cln = ((ClassificationBindingsDataTable)(base.Clone()));
-                cln.InitVars();
-                return cln;
-            }
-            
-            protected override global::System.Data.DataTable CreateInstance() {
-                return new ClassificationBindingsDataTable();
-            }
-            
-            internal void InitVars() {
-            }
-            
-            private void InitClass() {
-            }
-            
-            protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
-                return new ClassificationBindingsRow(builder);
-            }
-            
-            protected override global::System.Type GetRowType() {
-                return typeof(ClassificationBindingsRow);
-            }
-        }
-        
-        /// <summary>
-        ///Represents strongly named DataRow class.
-        ///</summary>
-        public partial class ClassificationBindingsRow : global::System.Data.DataRow {
-            
-            private ClassificationBindingsDataTable tableClassificationBindings;
-            
-            internal ClassificationBindingsRow(global::System.Data.DataRowBuilder rb) : 
-                    base(rb) {
-                this.tableClassificationBindings = ((ClassificationBindingsDataTable)(this.Table));
-            }
         }
         
         /// <summary>
         ///Row event argument class
         ///</summary>
         public class ClassificationBindingsRowChangeEvent : global::System.EventArgs {
-            
-            private ClassificationBindingsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public ClassificationBindingsRowChangeEvent(ClassificationBindingsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public ClassificationBindingsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -2417,12 +1914,6 @@ namespace ElreRia {
                 this.BeginInit();
                 this.InitClass();
                 this.EndInit();
-            }
-            
-            public global::System.Data.DataColumn GUIDColumn {
-                get {
-                    return this.columnGUID;
-                }
             }
             
             public global::System.Data.DataColumn ContactGUIDColumn {
@@ -2459,22 +1950,6 @@ namespace ElreRia {
                 get {
                     return this.columnIndex;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public ContactFieldsRow this[int index] {
-                get {
-                    return ((ContactFieldsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddContactFieldsRow(ContactFieldsRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -2533,20 +2008,6 @@ namespace ElreRia {
             internal ContactFieldsRow(global::System.Data.DataRowBuilder rb) : 
                     base(rb) {
                 this.tableContactFields = ((ContactFieldsDataTable)(this.Table));
-            }
-            
-            public string GUID {
-                get {
-                    try {
-                        return ((string)(this[this.tableContactFields.GUIDColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'GUID\' in table \'ContactFields\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableContactFields.GUIDColumn] = value;
-                }
             }
             
             public string ContactGUID {
@@ -2658,27 +2119,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class ContactFieldsRowChangeEvent : global::System.EventArgs {
-            
-            private ContactFieldsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public ContactFieldsRowChangeEvent(ContactFieldsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public ContactFieldsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -2699,12 +2139,6 @@ namespace ElreRia {
                 this.EndInit();
             }
             
-            public global::System.Data.DataColumn GUIDColumn {
-                get {
-                    return this.columnGUID;
-                }
-            }
-            
             public global::System.Data.DataColumn DescriptionColumn {
                 get {
                     return this.columnDescription;
@@ -2715,22 +2149,6 @@ namespace ElreRia {
                 get {
                     return this.columnType;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public ContactPageRow this[int index] {
-                get {
-                    return ((ContactPageRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddContactPageRow(ContactPageRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -2779,20 +2197,6 @@ namespace ElreRia {
                 this.tableContactPage = ((ContactPageDataTable)(this.Table));
             }
             
-            public string GUID {
-                get {
-                    try {
-                        return ((string)(this[this.tableContactPage.GUIDColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'GUID\' in table \'ContactPage\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableContactPage.GUIDColumn] = value;
-                }
-            }
-            
             public string Description {
                 get {
                     try {
@@ -2834,27 +2238,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class ContactPageRowChangeEvent : global::System.EventArgs {
-            
-            private ContactPageRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public ContactPageRowChangeEvent(ContactPageRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public ContactPageRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -2907,22 +2290,6 @@ namespace ElreRia {
                 get {
                     return this.columnIndex;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public ContactsRow this[int index] {
-                get {
-                    return ((ContactsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddContactsRow(ContactsRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -3068,27 +2435,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class ContactsRowChangeEvent : global::System.EventArgs {
-            
-            private ContactsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public ContactsRowChangeEvent(ContactsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public ContactsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -3131,12 +2477,6 @@ namespace ElreRia {
                 }
             }
             
-            public global::System.Data.DataColumn FileSizeColumn {
-                get {
-                    return this.columnFileSize;
-                }
-            }
-            
             public global::System.Data.DataColumn FolderGUIDColumn {
                 get {
                     return this.columnFolderGUID;
@@ -3147,16 +2487,6 @@ namespace ElreRia {
                 get {
                     return this.Rows.Count;
                 }
-            }
-            
-            public FilesRow this[int index] {
-                get {
-                    return ((FilesRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddFilesRow(FilesRow row) {
-                this.Rows.Add(row);
             }
             
             public FilesRow AddFilesRow(string GUID, string Filename, string MD5Hash, long FileSize, string FolderGUID) {
@@ -3270,20 +2600,6 @@ namespace ElreRia {
                 }
             }
             
-            public long FileSize {
-                get {
-                    try {
-                        return ((long)(this[this.tableFiles.FileSizeColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'FileSize\' in table \'Files\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableFiles.FileSizeColumn] = value;
-                }
-            }
-            
             public string FolderGUID {
                 get {
                     try {
@@ -3311,27 +2627,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class FilesRowChangeEvent : global::System.EventArgs {
-            
-            private FilesRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public FilesRowChangeEvent(FilesRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public FilesRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -3376,22 +2671,6 @@ namespace ElreRia {
                 get {
                     return this.columnHashCode;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public FilterBindingRow this[int index] {
-                get {
-                    return ((FilterBindingRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddFilterBindingRow(FilterBindingRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -3516,27 +2795,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class FilterBindingRowChangeEvent : global::System.EventArgs {
-            
-            private FilterBindingRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public FilterBindingRowChangeEvent(FilterBindingRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public FilterBindingRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -3573,22 +2831,6 @@ namespace ElreRia {
                 get {
                     return this.columnParentFolderGUID;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public FoldersRow this[int index] {
-                get {
-                    return ((FoldersRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddFoldersRow(FoldersRow row) {
-                this.Rows.Add(row);
             }
             
             public FoldersRow AddFoldersRow(string GUID, string Name, string ParentFolderGUID) {
@@ -3709,27 +2951,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class FoldersRowChangeEvent : global::System.EventArgs {
-            
-            private FoldersRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public FoldersRowChangeEvent(FoldersRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public FoldersRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -3750,12 +2971,6 @@ namespace ElreRia {
                 this.EndInit();
             }
             
-            public global::System.Data.DataColumn GUIDColumn {
-                get {
-                    return this.columnGUID;
-                }
-            }
-            
             public global::System.Data.DataColumn GroupGUIDColumn {
                 get {
                     return this.columnGroupGUID;
@@ -3766,22 +2981,6 @@ namespace ElreRia {
                 get {
                     return this.columnItemGUID;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public GroupBindingsRow this[int index] {
-                get {
-                    return ((GroupBindingsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddGroupBindingsRow(GroupBindingsRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -3830,20 +3029,6 @@ namespace ElreRia {
                 this.tableGroupBindings = ((GroupBindingsDataTable)(this.Table));
             }
             
-            public string GUID {
-                get {
-                    try {
-                        return ((string)(this[this.tableGroupBindings.GUIDColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'GUID\' in table \'GroupBindings\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableGroupBindings.GUIDColumn] = value;
-                }
-            }
-            
             public string GroupGUID {
                 get {
                     try {
@@ -3877,27 +3062,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class GroupBindingsRowChangeEvent : global::System.EventArgs {
-            
-            private GroupBindingsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public GroupBindingsRowChangeEvent(GroupBindingsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public GroupBindingsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -3916,32 +3080,10 @@ namespace ElreRia {
                 this.EndInit();
             }
             
-            public global::System.Data.DataColumn GUIDColumn {
-                get {
-                    return this.columnGUID;
-                }
-            }
-            
             public global::System.Data.DataColumn NameColumn {
                 get {
                     return this.columnName;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public GroupsRow this[int index] {
-                get {
-                    return ((GroupsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddGroupsRow(GroupsRow row) {
-                this.Rows.Add(row);
             }
             
             public GroupsRow FindByGUID(string GUID) {
@@ -3996,15 +3138,6 @@ namespace ElreRia {
                 this.tableGroups = ((GroupsDataTable)(this.Table));
             }
             
-            public string GUID {
-                get {
-                    return ((string)(this[this.tableGroups.GUIDColumn]));
-                }
-                set {
-                    this[this.tableGroups.GUIDColumn] = value;
-                }
-            }
-            
             public string Name {
                 get {
                     try {
@@ -4024,120 +3157,12 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class GroupsRowChangeEvent : global::System.EventArgs {
-            
-            private GroupsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public GroupsRowChangeEvent(GroupsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public GroupsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
-        }
-        
-        /// <summary>
-        ///Represents the strongly named DataTable class.
-        ///</summary>
-        public partial class ItemExtensionsDataTable : global::System.Data.TypedTableBase<ItemExtensionsRow> {
-            
-            public ItemExtensionsDataTable() {
-                this.TableName = "ItemExtensions";
-                this.BeginInit();
-                this.InitClass();
-                this.EndInit();
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public ItemExtensionsRow this[int index] {
-                get {
-                    return ((ItemExtensionsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddItemExtensionsRow(ItemExtensionsRow row) {
-                this.Rows.Add(row);
-            }
-            
-            public override global::System.Data.DataTable Clone() {
-                ItemExtensionsDataTable cln = ((ItemExtensionsDataTable)(base.Clone()));
-                cln.InitVars();
-                return cln;
-            }
-            
-            protected override global::System.Data.DataTable CreateInstance() {
-                return new ItemExtensionsDataTable();
-            }
-            
-            internal void InitVars() {
-            }
-            
-            private void InitClass() {
-            }
-            
-            protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
-                return new ItemExtensionsRow(builder);
-            }
-            
-            protected override global::System.Type GetRowType() {
-                return typeof(ItemExtensionsRow);
-            }
-        }
-        
-        /// <summary>
-        ///Represents strongly named DataRow class.
-        ///</summary>
-        public partial class ItemExtensionsRow : global::System.Data.DataRow {
-            
-            private ItemExtensionsDataTable tableItemExtensions;
-            
-            internal ItemExtensionsRow(global::System.Data.DataRowBuilder rb) : 
-                    base(rb) {
-                this.tableItemExtensions = ((ItemExtensionsDataTable)(this.Table));
-            }
         }
         
         /// <summary>
         ///Row event argument class
         ///</summary>
         public class ItemExtensionsRowChangeEvent : global::System.EventArgs {
-            
-            private ItemExtensionsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public ItemExtensionsRowChangeEvent(ItemExtensionsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public ItemExtensionsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -4280,12 +3305,6 @@ namespace ElreRia {
                 }
             }
             
-            public global::System.Data.DataColumn ThumbnailImageFileGUIDColumn {
-                get {
-                    return this.columnThumbnailImageFileGUID;
-                }
-            }
-            
             public global::System.Data.DataColumn HideInTreeViewColumn {
                 get {
                     return this.columnHideInTreeView;
@@ -4320,28 +3339,6 @@ namespace ElreRia {
                 get {
                     return this.columnExcludeFromNewUI;
                 }
-            }
-            
-            public global::System.Data.DataColumn IsDividerColumn {
-                get {
-                    return this.columnIsDivider;
-                }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public ItemsRow this[int index] {
-                get {
-                    return ((ItemsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddItemsRow(ItemsRow row) {
-                this.Rows.Add(row);
             }
             
             public ItemsRow AddItemsRow(string GUID, string Name, string Description, string ParentCategoryGUID, string HTMLFileGUID, int Index, int CADPlatforms, bool DescriptionFromStructuralLayers, string MaterialGUID, string UnitGUID, string FileNameFilter, bool ExcludeFromWebView, string ExcludeFromLanguages, string TextInDXF, string ThumbnailImageFileGUID, bool HideInTreeView, bool HugePreview, bool ConfigurationSaveEnabled, bool UsingTemplates, int CADPlatformsUpdateEnabled, bool ExcludeFromNewUI, bool IsDivider) {
@@ -4656,20 +3653,6 @@ namespace ElreRia {
                 }
             }
             
-            public string ThumbnailImageFileGUID {
-                get {
-                    try {
-                        return ((string)(this[this.tableItems.ThumbnailImageFileGUIDColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'ThumbnailImageFileGUID\' in table \'Items\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableItems.ThumbnailImageFileGUIDColumn] = value;
-                }
-            }
-            
             public bool HideInTreeView {
                 get {
                     try {
@@ -4754,20 +3737,6 @@ namespace ElreRia {
                 }
             }
             
-            public bool IsDivider {
-                get {
-                    try {
-                        return ((bool)(this[this.tableItems.IsDividerColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'IsDivider\' in table \'Items\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableItems.IsDividerColumn] = value;
-                }
-            }
-            
             public bool IsNameNull() {
                 return this.IsNull(this.tableItems.NameColumn);
             }
@@ -4849,27 +3818,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class ItemsRowChangeEvent : global::System.EventArgs {
-            
-            private ItemsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public ItemsRowChangeEvent(ItemsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public ItemsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -4938,22 +3886,6 @@ namespace ElreRia {
                 get {
                     return this.columnIsReleased;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public LocalizationsRow this[int index] {
-                get {
-                    return ((LocalizationsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddLocalizationsRow(LocalizationsRow row) {
-                this.Rows.Add(row);
             }
             
             public LocalizationsRow AddLocalizationsRow(string Name, string DisplayName, bool DefaultLanguage, bool IsGlobal, string GUID, bool IsNative, bool IsReleased) {
@@ -5142,27 +4074,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class LocalizationsRowChangeEvent : global::System.EventArgs {
-            
-            private LocalizationsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public LocalizationsRowChangeEvent(LocalizationsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public LocalizationsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -5185,18 +4096,6 @@ namespace ElreRia {
                 this.EndInit();
             }
             
-            public global::System.Data.DataColumn GUIDColumn {
-                get {
-                    return this.columnGUID;
-                }
-            }
-            
-            public global::System.Data.DataColumn NameColumn {
-                get {
-                    return this.columnName;
-                }
-            }
-            
             public global::System.Data.DataColumn DensityColumn {
                 get {
                     return this.columnDensity;
@@ -5207,22 +4106,6 @@ namespace ElreRia {
                 get {
                     return this.columnColor;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public MaterialsRow this[int index] {
-                get {
-                    return ((MaterialsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddMaterialsRow(MaterialsRow row) {
-                this.Rows.Add(row);
             }
             
             public MaterialsRow FindByGUID(string GUID) {
@@ -5283,29 +4166,6 @@ namespace ElreRia {
                 this.tableMaterials = ((MaterialsDataTable)(this.Table));
             }
             
-            public string GUID {
-                get {
-                    return ((string)(this[this.tableMaterials.GUIDColumn]));
-                }
-                set {
-                    this[this.tableMaterials.GUIDColumn] = value;
-                }
-            }
-            
-            public string Name {
-                get {
-                    try {
-                        return ((string)(this[this.tableMaterials.NameColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Name\' in table \'Materials\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableMaterials.NameColumn] = value;
-                }
-            }
-            
             public double Density {
                 get {
                     try {
@@ -5347,27 +4207,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class MaterialsRowChangeEvent : global::System.EventArgs {
-            
-            private MaterialsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public MaterialsRowChangeEvent(MaterialsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public MaterialsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -5386,32 +4225,10 @@ namespace ElreRia {
                 this.EndInit();
             }
             
-            public global::System.Data.DataColumn ExtensionColumn {
-                get {
-                    return this.columnExtension;
-                }
-            }
-            
             public global::System.Data.DataColumn GUIDColumn {
                 get {
                     return this.columnGUID;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public OpenAttachmentBlacklistRow this[int index] {
-                get {
-                    return ((OpenAttachmentBlacklistRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddOpenAttachmentBlacklistRow(OpenAttachmentBlacklistRow row) {
-                this.Rows.Add(row);
             }
             
             public OpenAttachmentBlacklistRow FindByExtension(string Extension) {
@@ -5466,15 +4283,6 @@ namespace ElreRia {
                 this.tableOpenAttachmentBlacklist = ((OpenAttachmentBlacklistDataTable)(this.Table));
             }
             
-            public string Extension {
-                get {
-                    return ((string)(this[this.tableOpenAttachmentBlacklist.ExtensionColumn]));
-                }
-                set {
-                    this[this.tableOpenAttachmentBlacklist.ExtensionColumn] = value;
-                }
-            }
-            
             public string GUID {
                 get {
                     try {
@@ -5498,27 +4306,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class OpenAttachmentBlacklistRowChangeEvent : global::System.EventArgs {
-            
-            private OpenAttachmentBlacklistRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public OpenAttachmentBlacklistRowChangeEvent(OpenAttachmentBlacklistRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public OpenAttachmentBlacklistRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -5547,12 +4334,6 @@ namespace ElreRia {
                 this.BeginInit();
                 this.InitClass();
                 this.EndInit();
-            }
-            
-            public global::System.Data.DataColumn GUIDColumn {
-                get {
-                    return this.columnGUID;
-                }
             }
             
             public global::System.Data.DataColumn ParentGUIDColumn {
@@ -5595,22 +4376,6 @@ namespace ElreRia {
                 get {
                     return this.columnItemGUID;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public OverriddenPropertyValuesRow this[int index] {
-                get {
-                    return ((OverriddenPropertyValuesRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddOverriddenPropertyValuesRow(OverriddenPropertyValuesRow row) {
-                this.Rows.Add(row);
             }
             
             public OverriddenPropertyValuesRow AddOverriddenPropertyValuesRow(string GUID, string ParentGUID, string PropertyGUID, string Value, bool NotInheriting, string Languages, bool HideProperty) {
@@ -5681,20 +4446,6 @@ namespace ElreRia {
             internal OverriddenPropertyValuesRow(global::System.Data.DataRowBuilder rb) : 
                     base(rb) {
                 this.tableOverriddenPropertyValues = ((OverriddenPropertyValuesDataTable)(this.Table));
-            }
-            
-            public string GUID {
-                get {
-                    try {
-                        return ((string)(this[this.tableOverriddenPropertyValues.GUIDColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'GUID\' in table \'OverriddenPropertyValues\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableOverriddenPropertyValues.GUIDColumn] = value;
-                }
             }
             
             public string ParentGUID {
@@ -5806,37 +4557,12 @@ namespace ElreRia {
                     this[this.tableOverriddenPropertyValues.ItemGUIDColumn] = value;
                 }
             }
-            
-            public bool IsItemGUIDNull() {
-                return this.IsNull(this.tableOverriddenPropertyValues.ItemGUIDColumn);
-            }
         }
         
         /// <summary>
         ///Row event argument class
         ///</summary>
         public class OverriddenPropertyValuesRowChangeEvent : global::System.EventArgs {
-            
-            private OverriddenPropertyValuesRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public OverriddenPropertyValuesRowChangeEvent(OverriddenPropertyValuesRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public OverriddenPropertyValuesRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -5861,12 +4587,6 @@ namespace ElreRia {
                 this.BeginInit();
                 this.InitClass();
                 this.EndInit();
-            }
-            
-            public global::System.Data.DataColumn GUIDColumn {
-                get {
-                    return this.columnGUID;
-                }
             }
             
             public global::System.Data.DataColumn SubItemGUIDColumn {
@@ -5897,22 +4617,6 @@ namespace ElreRia {
                 get {
                     return this.columnOverriddenMaterialGUID;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public OverriddenSubItemsRow this[int index] {
-                get {
-                    return ((OverriddenSubItemsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddOverriddenSubItemsRow(OverriddenSubItemsRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -5968,20 +4672,6 @@ namespace ElreRia {
             internal OverriddenSubItemsRow(global::System.Data.DataRowBuilder rb) : 
                     base(rb) {
                 this.tableOverriddenSubItems = ((OverriddenSubItemsDataTable)(this.Table));
-            }
-            
-            public string GUID {
-                get {
-                    try {
-                        return ((string)(this[this.tableOverriddenSubItems.GUIDColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'GUID\' in table \'OverriddenSubItems\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableOverriddenSubItems.GUIDColumn] = value;
-                }
             }
             
             public string SubItemGUID {
@@ -6071,27 +4761,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class OverriddenSubItemsRowChangeEvent : global::System.EventArgs {
-            
-            private OverriddenSubItemsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public OverriddenSubItemsRowChangeEvent(OverriddenSubItemsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public OverriddenSubItemsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -6122,12 +4791,6 @@ namespace ElreRia {
                 this.BeginInit();
                 this.InitClass();
                 this.EndInit();
-            }
-            
-            public global::System.Data.DataColumn GUIDColumn {
-                get {
-                    return this.columnGUID;
-                }
             }
             
             public global::System.Data.DataColumn NameColumn {
@@ -6176,22 +4839,6 @@ namespace ElreRia {
                 get {
                     return this.columnPlainInstanceHandler;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public PagesRow this[int index] {
-                get {
-                    return ((PagesRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddPagesRow(PagesRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -6256,20 +4903,6 @@ namespace ElreRia {
             internal PagesRow(global::System.Data.DataRowBuilder rb) : 
                     base(rb) {
                 this.tablePages = ((PagesDataTable)(this.Table));
-            }
-            
-            public string GUID {
-                get {
-                    try {
-                        return ((string)(this[this.tablePages.GUIDColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'GUID\' in table \'Pages\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tablePages.GUIDColumn] = value;
-                }
             }
             
             public string Name {
@@ -6405,27 +5038,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class PagesRowChangeEvent : global::System.EventArgs {
-            
-            private PagesRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public PagesRowChangeEvent(PagesRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public PagesRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -6526,22 +5138,6 @@ namespace ElreRia {
                 get {
                     return this.columnIsImage6;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public ProductImagesRow this[int index] {
-                get {
-                    return ((ProductImagesRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddProductImagesRow(ProductImagesRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -6813,27 +5409,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class ProductImagesRowChangeEvent : global::System.EventArgs {
-            
-            private ProductImagesRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public ProductImagesRowChangeEvent(ProductImagesRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public ProductImagesRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -6884,12 +5459,6 @@ namespace ElreRia {
                 }
             }
             
-            public global::System.Data.DataColumn DescriptionColumn {
-                get {
-                    return this.columnDescription;
-                }
-            }
-            
             public global::System.Data.DataColumn PropertyTypeGUIDColumn {
                 get {
                     return this.columnPropertyTypeGUID;
@@ -6936,28 +5505,6 @@ namespace ElreRia {
                 get {
                     return this.columnTeklaPropertyName;
                 }
-            }
-            
-            public global::System.Data.DataColumn ArchiCADPropertyNameColumn {
-                get {
-                    return this.columnArchiCADPropertyName;
-                }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public PropertiesRow this[int index] {
-                get {
-                    return ((PropertiesRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddPropertiesRow(PropertiesRow row) {
-                this.Rows.Add(row);
             }
             
             public PropertiesRow AddPropertiesRow(string GUID, string Name, string Description, string PropertyTypeGUID, string ValueTypeGUID, string UnitGUID, string UnitTypeGUID, string AutoCADPropertyName, string RevitPropertyName, string SketchUpPropertyName, string TeklaPropertyName, string ArchiCADPropertyName) {
@@ -7074,20 +5621,6 @@ namespace ElreRia {
                 }
             }
             
-            public string Description {
-                get {
-                    try {
-                        return ((string)(this[this.tableProperties.DescriptionColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Description\' in table \'Properties\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableProperties.DescriptionColumn] = value;
-                }
-            }
-            
             public string PropertyTypeGUID {
                 get {
                     try {
@@ -7200,20 +5733,6 @@ namespace ElreRia {
                 }
             }
             
-            public string ArchiCADPropertyName {
-                get {
-                    try {
-                        return ((string)(this[this.tableProperties.ArchiCADPropertyNameColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'ArchiCADPropertyName\' in table \'Properties\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableProperties.ArchiCADPropertyNameColumn] = value;
-                }
-            }
-            
             public bool IsNameNull() {
                 return this.IsNull(this.tableProperties.NameColumn);
             }
@@ -7247,27 +5766,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class PropertiesRowChangeEvent : global::System.EventArgs {
-            
-            private PropertiesRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public PropertiesRowChangeEvent(PropertiesRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public PropertiesRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -7448,22 +5946,6 @@ namespace ElreRia {
                 get {
                     return this.columnLanguages;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public PropertyValuesRow this[int index] {
-                get {
-                    return ((PropertyValuesRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddPropertyValuesRow(PropertyValuesRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -7945,27 +6427,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class PropertyValuesRowChangeEvent : global::System.EventArgs {
-            
-            private PropertyValuesRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public PropertyValuesRowChangeEvent(PropertyValuesRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public PropertyValuesRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -8018,22 +6479,6 @@ namespace ElreRia {
                 get {
                     return this.columnQuantity;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public SubItemsRow this[int index] {
-                get {
-                    return ((SubItemsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddSubItemsRow(SubItemsRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -8171,27 +6616,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class SubItemsRowChangeEvent : global::System.EventArgs {
-            
-            private SubItemsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public SubItemsRowChangeEvent(SubItemsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public SubItemsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -8376,24 +6800,6 @@ namespace ElreRia {
                 }
             }
             
-            public global::System.Data.DataColumn SupplierHyperlinkColumn {
-                get {
-                    return this.columnSupplierHyperlink;
-                }
-            }
-            
-            public global::System.Data.DataColumn DescriptionColumn {
-                get {
-                    return this.columnDescription;
-                }
-            }
-            
-            public global::System.Data.DataColumn IsReleasedColumn {
-                get {
-                    return this.columnIsReleased;
-                }
-            }
-            
             public global::System.Data.DataColumn EnableBuildUpColumn {
                 get {
                     return this.columnEnableBuildUp;
@@ -8416,10 +6822,6 @@ namespace ElreRia {
                 get {
                     return ((SupplierRow)(this.Rows[index]));
                 }
-            }
-            
-            public void AddSupplierRow(SupplierRow row) {
-                this.Rows.Add(row);
             }
             
             public SupplierRow AddSupplierRow(string GUID, string Name, string LogoImageFileGUID, string SmallLogoImageFileGUID, string IcoFileGUID, string DatabaseDate, string HTMLFileGUID, string InfoImageFileGUID, string OverriddeInfoPage, string FilteringOFFText, string Address, string CompanyName, string ContactPerson, string Email, string Telephone, string Fax, string FacebookLink, string LinkedinLink, string TwitterLink, string YoutubeLink, string SupplierHyperlink, string Description, bool IsReleased, int EnableBuildUp, bool EnableTemplates) {
@@ -8827,48 +7229,6 @@ namespace ElreRia {
                 }
             }
             
-            public string SupplierHyperlink {
-                get {
-                    try {
-                        return ((string)(this[this.tableSupplier.SupplierHyperlinkColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'SupplierHyperlink\' in table \'Supplier\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSupplier.SupplierHyperlinkColumn] = value;
-                }
-            }
-            
-            public string Description {
-                get {
-                    try {
-                        return ((string)(this[this.tableSupplier.DescriptionColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Description\' in table \'Supplier\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSupplier.DescriptionColumn] = value;
-                }
-            }
-            
-            public bool IsReleased {
-                get {
-                    try {
-                        return ((bool)(this[this.tableSupplier.IsReleasedColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'IsReleased\' in table \'Supplier\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSupplier.IsReleasedColumn] = value;
-                }
-            }
-            
             public int EnableBuildUp {
                 get {
                     try {
@@ -8970,27 +7330,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class SupplierRowChangeEvent : global::System.EventArgs {
-            
-            private SupplierRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public SupplierRowChangeEvent(SupplierRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public SupplierRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -9035,22 +7374,6 @@ namespace ElreRia {
                 get {
                     return this.columnLocalizationName;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public TranslationsRow this[int index] {
-                get {
-                    return ((TranslationsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddTranslationsRow(TranslationsRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -9171,27 +7494,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class TranslationsRowChangeEvent : global::System.EventArgs {
-            
-            private TranslationsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public TranslationsRowChangeEvent(TranslationsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public TranslationsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -9292,22 +7594,6 @@ namespace ElreRia {
                 get {
                     return this.columnIndex;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public ValueListValuesRow this[int index] {
-                get {
-                    return ((ValueListValuesRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddValueListValuesRow(ValueListValuesRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -9571,27 +7857,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class ValueListValuesRowChangeEvent : global::System.EventArgs {
-            
-            private ValueListValuesRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public ValueListValuesRowChangeEvent(ValueListValuesRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public ValueListValuesRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -9620,22 +7885,6 @@ namespace ElreRia {
                 get {
                     return this.columnName;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public ValueListsRow this[int index] {
-                get {
-                    return ((ValueListsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddValueListsRow(ValueListsRow row) {
-                this.Rows.Add(row);
             }
             
             public ValueListsRow FindByGUID(string GUID) {
@@ -9718,27 +7967,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class ValueListsRowChangeEvent : global::System.EventArgs {
-            
-            private ValueListsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public ValueListsRowChangeEvent(ValueListsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public ValueListsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -9775,22 +8003,6 @@ namespace ElreRia {
                 get {
                     return this.columnSupplierGUID;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public VersionHistoryRow this[int index] {
-                get {
-                    return ((VersionHistoryRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddVersionHistoryRow(VersionHistoryRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -9886,213 +8098,18 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class VersionHistoryRowChangeEvent : global::System.EventArgs {
-            
-            private VersionHistoryRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public VersionHistoryRowChangeEvent(VersionHistoryRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public VersionHistoryRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
-        }
-        
-        /// <summary>
-        ///Represents the strongly named DataTable class.
-        ///</summary>
-        public partial class ViewPropertiesDataTable : global::System.Data.TypedTableBase<ViewPropertiesRow> {
-            
-            public ViewPropertiesDataTable() {
-                this.TableName = "ViewProperties";
-                this.BeginInit();
-                this.InitClass();
-                this.EndInit();
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public ViewPropertiesRow this[int index] {
-                get {
-                    return ((ViewPropertiesRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddViewPropertiesRow(ViewPropertiesRow row) {
-                this.Rows.Add(row);
-            }
-            
-            public override global::System.Data.DataTable Clone() {
-                ViewPropertiesDataTable cln = ((ViewPropertiesDataTable)(base.Clone()));
-                cln.InitVars();
-                return cln;
-            }
-            
-            protected override global::System.Data.DataTable CreateInstance() {
-                return new ViewPropertiesDataTable();
-            }
-            
-            internal void InitVars() {
-            }
-            
-            private void InitClass() {
-            }
-            
-            protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
-                return new ViewPropertiesRow(builder);
-            }
-            
-            protected override global::System.Type GetRowType() {
-                return typeof(ViewPropertiesRow);
-            }
-        }
-        
-        /// <summary>
-        ///Represents strongly named DataRow class.
-        ///</summary>
-        public partial class ViewPropertiesRow : global::System.Data.DataRow {
-            
-            private ViewPropertiesDataTable tableViewProperties;
-            
-            internal ViewPropertiesRow(global::System.Data.DataRowBuilder rb) : 
-                    base(rb) {
-                this.tableViewProperties = ((ViewPropertiesDataTable)(this.Table));
-            }
         }
         
         /// <summary>
         ///Row event argument class
         ///</summary>
         public class ViewPropertiesRowChangeEvent : global::System.EventArgs {
-            
-            private ViewPropertiesRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public ViewPropertiesRowChangeEvent(ViewPropertiesRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public ViewPropertiesRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
-        }
-        
-        /// <summary>
-        ///Represents the strongly named DataTable class.
-        ///</summary>
-        public partial class ViewsDataTable : global::System.Data.TypedTableBase<ViewsRow> {
-            
-            public ViewsDataTable() {
-                this.TableName = "Views";
-                this.BeginInit();
-                this.InitClass();
-                this.EndInit();
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public ViewsRow this[int index] {
-                get {
-                    return ((ViewsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddViewsRow(ViewsRow row) {
-                this.Rows.Add(row);
-            }
-            
-            public override global::System.Data.DataTable Clone() {
-                ViewsDataTable cln = ((ViewsDataTable)(base.Clone()));
-                cln.InitVars();
-                return cln;
-            }
-            
-            protected override global::System.Data.DataTable CreateInstance() {
-                return new ViewsDataTable();
-            }
-            
-            internal void InitVars() {
-            }
-            
-            private void InitClass() {
-            }
-            
-            protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
-                return new ViewsRow(builder);
-            }
-            
-            protected override global::System.Type GetRowType() {
-                return typeof(ViewsRow);
-            }
-        }
-        
-        /// <summary>
-        ///Represents strongly named DataRow class.
-        ///</summary>
-        public partial class ViewsRow : global::System.Data.DataRow {
-            
-            private ViewsDataTable tableViews;
-            
-            internal ViewsRow(global::System.Data.DataRowBuilder rb) : 
-                    base(rb) {
-                this.tableViews = ((ViewsDataTable)(this.Table));
-            }
         }
         
         /// <summary>
         ///Row event argument class
         ///</summary>
         public class ViewsRowChangeEvent : global::System.EventArgs {
-            
-            private ViewsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public ViewsRowChangeEvent(ViewsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public ViewsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -10113,22 +8130,6 @@ namespace ElreRia {
                 get {
                     return this.columnGUID;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public WordsRow this[int index] {
-                get {
-                    return ((WordsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddWordsRow(WordsRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -10194,27 +8195,6 @@ namespace ElreRia {
         ///Row event argument class
         ///</summary>
         public class WordsRowChangeEvent : global::System.EventArgs {
-            
-            private WordsRow eventRow;
-            
-            private global::System.Data.DataRowAction eventAction;
-            
-            public WordsRowChangeEvent(WordsRow row, global::System.Data.DataRowAction action) {
-                this.eventRow = row;
-                this.eventAction = action;
-            }
-            
-            public WordsRow Row {
-                get {
-                    return this.eventRow;
-                }
-            }
-            
-            public global::System.Data.DataRowAction Action {
-                get {
-                    return this.eventAction;
-                }
-            }
         }
         
         /// <summary>
@@ -10355,22 +8335,6 @@ namespace ElreRia {
                 get {
                     return this.columnRelationshipTypeGUID;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public AttachmentsRow this[int index] {
-                get {
-                    return ((AttachmentsRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddAttachmentsRow(AttachmentsRow row) {
-                this.Rows.Add(row);
             }
             
             public AttachmentsRow AddAttachmentsRow(string GUID, string ParentGUID, string FileTypeGUID, string FileGUID, string Name, string AttachmentTypeGUID, string ThumbnailImageFileGUID, int Index, decimal SoftwareVersion, string Languages, string StructuralTypes, string ConnectToValues, string TextPositionInDXF, string FunctionalityText, string FunctionalityImageGUID, string RelationshipTypeGUID) {

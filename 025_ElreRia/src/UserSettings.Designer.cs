@@ -34,12 +34,6 @@ namespace ElreRia {
             }
         }
         
-        public SupplierGUIDDataTable SupplierGUID {
-            get {
-                return this.tableSupplierGUID;
-            }
-        }
-        
         public override global::System.Data.DataSet Clone() {
             UserSettings cln = ((UserSettings)(base.Clone()));
             cln.InitVars();
@@ -171,44 +165,10 @@ namespace ElreRia {
                 }
             }
             
-            public global::System.Data.DataColumn ShowLibraryUpdatesPromptColumn {
-                get {
-                    return this.columnShowLibraryUpdatesPrompt;
-                }
-            }
-            
-            public global::System.Data.DataColumn ShowSoftwareUpdatesPromptColumn {
-                get {
-                    return this.columnShowSoftwareUpdatesPrompt;
-                }
-            }
-            
-            public global::System.Data.DataColumn ArchiCADFolderPathColumn {
-                get {
-                    return this.columnArchiCADFolderPath;
-                }
-            }
-            
-            public global::System.Data.DataColumn ArchiCADVersionColumn {
-                get {
-                    return this.columnArchiCADVersion;
-                }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
             public SinglesRow this[int index] {
                 get {
                     return ((SinglesRow)(this.Rows[index]));
                 }
-            }
-            
-            public void AddSinglesRow(SinglesRow row) {
-                this.Rows.Add(row);
             }
             
             public SinglesRow AddSinglesRow(bool ShowTutorial, bool ReOpenUIAfterInsert, bool UseProxy, string ProxyServerAndPort, string ProxyUsername, string ProxyPassword, bool InformAboutSoftwareUpdatesAutomatically, bool InformAboutLibraryUpdatesAutomatically, bool ShowUpdateLibrariesPromptInLibraryManager2, bool ShowLibraryUpdatesPrompt, bool ShowSoftwareUpdatesPrompt, string ArchiCADFolderPath, string ArchiCADVersion) {
@@ -422,62 +382,6 @@ namespace ElreRia {
                 }
             }
             
-            public bool ShowLibraryUpdatesPrompt {
-                get {
-                    try {
-                        return ((bool)(this[this.tableSingles.ShowLibraryUpdatesPromptColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'ShowLibraryUpdatesPrompt\' in table \'Singles\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSingles.ShowLibraryUpdatesPromptColumn] = value;
-                }
-            }
-            
-            public bool ShowSoftwareUpdatesPrompt {
-                get {
-                    try {
-                        return ((bool)(this[this.tableSingles.ShowSoftwareUpdatesPromptColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'ShowSoftwareUpdatesPrompt\' in table \'Singles\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSingles.ShowSoftwareUpdatesPromptColumn] = value;
-                }
-            }
-            
-            public string ArchiCADFolderPath {
-                get {
-                    try {
-                        return ((string)(this[this.tableSingles.ArchiCADFolderPathColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'ArchiCADFolderPath\' in table \'Singles\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSingles.ArchiCADFolderPathColumn] = value;
-                }
-            }
-            
-            public string ArchiCADVersion {
-                get {
-                    try {
-                        return ((string)(this[this.tableSingles.ArchiCADVersionColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'ArchiCADVersion\' in table \'Singles\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSingles.ArchiCADVersionColumn] = value;
-                }
-            }
-            
             public bool IsShowTutorialNull() {
                 return this.IsNull(this.tableSingles.ShowTutorialColumn);
             }
@@ -555,19 +459,6 @@ namespace ElreRia {
                 }
             }
             
-            public void AddGroupsRow(GroupsRow row) {
-                this.Rows.Add(row);
-            }
-            
-            public GroupsRow AddGroupsRow(string Name, int Groups_Id) {
-                GroupsRow rowGroupsRow = ((GroupsRow)(this.NewRow()));
-                object[] columnValuesArray = new object[] {
-                        Name, Groups_Id};
-                rowGroupsRow.ItemArray = columnValuesArray;
-                this.Rows.Add(rowGroupsRow);
-                return rowGroupsRow;
-            }
-            
             public override global::System.Data.DataTable Clone() {
                 GroupsDataTable cln = ((GroupsDataTable)(base.Clone()));
                 cln.InitVars();
@@ -632,15 +523,6 @@ namespace ElreRia {
                 }
             }
             
-            public int Groups_Id {
-                get {
-                    return ((int)(this[this.tableGroups.Groups_IdColumn]));
-                }
-                set {
-                    this[this.tableGroups.Groups_IdColumn] = value;
-                }
-            }
-            
             public SupplierGUIDRow[] GetSupplierGUIDRows() {
                 if ((this.Table.ChildRelations["Groups_SupplierGUID"] == null)) {
                     return new SupplierGUIDRow[0];
@@ -677,22 +559,6 @@ namespace ElreRia {
                 get {
                     return this.columnGroups_Id;
                 }
-            }
-            
-            public int Count {
-                get {
-                    return this.Rows.Count;
-                }
-            }
-            
-            public SupplierGUIDRow this[int index] {
-                get {
-                    return ((SupplierGUIDRow)(this.Rows[index]));
-                }
-            }
-            
-            public void AddSupplierGUIDRow(SupplierGUIDRow row) {
-                this.Rows.Add(row);
             }
             
             public override global::System.Data.DataTable Clone() {
@@ -749,20 +615,6 @@ namespace ElreRia {
                 }
                 set {
                     this[this.tableSupplierGUID.SupplierGUID_ColumnColumn] = value;
-                }
-            }
-            
-            public int Groups_Id {
-                get {
-                    try {
-                        return ((int)(this[this.tableSupplierGUID.Groups_IdColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Groups_Id\' in table \'SupplierGUID\' is DBNull.", e);
-                    }
-                }
-                set {
-                    this[this.tableSupplierGUID.Groups_IdColumn] = value;
                 }
             }
         }

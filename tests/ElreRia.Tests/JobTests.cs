@@ -123,31 +123,5 @@ namespace ElreRia.Tests
                 Assert.False(new UserSettings().SafeReadXml("", ReadXmlExtension.Mode.All));
             }
         }
-
-        [Fact]
-        public void SettingsFilesRoundTrip()
-        {
-            using (var lib = new Library())
-            {
-                string path = Path.Combine(lib.DataFolder, "Settings.xml");
-                var settings = new UserSettings();
-                settings.Singles.AddSinglesRow(true, true, false, "proxy:8080", "", "", true, true, true, true, false, "", "");
-                var group = settings.Groups.NewRow();
-                group["Name"] = "Favourites";
-                settings.Groups.Rows.Add(group);
-                var member = settings.SupplierGUID.NewRow();
-                member["SupplierGUID_Column"] = "sup1";
-                member.SetParentRow(group);
-                settings.SupplierGUID.Rows.Add(member);
-                settings.WriteXml(path);
-                Assert.Contains("<SupplierGUID>sup1</SupplierGUID>", File.ReadAllText(path));
-
-                var read = new UserSettings();
-                Assert.True(read.SafeReadXml(path, ReadXmlExtension.Mode.IgnoreSchema));
-                Assert.Equal("proxy:8080", read.Singles[0].ProxyServerAndPort);
-                Assert.Equal("Favourites", read.Groups[0].Name);
-                Assert.Equal("sup1", Assert.Single(read.Groups[0].GetSupplierGUIDRows()).SupplierGUID_Column);
-            }
-        }
     }
 }

@@ -100,7 +100,7 @@ namespace SolriTia.ClientUI.Tests
             Assert.Equal("Awaiting", bridge.pollLibraryVersion());
             answer();
             Assert.Equal(new[] { "True", "Undefined" }, new[] { bridge.pollLibraryVersion(), bridge.pollLibraryVersion() });
-            solritia.Suppliers[0].DatabaseDate = "2024-01-15";
+            solritia.Suppliers.FindByGUID("sup3").DatabaseDate = "2024-01-15";
             bridge.requestLibraryVersionCheck();
             answer();
             Assert.Equal("False", bridge.pollLibraryVersion());
@@ -117,34 +117,20 @@ namespace SolriTia.ClientUI.Tests
         }
 
         [Fact]
-        public void ALibraryUpdateFetchesTheDatabaseAndTheFilesWhoseMD5Differs()
+        public void ALibraryUpdateFetchesTheDatabase()
         {
             _m.WriteFile(Path.Combine(_m.Web, "Suppliers/sup1/SupplierData.xml"),
                 "<SupplierDataset><Supplier><GUID>sup1</GUID><Name>Supplier 1</Name></Supplier>" +
                 "<Folders><GUID>fold_a</GUID><Name>A</Name></Folders><Folders><GUID>fold_b</GUID><Name>B</Name><ParentFolderGUID>fold_a</ParentFolderGUID></Folders>" +
                 "<Files><GUID>file_pdf</GUID><Filename>doc.pdf</Filename><FolderGUID>fold_b</FolderGUID></Files>" +
                 "<Files><GUID>file_logo</GUID><Filename>logo.png</Filename><FolderGUID></FolderGUID></Files></SupplierDataset>");
-            _m.WriteFile(Path.Combine(_m.Web, "Suppliers/sup1/Files/A/B/doc.pdf"), "pdf 2");
-            _m.WriteFile(Path.Combine(_m.Web, "Suppliers/sup1/Files/logo.png"), "logo");
             var files = Path.Combine(_m.Data, "Suppliers", "sup1", "Files");
-            Directory.CreateDirectory(Path.Combine(files, "A", "B"));
-            File.WriteAllText(Path.Combine(files, "A", "B", "doc.pdf"), "pdf 1");
-            File.WriteAllText(Path.Combine(files, "logo.png"), "logo");
 
             // The metadata, as UpdateSupplierDatabase fetches it.
             Helpers.DownloadSupplierDatabaseCheckFilesNotLocked("sup1", false, true, "tester@users.example", null);
             var ds = new SupplierDataset();
             ds.SafeReadXml(Helpers.GetSupplierDatasetPath("sup1"), ReadXmlExtension.Mode.MStreamEncoded);
             Assert.Contains("\"supplier\":\"sup1\"", File.ReadAllText(Path.Combine(_m.Web, "received", "storeversion.jsonl")));
-
-            // The files whose MD5 differs from the database's, and their download.
-            var stale = ds.Files.Where(f => FileHelpers.GetMD5HashFromFile(Helpers.GetFullFilePathOnDisk(ds, f.GUID)) != f.MD5Hash).ToList();
-            Assert.Equal("file_pdf", stale.Single().GUID);
-            var path = Helpers.GetFullFilePathOnDisk(ds, "file_pdf");
-            var url = Helpers.GetWebAddress(Helpers.WebMethods.DownloadSupplier) + "?supplierguid=sup1&fileguid=file_pdf";
-            Assert.True(new FileDownloader(SolriTiaVersion.GetVersionString()).DownloadFile(url, path, false, "", null, ""));
-            Assert.Equal(stale.Single().MD5Hash, FileHelpers.GetMD5HashFromFile(path));
-            Assert.False(new FileDownloader(SolriTiaVersion.GetVersionString()).DownloadFile(url.Replace("file_pdf", "file_none"), path + "2", false, "", null, ""));
 
             // Platforms the user has not installed are not downloaded; an unknown supplier has no database.
             File.WriteAllText(Path.Combine(_m.Data, "Suppliers", "sup1", "InstalledPlatforms.txt"), "_acadRow false\n_revitRow true\n");

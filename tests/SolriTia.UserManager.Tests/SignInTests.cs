@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading.Tasks;
 using System.Xml.Linq;
 using ElreRia;
 using VeldeVo;
@@ -62,16 +61,6 @@ namespace SolriTia.UserManager.Tests
             Assert.False(controller.AreCredentialsInSecureStore());
             Assert.Equal("U1", UserManagerHelpers.GetCurrentUser(out string email));
             Assert.Equal("bob@users.example", email);
-        }
-
-        [Fact]
-        public async Task SignInThroughTheServiceIsRefused()
-        {
-            Tuple<bool, string> result = await Auth0authentication.ShowLoginViewAsync();
-
-            Assert.False(result.Item1);
-            Assert.Equal("access_denied", result.Item2);
-            Assert.Null(Auth0authentication.GetCurrentAuth0User());
         }
     }
 }

@@ -1,0 +1,8 @@
+namespace SolriTia.ClientUI
+{
+    /// <summary>Relationship types of the supplier data's attachments.</summary>
+    internal static class ln
+    {
+        public const string rel_htmlattachment_html = "rel_htmlattachment_html";
+    }
+}
