@@ -120,11 +120,7 @@ namespace SolriTia.ClientUI.Tests
         public void ALibraryUpdateFetchesTheDatabase()
         {
             _m.WriteFile(Path.Combine(_m.Web, "Suppliers/sup1/SupplierData.xml"),
-                "<SupplierDataset><Supplier><GUID>sup1</GUID><Name>Supplier 1</Name></Supplier>" +
-                "<Folders><GUID>fold_a</GUID><Name>A</Name></Folders><Folders><GUID>fold_b</GUID><Name>B</Name><ParentFolderGUID>fold_a</ParentFolderGUID></Folders>" +
-                "<Files><GUID>file_pdf</GUID><Filename>doc.pdf</Filename><FolderGUID>fold_b</FolderGUID></Files>" +
-                "<Files><GUID>file_logo</GUID><Filename>logo.png</Filename><FolderGUID></FolderGUID></Files></SupplierDataset>");
-            var files = Path.Combine(_m.Data, "Suppliers", "sup1", "Files");
+                "<SupplierDataset><Supplier><GUID>sup1</GUID><Name>Supplier 1</Name></Supplier></SupplierDataset>");
 
             // The metadata, as UpdateSupplierDatabase fetches it.
             Helpers.DownloadSupplierDatabaseCheckFilesNotLocked("sup1", false, true, "tester@users.example", null);
@@ -142,6 +138,7 @@ namespace SolriTia.ClientUI.Tests
             Assert.True(UpdateManager.registerUserDatabase("tester%40users.example", "sup1"));
             Assert.Contains("tester@users.example", File.ReadAllText(Path.Combine(_m.Web, "received", "RegisterUser.jsonl")));
             Assert.False(UpdateManager.IsBuildUpEnabledSupplier("sup1"));
+            var files = Path.Combine(_m.Data, "Suppliers", "sup1", "Files");
             Directory.CreateDirectory(Path.Combine(files, "BuildUp"));
             File.WriteAllText(Path.Combine(files, "BuildUp", "DefaultConfigurations.xml"), "");
             Assert.True(UpdateManager.IsBuildUpEnabledSupplier("sup1"));
