@@ -224,6 +224,22 @@ namespace BriteRia.Tests
         }
 
         [Fact]
+        public void Levels_CarryTheSavedOpeningsOfTheLevelsThatAreLeft()
+        {
+            // The selected instance's data holds the openings of two levels; one of them has since been deleted.
+            var document = new Document(new Autodesk.Revit.ApplicationServices.Application("2023"), "Project3.rvt");
+            new Level(document) { Name = "Ground", Elevation = 0 };
+            var fid = new FamilyInstanceData();
+            fid.LevelOpenings.Rows.Add(0, true, false);
+            fid.LevelOpenings.Rows.Add(1, true, true);
+
+            List<CADLevel> levels = AbstractCommandClassForSupplier.GetLevels(document, fid);
+
+            Assert.Equal(new[] { "Ground" }, levels.Select(l => l.Name));
+            Assert.Equal(new[] { true, false }, new[] { levels[0].FrontDoor, levels[0].RearDoor });
+        }
+
+        [Fact]
         public void InsertRequest_CopiesTheSchedulesOfAProjectFile()
         {
             InsertRequestEventArgs args = Args("Schedules.rvt", ConstsAndEnums.StructuralTypes.Schedule);

@@ -426,6 +426,7 @@ namespace BriteRia
             }
             foreach (FamilyInstanceData.LevelOpeningsRow r in fid.LevelOpenings)
             {
+                if (r.Index >= calevels.Count) continue;
                 calevels[r.Index].FrontDoor = r.Front;
                 calevels[r.Index].RearDoor = r.Rear;
             }
