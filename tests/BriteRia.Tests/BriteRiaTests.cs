@@ -224,6 +224,33 @@ namespace BriteRia.Tests
         }
 
         [Fact]
+        public void InsertRequest_CreatesAFloorTypeWithTheItemsProjectProperty()
+        {
+            // The project template's floor type, which the plug-in duplicates; the supplier's floor has one layer.
+            new FloorType(_session.Document) { Name = "Generic 150", Category = _session.Document.Settings.Categories[BuiltInCategory.OST_Floors] }.SetCompoundStructure(new CompoundStructure());
+            string path = Helpers.GetSupplierDatasetPath("sup-a");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, "<SupplierDataset><Items><GUID>floor</GUID><Name>Floor</Name></Items><Items><GUID>slab</GUID><Name>Slab</Name><UnitGUID>mm</UnitGUID></Items>"
+                + "<SubItems><GUID>s1</GUID><ParentGUID>floor</ParentGUID><ItemGUID>slab</ItemGUID><Index>1</Index><Quantity>200</Quantity></SubItems></SupplierDataset>");
+            var command = StartSupplierCommand();
+            command._supplierDataset = new SupplierDataset();
+            command._supplierDataset.SafeReadXml(path, ReadXmlExtension.Mode.IncludeSchema);
+            command._prodlibdataset = new SolriTiaDataset();
+            command._prodlibdataset.Units.Rows.Add("mm", "mm", "1000");
+            InsertRequestEventArgs args = Args("Floor 200.txt", ConstsAndEnums.StructuralTypes.Floor);
+            args.ItemGUID = "floor";
+            // A property the supplier keeps as a project property: the plug-in adds the project parameter, then sets it.
+            args.PropertyValueInfos.Add("Fire rating", new PropertyValueInfo { PropertyName = "Fire rating", FinalValue = "REI 60", RevitPropertyName = "",
+                PropertyValueRow = new PropertyValuesRawData { IsProjectProperty = true } });
+
+            Request(command, "queue_window_OnInsertRequested", args);
+
+            var type = (FloorType)_session.UIApplication.ActiveUIDocument.RequestedPlacement;
+            Assert.Equal("Floor 200", type.Name);
+            Assert.Equal(new[] { "REI 60" }, type.Parameters.Where(p => p.Definition.Name == "Fire rating").Select(p => p.AsString()));
+        }
+
+        [Fact]
         public void Levels_CarryTheSavedOpeningsOfTheLevelsThatAreLeft()
         {
             // The selected instance's data holds the openings of two levels; one of them has since been deleted.

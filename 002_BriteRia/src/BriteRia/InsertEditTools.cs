@@ -1793,6 +1793,8 @@ namespace BriteRia
             Category cat = _doc.Settings.Categories[BuiltInCategory.OST_Walls];
             CategorySet catSet = _commandData.Application.Application.Create.NewCategorySet();
             catSet.Insert(cat);
+            catSet.Insert(_doc.Settings.Categories[BuiltInCategory.OST_Floors]);
+            catSet.Insert(_doc.Settings.Categories[BuiltInCategory.OST_Roofs]);
             RawCreateProjectParameter(_commandData.Application.Application, propertyname, parametertype, true, catSet, builtInParameterGroup, false);
         }
         #endregion

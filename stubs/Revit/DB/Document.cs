@@ -155,6 +155,8 @@ namespace Autodesk.Revit.DB
         OST_Walls = -1001,
         OST_StructuralColumns = -1002,
         OST_StructuralFraming = -1003,
+        OST_Floors = -1004,
+        OST_Roofs = -1005,
     }
 
     public class ElementId
