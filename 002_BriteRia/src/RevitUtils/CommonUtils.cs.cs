@@ -25,7 +25,12 @@ namespace RevitUtils
 			{
 				// Reads the element count stored 16 bytes before the start of the picked-element
 				// array. Any failure while reading yields 0.
-				IntPtr intPtr = GetElemPicksArrPtr() - 16;
+				IntPtr basePtr = GetElemPicksArrPtr();
+				if (basePtr == IntPtr.Zero)
+				{
+					return 0;
+				}
+				IntPtr intPtr = basePtr - 16;
 				return Marshal.ReadInt32(intPtr);
 			}
 			catch
@@ -41,7 +46,12 @@ namespace RevitUtils
 			{
 				// Each array entry is 32 bytes wide, and the element id is an Int32 at offset 8
 				// within it. For example, idx 2 reads the id at base + 72.
-				int idInt = Marshal.ReadInt32(GetElemPicksArrPtr() + idx * 32 + 8);
+				IntPtr basePtr = GetElemPicksArrPtr();
+				if (basePtr == IntPtr.Zero)
+				{
+					return ElementId.InvalidElementId;
+				}
+				int idInt = Marshal.ReadInt32(basePtr + idx * 32 + 8);
 				return new ElementId(idInt);
 			}
 			catch
