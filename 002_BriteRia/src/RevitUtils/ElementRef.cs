@@ -21,7 +21,11 @@ namespace RevitUtils
 			bool result;
 			if (elementType != null)
 			{
-				// Requires _id to be non-null, because the constructor allows null.
+				// The constructor allows a null _id, so the wrapper is created here when missing.
+				if (this._id == null)
+				{
+					this._id = new ElementIdWrapper();
+				}
 				this._id.SetRevitId(elementType.Id);
 				result = true;
 			}
