@@ -186,9 +186,9 @@ namespace VelleTra
             }
             else
             {
-                // For other element types the element id read from HOST_ID_PARAM is used, and the
+                // For other element types the element id read from ELEM_TYPE_PARAM is used, and the
                 // result is null when the element has no such parameter.
-                var baip = BuiltInParameter.HOST_ID_PARAM;
+                var baip = BuiltInParameter.ELEM_TYPE_PARAM;
                 var prop = elem.get_Parameter(baip);
                 if (prop != null)
                 {

@@ -14,7 +14,7 @@ namespace Autodesk.Revit.DB
 
     public enum BuiltInParameterGroup { PG_DATA }
 
-    public enum BuiltInParameter { HOST_ID_PARAM }
+    public enum BuiltInParameter { ELEM_TYPE_PARAM }
 
     public class Parameter
     {
