@@ -5,6 +5,7 @@ using System.Windows.Media;
 using System.Windows;
 using System.IO;
 using System.Windows.Interop;
+using System.Runtime.InteropServices;
 
 namespace DaldeVo
 {
@@ -57,13 +58,28 @@ namespace DaldeVo
 
         public static ImageSource ToImageSource(System.Drawing.Icon icon)
         {
-            // GetHbitmap creates a GDI bitmap, and the ToBitmap result is an undisposed
-            // System.Drawing bitmap. Int32Rect.Empty converts the whole image at its own size.
-            return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                icon.ToBitmap().GetHbitmap(),
-                IntPtr.Zero,
-                System.Windows.Int32Rect.Empty,
-                System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            // GetHbitmap creates a GDI bitmap, which is deleted after conversion, and the ToBitmap
+            // result is disposed. Int32Rect.Empty converts the whole image at its own size.
+            using (System.Drawing.Bitmap bitmap = icon.ToBitmap())
+            {
+                IntPtr hBitmap = bitmap.GetHbitmap();
+                try
+                {
+                    return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
+                        hBitmap,
+                        IntPtr.Zero,
+                        System.Windows.Int32Rect.Empty,
+                        System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                }
+                finally
+                {
+                    DeleteObject(hBitmap);
+                }
+            }
         }
+
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
     }
 }
