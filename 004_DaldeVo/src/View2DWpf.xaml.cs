@@ -207,6 +207,11 @@ namespace DaldeVo
 
             double dPosititiveCompareLimit = 0.000000001;
 
+            if (hatch.WpfObjects != null)
+                foreach (FrameworkElement oOld in hatch.WpfObjects)
+                    Canvas_DrawArea.Children.Remove(oOld);
+            hatch.WpfObjects = new List<FrameworkElement>();
+
             List<Polygon> polygons = new List<Polygon>();
             foreach (DrawingHatchBoundaryPath p in hatch.Paths)
             {
@@ -358,6 +363,7 @@ namespace DaldeVo
                 brush.TileMode = TileMode.None;
                 polygon.Fill = brush;
                 Canvas_DrawArea.Children.Add(polygon);
+                hatch.WpfObjects.Add(polygon);
             }
         }
 
@@ -511,9 +517,9 @@ namespace DaldeVo
             }
 
             double dDisplayWidth = 0;
-            // A non-positive width falls back to the layer width. Unlike the line type lookup
-            // above, this has no null-layer guard.
-            if (oLine.LineWidth <= 0) dDisplayWidth = oLine.Layer.LineWidth;
+            // A non-positive width falls back to the layer width. As with the line type lookup
+            // above, a missing layer is guarded and gives a width of 1.
+            if (oLine.LineWidth <= 0) dDisplayWidth = oLine.Layer == null ? 1 : oLine.Layer.LineWidth;
             else dDisplayWidth = oLine.LineWidth;
 
             // With ScaleWidth set, the width is in model units and grows with zoom.
@@ -648,7 +654,7 @@ namespace DaldeVo
                 ArcSegment aseg = new ArcSegment();
                 // The large-arc and sweep flags are fixed when the path is created, while the end
                 // points are set on every call.
-                if (Math.Abs(dAngleDiff) > Math.PI)
+                if ((dAngleDiff < 0 ? dAngleDiff + 2 * Math.PI : dAngleDiff) > Math.PI)
                     aseg.IsLargeArc = true;
                 else
                     aseg.IsLargeArc = false;
@@ -744,7 +750,7 @@ namespace DaldeVo
                 oLineType = new clsDrawingLineType(clsDrawingLineType.LineTypes.Solid);
             }
             double dLineWidth = 0;
-            if (oCircle.LineWidth <= 0) dLineWidth = oCircle.Layer.LineWidth;
+            if (oCircle.LineWidth <= 0) dLineWidth = oCircle.Layer == null ? 1 : oCircle.Layer.LineWidth;
             else dLineWidth = oCircle.LineWidth;
 
             if (oCircle.ScaleWidth) dLineWidth = dLineWidth * p_dScaleFactor;
@@ -820,7 +826,7 @@ namespace DaldeVo
             }
 
             double dLineWidth = 0;
-            if (oEllipse.LineWidth <= 0) dLineWidth = oEllipse.Layer.LineWidth;
+            if (oEllipse.LineWidth <= 0) dLineWidth = oEllipse.Layer == null ? 1 : oEllipse.Layer.LineWidth;
             else dLineWidth = oEllipse.LineWidth;
 
             if (oEllipse.ScaleWidth) dLineWidth = dLineWidth * p_dScaleFactor;
