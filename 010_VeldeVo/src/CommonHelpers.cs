@@ -55,11 +55,10 @@ namespace VeldeVo
             Byte[] bytes = (Byte[])Convert.FromBase64String(base64string);
             if (bytes.Length > 0)
             {
-                using (MemoryStream ms = new MemoryStream(bytes))
-                {
-                    System.Drawing.Image image = System.Drawing.Image.FromStream(ms);
-                    return image;
-                }
+                // The stream must stay open for the lifetime of the image
+                MemoryStream ms = new MemoryStream(bytes);
+                System.Drawing.Image image = System.Drawing.Image.FromStream(ms);
+                return image;
             }
 
             return null;
@@ -217,8 +216,9 @@ namespace VeldeVo
             {
                 if (par.ContainsKey(name))
                 {
-                    string val = par[name].ToString();
+                    string val = par[name].ToString().ToLowerInvariant();
                     if (val == "1" || val == "true" || val == "on" || val == "yes") return true;
+                    else if (val == "0" || val == "false" || val == "off" || val == "no") return false;
                     else return defaultval;
                 }
                 else
@@ -227,8 +227,9 @@ namespace VeldeVo
                     {
                         if (par.ContainsKey(alt))
                         {
-                            string val = par[alt].ToString();
+                            string val = par[alt].ToString().ToLowerInvariant();
                             if (val == "1" || val == "true" || val == "on" || val == "yes") return true;
+                            else if (val == "0" || val == "false" || val == "off" || val == "no") return false;
                             else return defaultval;
                         }
                         else return defaultval;
@@ -312,7 +313,7 @@ namespace VeldeVo
                 }
                 catch
                 {
-                    continue_ = true;
+                    continue_ = false;
                 }
             }
 
