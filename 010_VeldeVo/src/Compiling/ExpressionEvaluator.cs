@@ -101,9 +101,10 @@ namespace VeldeVo.Compiling
                 }
             }
 
-            // Units are ordered by name length, then by name, which sets the order of the
-            // replacements below.
+            // Units are ordered by name length, longest first, then by name, which sets the order
+            // of the replacements below.
             aUnits.Sort(new UnitnameComparer());
+            aUnits.Reverse();
 
             foreach (var oUnit in aUnits)
             {
