@@ -358,8 +358,13 @@ namespace VeldeVo
 				// Shapes[1] is the offset shape appended at the top of this method.
 				this.It = CrossSection.GetItFromShell(this.Shapes[0], this.Shapes[1], this.Thickness);
 			}
-			// The maximums are only ever raised and are never reset here, so values left over from
-			// an earlier call still count.
+			// The maximums are reset here and then only raised, so values from an earlier call do
+			// not count.
+			this.MaximumMajorAxisdistance = 0.0;
+			this.MaximumMinorAxisDistance = 0.0;
+			this.MaximumZAxisDistance = 0.0;
+			this.MaximumYAxisdistance = 0.0;
+			this.MaximumEdgedistance = 0.0;
 			foreach (Shape2D discretized in discretizedShapes)
 			{
 				double majorDist = 0.0;
@@ -492,7 +497,8 @@ namespace VeldeVo
 				return 0.0;
 			}
 			assembly = Shape2D.ShapeAssembliesCache[this.ShapeName];
-			MethodInfo method = assembly.GetType("ShapeNamespace.ShapeClass").GetMethod("GetIt");
+			Type shapeType = assembly.GetType("ShapeFile");
+			MethodInfo method = shapeType != null ? shapeType.GetMethod("GetIt") : null;
 			if (method == null)
 			{
 				return double.NaN;
