@@ -155,23 +155,32 @@ namespace VeldeVo.Drawing
             foreach (DrawingLine edge in Edges)
             {
                 // Each edge goes into the first group that already has an edge with an end within
-                // tolerance. Groups are never merged afterwards. For example, with edges A, C and
-                // then B, where B links A and C, the result can still be two groups.
+                // tolerance. Any further groups the edge also touches are merged into that group.
                 bool addedToLayer = false;
-                foreach (List<DrawingLine> edgeLayer in splitEdges)
+                List<DrawingLine> targetLayer = null;
+                for (int layerIdx = 0; layerIdx < splitEdges.Count; layerIdx++)
                 {
+                    List<DrawingLine> edgeLayer = splitEdges[layerIdx];
                     foreach (DrawingLine layerEdge in edgeLayer)
                     {
                         if (layerEdge.StartPoint.distanceTo(edge.StartPoint) < dummyHatchForGettingEpsilonLength.EpsilonLength || layerEdge.StartPoint.distanceTo(edge.EndPoint) < dummyHatchForGettingEpsilonLength.EpsilonLength ||
                             layerEdge.EndPoint.distanceTo(edge.StartPoint) < dummyHatchForGettingEpsilonLength.EpsilonLength || layerEdge.EndPoint.distanceTo(edge.EndPoint) < dummyHatchForGettingEpsilonLength.EpsilonLength)
                         {
-                            edgeLayer.Add(edge);
+                            if (targetLayer == null)
+                            {
+                                edgeLayer.Add(edge);
+                                targetLayer = edgeLayer;
+                            }
+                            else
+                            {
+                                targetLayer.AddRange(edgeLayer);
+                                splitEdges.RemoveAt(layerIdx);
+                                layerIdx--;
+                            }
                             addedToLayer = true;
                             break;
                         }
                     }
-                    if (addedToLayer)
-                        break;
                 }
                 if (!addedToLayer)
                 {
@@ -336,9 +345,8 @@ namespace VeldeVo.Drawing
         }
 
         /// <summary>
-        /// Tolerance-based equality used as a dictionary key. The hash uses exact coordinates, so
-        /// two points within tolerance but with different values can hash apart and be counted
-        /// separately.
+        /// Tolerance-based equality used as a dictionary key. The hash is constant, so points
+        /// within tolerance always fall into the same bucket and are compared by Equals.
         /// </summary>
         class PointsComparer : IEqualityComparer<Point2D>
         {
@@ -360,8 +368,8 @@ namespace VeldeVo.Drawing
 
             int IEqualityComparer<Point2D>.GetHashCode(Point2D obj)
             {
-                // Each hash is halved before adding to avoid integer overflow in the sum.
-                return obj.x.GetHashCode() / 2 + obj.y.GetHashCode() / 2;
+                // A constant hash keeps tolerance-equal points in one bucket.
+                return 0;
             }
         }
 
