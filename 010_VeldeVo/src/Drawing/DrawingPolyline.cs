@@ -195,6 +195,7 @@ namespace VeldeVo.Drawing
                 {
                     if (isstartpointtoberemoved)
                         arc.StartAngle = -inRadAngle; else arc.EndAngle = -inRadAngle;
+                    inRadAngle = -inRadAngle;
                 }
 
                 intersectionpoint = arc.CenterPoint + new VeldeVo.Point2D(Math.Cos(inRadAngle) * arc.Radius, Math.Sin(inRadAngle) * arc.Radius);
