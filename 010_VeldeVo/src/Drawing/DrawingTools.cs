@@ -448,8 +448,8 @@ namespace VeldeVo.Drawing
                 foreach (var ip in intPoints)
                 {
                     // Each candidate is checked against both circles. A point that falls outside
-                    // Epsilon, for example from a NaN square root, is dropped, and the result can
-                    // be FINITE with no points.
+                    // Epsilon, for example from a NaN square root, is dropped. With no point left,
+                    // the result is NOT_INTERSECTING.
                     if (IsPointOnCircle(ip, circleA, out double paramA) &&
                         IsPointOnCircle(ip, circleB, out double paramB))
                     {
@@ -459,7 +459,10 @@ namespace VeldeVo.Drawing
                     }
                 }
 
-                return result;
+                if (result.Points.Count > 0)
+                {
+                    return result;
+                }
             }
 
             return new IntersectionResult(IntersectionResult.IntersectionType.NOT_INTERSECTING);
@@ -699,12 +702,13 @@ namespace VeldeVo.Drawing
                 return arc;
             }
 
-            // Keep cutting area in radians
-            var arcDelta = arc.EndAngle - arc.StartAngle;
+            // Keep the original start angle and turn direction
+            var arcStart = arc.StartAngle;
+            var turn = arc.IsLeftTurn ? 1.0 : -1.0;
 
             // Update both start and endposition in radians
-            arc.StartAngle += paramStart / radius;
-            arc.EndAngle += (arcDelta * radius - paramEnd) / radius;
+            arc.StartAngle = arcStart + turn * paramStart / radius;
+            arc.EndAngle = arcStart + turn * paramEnd / radius;
 
             // The arc would reach on full circle - make it a circle
             if (Math.Abs(arc.EndAngle - arc.StartAngle) > 2.0 * Math.PI - Epsilon)
@@ -814,6 +818,11 @@ namespace VeldeVo.Drawing
 
                     arcSpan = (angStart - angEnd) * arc.Radius;
                     parameter = (angStart - angPoint) * arc.Radius;
+                }
+
+                if (parameter > arcSpan + Epsilon && parameter > 2.0 * Math.PI * arc.Radius - Epsilon)
+                {
+                    parameter -= 2.0 * Math.PI * arc.Radius;
                 }
 
                 if (parameter > -Epsilon && parameter < arcSpan + Epsilon)
@@ -939,7 +948,7 @@ namespace VeldeVo.Drawing
                     {
                         // The smallest distance along the ray is the nearest boundary in that
                         // direction.
-                        if (closestInt == null || intRes.ParametersCurveA.First() < closestInt.ParametersCurveA.First())
+                        if (closestInt == null || intRes.ParametersCurveA.Min() < closestInt.ParametersCurveA.Min())
                         {
                             closestInt = intRes;
                         }
@@ -954,7 +963,7 @@ namespace VeldeVo.Drawing
                     return false;
                 }
 
-                pointsExtents[i] = closestInt.Points.First();
+                pointsExtents[i] = closestInt.Points[closestInt.ParametersCurveA.IndexOf(closestInt.ParametersCurveA.Min())];
             }
 
             // Return the coordinates of the areas found
