@@ -52,7 +52,7 @@ namespace VeldeVo
             double yStart = _oCenterPoint.x + p_dRadius * Math.Cos(p_dStartAngle);
             double yEnd = _oCenterPoint.x + p_dRadius * Math.Cos(p_dEndAngle);
             double max = Math.Max(yStart, yEnd);
-            if (_isLeftTurn && p_dStartAngle < 0 && p_dEndAngle > 0)
+            if (_isLeftTurn && ((p_dStartAngle < 0 && p_dEndAngle > 0) || (p_dStartAngle < 2 * Math.PI && p_dEndAngle > 2 * Math.PI)))
             {
                 max = Math.Max(max, _oCenterPoint.x + p_dRadius);
             }
@@ -69,7 +69,7 @@ namespace VeldeVo
             // endpoints are used.
             if (_isLeftTurn)
             {
-                if ((p_dStartAngle < Math.PI / 2 && p_dEndAngle > Math.PI / 2) || (p_dStartAngle < -3.0 / 2 * Math.PI && p_dEndAngle > 3.0 / 2 * Math.PI))
+                if ((p_dStartAngle < Math.PI / 2 && p_dEndAngle > Math.PI / 2) || (p_dStartAngle < -3.0 / 2 * Math.PI && p_dEndAngle > -3.0 / 2 * Math.PI) || (p_dStartAngle < 5.0 / 2 * Math.PI && p_dEndAngle > 5.0 / 2 * Math.PI))
                 {
                     max = Math.Max(max, _oCenterPoint.y + p_dRadius);
                 }
@@ -86,7 +86,7 @@ namespace VeldeVo
             double max = Math.Min(yStart, yEnd);
             if (_isLeftTurn)
             {
-                if ((p_dStartAngle<Math.PI &&p_dEndAngle>Math.PI)||(p_dStartAngle<-Math.PI&&p_dEndAngle>-Math.PI))
+                if ((p_dStartAngle<Math.PI &&p_dEndAngle>Math.PI)||(p_dStartAngle<-Math.PI&&p_dEndAngle>-Math.PI)||(p_dStartAngle<3*Math.PI&&p_dEndAngle>3*Math.PI))
                 {
                     max = Math.Min(max, _oCenterPoint.x - p_dRadius);
                 }
@@ -100,7 +100,7 @@ namespace VeldeVo
             double max = Math.Min(yStart, yEnd);
             if (_isLeftTurn)
             {
-                if ((p_dStartAngle < -Math.PI / 2 && p_dEndAngle > -Math.PI / 2) || (p_dStartAngle < 3.0 / 2 * Math.PI && p_dEndAngle > 3.0 / 2 * Math.PI))
+                if ((p_dStartAngle < -Math.PI / 2 && p_dEndAngle > -Math.PI / 2) || (p_dStartAngle < 3.0 / 2 * Math.PI && p_dEndAngle > 3.0 / 2 * Math.PI) || (p_dStartAngle < 7.0 / 2 * Math.PI && p_dEndAngle > 7.0 / 2 * Math.PI))
                 {
                     max = Math.Min(max, _oCenterPoint.y - p_dRadius);
                 }
