@@ -31,8 +31,7 @@ namespace VeldeVo
 
         /// <summary>
         /// Drops the WPF objects held by each entry. Nested children are only visited when the
-        /// parent still had WpfObjects, and the loop goes through each child's own Children rather
-        /// than the child itself.
+        /// parent still had WpfObjects, and each child's Children are cleared recursively.
         /// </summary>
         public void ClearWpfReferences()
         {
@@ -44,10 +43,7 @@ namespace VeldeVo
                     child.WpfObjects = null;
                     if (child.Children != null)
                     {
-                        foreach (DrawingPrimitiveBase innerChild in child.Children.Values)
-                        {
-                            innerChild.Children.ClearWpfReferences();
-                        }
+                        child.Children.ClearWpfReferences();
                     }
                 }
             }
