@@ -212,7 +212,7 @@ namespace VeldeVo
                     }
                 }
             }
-            else
+            else if (storePoints.Count() == 1)
             {
                 // one of the startpoint and endpoint is outside and inside
                 if (!IsPointInPolygon(regionCut, lineToCut.StartPoint) && IsPointInPolygon(regionCut, lineToCut.EndPoint))
@@ -223,6 +223,11 @@ namespace VeldeVo
                 {
                     resultNew.Add(new DrawingLine(lineToCut.EndPoint, storePoints[0]));
                 }
+            }
+            else
+            {
+                if (!IsPointInPolygon(regionCut, lineToCut.StartPoint) && !IsPointInPolygon(regionCut, lineToCut.EndPoint))
+                    resultNew.Add(new DrawingLine(lineToCut.StartPoint, lineToCut.EndPoint));
             }
 
             return resultNew;
