@@ -69,11 +69,13 @@ namespace VeldeVo
                     oArc.CenterPoint.y += dy;
                 }
             }
-            // Reading CenterOfGravity here computes it if it is not cached yet, after the segments
-            // have already moved, so it comes out already shifted and is then shifted a second
-            // time. Arc angles and radii are unaffected by a pure translation.
-            this.CenterOfGravity.x += dx;
-            this.CenterOfGravity.y += dy;
+            // Only a cached centroid is shifted here; an uncached one is computed later from the
+            // moved segments. Arc angles and radii are unaffected by a pure translation.
+            if (p_oCenterOfGravity != null)
+            {
+                p_oCenterOfGravity.x += dx;
+                p_oCenterOfGravity.y += dy;
+            }
         }
 
         private double p_dArea = 0;
@@ -99,7 +101,7 @@ namespace VeldeVo
             get
             {
                 // The cached centroid can stay null because GetCenterOfGravity returns null for
-                // outlines with arcs, and then Translate throws on the null.
+                // outlines with arcs.
                 if (p_oCenterOfGravity == null)
                 {
                     p_oCenterOfGravity = this.GetCenterOfGravity();
@@ -993,10 +995,9 @@ namespace VeldeVo
                 clsShapeSegmentArc oCornerArc = null;
 		        if(dCornerRadius > 0)
 		        {
-			        // The fillet centre lies on the ray from the origin to the vertex, scaled from
-			        // a unit vector. oCenterPoint is not added, so the corners are only placed
-			        // correctly when the centre is the origin.
-			        Point2D oCornerCircleCenter = new Point2D(new Vector2D(oCenterPoint, oPoint2, true) * (dRadius - dCornerTangentCircleRadius));
+			        // The fillet centre lies on the ray from oCenterPoint to the vertex, scaled from
+			        // a unit vector and offset by oCenterPoint.
+			        Point2D oCornerCircleCenter = oCenterPoint + new Vector2D(oCenterPoint, oPoint2, true) * (dRadius - dCornerTangentCircleRadius);
 			        double dCornerStartAngle = dStartAngle + dTheta * n - dThetaHalfCorner;
 			        double dCornerEndAngle = dStartAngle + dTheta * n + dThetaHalfCorner;
 			        oCornerArc = new clsShapeSegmentArc("Corner", oCornerCircleCenter, dCornerRadius, dCornerStartAngle, dCornerEndAngle);
@@ -1032,6 +1033,7 @@ namespace VeldeVo
 	        oShape.AllowSimplify = this.AllowSimplify;
 	        oShape.ShowIn3D = this.ShowIn3D;
 	        oShape.ShowInDrawings = this.ShowInDrawings;
+	        oShape.FaceNormalDirection = this.FaceNormalDirection;
 
 	        clsMatrix2D oMatrix = clsMatrix2D.GetRotationMatrix(dAngle);
 	        

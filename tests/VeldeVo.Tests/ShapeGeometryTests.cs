@@ -52,6 +52,27 @@ namespace VeldeVo.Tests
         }
 
         [Fact]
+        public void TranslatedRotatedAndOffCentreShapesStayWhole()
+        {
+            // The centroid follows a translation once, whether or not it was read before.
+            Shape2D oShape = Shape2D.CreateRectangularShape(2, 3, true);
+            oShape.Translate(1, 2);
+            Assert.Equal(1, oShape.CenterOfGravity.x, 9);
+            Assert.Equal(2, oShape.CenterOfGravity.y, 9);
+
+            // A hole stays a hole when rotated.
+            Shape2D oHole = Shape2D.CreateCircleShape("h", new Point2D(0, 0), 1, 1, Shape2D.FaceNormalDirections.Inside);
+            Assert.Equal(Shape2D.FaceNormalDirections.Inside, oHole.GetRotatedShape(1).FaceNormalDirection);
+
+            // Away from the origin, each rounded corner starts where its side ends.
+            Shape2D oRounded = Shape2D.CreateRegularPolygon("p", new Point2D(5, 0), 4, Shape2D.PolygonRadiusDescription.Inscribed, 1, 0.2, true);
+            clsShapeSegmentLine oSide = (clsShapeSegmentLine)oRounded.Segments[0];
+            clsShapeSegmentArc oCorner = (clsShapeSegmentArc)oRounded.Segments[1];
+            Assert.Equal(oSide.EndPoint.x, oCorner.CenterPoint.x + oCorner.Radius * Math.Cos(oCorner.StartAngle), 9);
+            Assert.Equal(oSide.EndPoint.y, oCorner.CenterPoint.y + oCorner.Radius * Math.Sin(oCorner.StartAngle), 9);
+        }
+
+        [Fact]
         public void ShapeCutterCutsIntersectsAndUnites()
         {
             ShapeCutter oCutter = new ShapeCutter();
