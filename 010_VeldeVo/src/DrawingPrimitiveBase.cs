@@ -187,10 +187,11 @@ namespace VeldeVo
                 if (linecutPoint != null)
                     storePoints.Add(linecutPoint);
             }
-            // With two or more hits, each neighbouring pair of hits gives a piece from the start
-            // and a piece to the end, picked by which hit lies nearer the start.
+            // With two or more hits, ordered by distance from the start, the pieces run from the
+            // start to the first hit, between alternate inner hits, and from the last hit to the end.
             if (storePoints.Count() > 1)
             {
+                storePoints = storePoints.OrderBy(x => new Vector2D(lineToCut.StartPoint, new Point2D(x.x, x.y)).Length()).ToList();
                 for (int i = 0; i < (storePoints.Count() - 1); i++)
                 {
                     if (!IsPointInPolygon(regionCut, lineToCut.StartPoint) && !IsPointInPolygon(regionCut, lineToCut.EndPoint))
@@ -206,8 +207,12 @@ namespace VeldeVo
                         }
                         else
                         {
-                            resultNew.Add(new DrawingLine(lineToCut.StartPoint, storePoints[i]));
-                            resultNew.Add(new DrawingLine(storePoints[i + 1], lineToCut.EndPoint));
+                            if (i == 0)
+                                resultNew.Add(new DrawingLine(lineToCut.StartPoint, storePoints[i]));
+                            if (i % 2 == 1)
+                                resultNew.Add(new DrawingLine(storePoints[i], storePoints[i + 1]));
+                            if (i == storePoints.Count() - 2)
+                                resultNew.Add(new DrawingLine(storePoints[i + 1], lineToCut.EndPoint));
                         }
                     }
                 }

@@ -79,15 +79,16 @@ namespace VeldeVo
                 // the outline.
                 if (cuttedPoints.Count > 1)
                 {
+                    cuttedPoints = cuttedPoints.OrderBy(x => new Vector2D(lineToCut.StartPoint, new Point2D(x.x, x.y)).Length()).ToList();
                     //Find order of points
                     for (int i = 0; i < cuttedPoints.Count - 1; i++)
                     {
                         if (!IsPointInPolygon(cutPolygon, lineToCut.StartPoint) && !IsPointInPolygon(cutPolygon, lineToCut.EndPoint))
                         {
-                            // Each pair of crossings is ordered by distance from the start point,
-                            // so the kept pieces run start to nearer crossing and farther crossing
-                            // to end. Example: a line from (0,0) to (10,0) with crossings at x=7
-                            // and x=3 keeps (0,0)-(3,0) and (7,0)-(10,0).
+                            // The crossings are ordered by distance from the start point, so the
+                            // kept pieces run start to first crossing, between alternate inner
+                            // crossings, and last crossing to end. Example: a line from (0,0) to
+                            // (10,0) with crossings at x=7 and x=3 keeps (0,0)-(3,0) and (7,0)-(10,0).
                             if (new Vector2D(lineToCut.StartPoint, cuttedPoints[i]).Length() >
                                               new Vector2D(lineToCut.StartPoint, cuttedPoints[i + 1]).Length())
                             {
@@ -96,13 +97,17 @@ namespace VeldeVo
                             }
                             else
                             {
-                                cuttedLine.Add(new DrawingLine(lineToCut.StartPoint, cuttedPoints[i]));
-                                cuttedLine.Add(new DrawingLine(cuttedPoints[i + 1], lineToCut.EndPoint));
+                                if (i == 0)
+                                    cuttedLine.Add(new DrawingLine(lineToCut.StartPoint, cuttedPoints[i]));
+                                if (i % 2 == 1)
+                                    cuttedLine.Add(new DrawingLine(cuttedPoints[i], cuttedPoints[i + 1]));
+                                if (i == cuttedPoints.Count - 2)
+                                    cuttedLine.Add(new DrawingLine(cuttedPoints[i + 1], lineToCut.EndPoint));
                             }
                         }
                     }
                 }
-                else
+                else if (cuttedPoints.Count == 1)
                 {
                     // With a single crossing, the end that lies outside is joined to that
                     // crossing.
@@ -114,6 +119,10 @@ namespace VeldeVo
                     {
                         cuttedLine.Add(new DrawingLine(lineToCut.EndPoint, cuttedPoints[0]));
                     }
+                }
+                else if (!IsPointInPolygon(cutPolygon, lineToCut.StartPoint))
+                {
+                    cuttedLine.Add(lineToCut);
                 }
             return cuttedLine;
         }
@@ -295,6 +304,8 @@ namespace VeldeVo
 
 
 
+                                if (!IsWithinSegmentBounds(goodPoint, lineP.StartPoint, lineP.EndPoint))
+                                    continue;
                                 // Start inside and end outside: the kept arc runs from the
                                 // crossing to the original end.
                                 if (IsPointInPolygon(cutPolygon, end1.CenterPoint) && !IsPointInPolygon(cutPolygon, end2.CenterPoint))
@@ -341,6 +352,10 @@ namespace VeldeVo
                 }
             }
             return cuttedLine;
+        }
+        private static bool IsWithinSegmentBounds(Point2D p, Point2D a, Point2D b)
+        {
+            return p.x >= Math.Min(a.x, b.x) && p.x <= Math.Max(a.x, b.x) && p.y >= Math.Min(a.y, b.y) && p.y <= Math.Max(a.y, b.y);
         }
         //helper for Circe-Line Intersection
         int FindLineCircleIntersections(double cx, double cy, double radius,
@@ -729,7 +744,7 @@ namespace VeldeVo
                             if (isclosed == true)
                                 temp.Add(a.ToIntPoint());
                             else
-                                tempp.Add(a.ToIntPoint());
+                                temp.Add(a.ToIntPoint());
                         }
                         subject_converted.Add(temp);
                     }
@@ -845,7 +860,7 @@ namespace VeldeVo
                             if (isclosed == true)
                                 temp.Add(a.ToIntPoint());
                             else
-                                tempp.Add(a.ToIntPoint());
+                                temp.Add(a.ToIntPoint());
                         }
                         subject_converted.Add(temp);
                     }

@@ -92,6 +92,35 @@ namespace VeldeVo.Tests
             Assert.Equal(60, Outline(oUnion), 6);
         }
 
+        [Fact]
+        public void ShapeCutterSplitsLinesAndArcsAgainstAnOutline()
+        {
+            ShapeCutter oCutter = new ShapeCutter();
+            List<DrawingPrimitiveBase> oSquare = Square(0, 0, 10);
+
+            // A line that misses the outline stays whole.
+            DrawingLine oAway = new DrawingLine(new Point2D(20, 0), new Point2D(30, 0));
+            Assert.Same(oAway, Assert.Single(oCutter.lineSplit(oSquare, oAway)));
+
+            // A U-shaped outline crossed four times keeps the three pieces outside it, 5 + 4 + 5 long.
+            Point2D[] p = { new Point2D(0, 0), new Point2D(10, 0), new Point2D(10, 10), new Point2D(7, 10), new Point2D(7, 3), new Point2D(3, 3), new Point2D(3, 10), new Point2D(0, 10) };
+            List<DrawingPrimitiveBase> oU = Enumerable.Range(0, 8).Select(i => (DrawingPrimitiveBase)new DrawingLine(p[i], p[(i + 1) % 8])).ToList();
+            List<DrawingPrimitiveBase> oPieces = oCutter.lineSplit(oU, new DrawingLine(new Point2D(-5, 5), new Point2D(15, 5)));
+            Assert.Equal(3, oPieces.Count);
+            Assert.Equal(14, Outline(oPieces), 6);
+
+            // An arc entering through the top edge is cut there; the right edge's line meets the
+            // circle only above the square.
+            DrawingArc oArc = new DrawingArc { CenterPoint = new Point2D(9, 9), Radius = 3, StartAngle = 0, EndAngle = Math.PI };
+            DrawingArc oKept = (DrawingArc)Assert.Single(oCutter.lineSplit(oSquare, new List<DrawingPrimitiveBase> { oArc }));
+            Assert.Equal(Math.Atan2(1, -Math.Sqrt(8)), oKept.EndAngle, 6);
+
+            // An open circle inside the square is kept by the intersection (as its three chords).
+            DrawingCircle oCircle = new DrawingCircle { CenterPoint = new Point2D(5, 5), Radius = 2 };
+            List<DrawingPrimitiveBase> oInside = oCutter.Intersection(new List<List<DrawingPrimitiveBase>> { oSquare }, new List<List<DrawingPrimitiveBase>> { new List<DrawingPrimitiveBase> { oCircle } }, false);
+            Assert.Equal(3 * Math.Sqrt(8), Outline(oInside), 3);
+        }
+
         private static double Outline(List<DrawingPrimitiveBase> colLines)
         {
             return colLines.Cast<DrawingLine>().Sum(l => l.StartPoint.distanceTo(l.EndPoint));
