@@ -28,9 +28,10 @@ namespace VeldeVo
             checkSignature.StartInfo = prosInfo;
             checkSignature.EnableRaisingEvents = true;
             checkSignature.Start();
-            checkSignature.WaitForExit();
+            var errorRead = checkSignature.StandardError.ReadToEndAsync();
             string verificationOutput = checkSignature.StandardOutput.ReadToEnd();
-            string verificationErrorOutput = checkSignature.StandardError.ReadToEnd();
+            string verificationErrorOutput = errorRead.Result;
+            checkSignature.WaitForExit();
 
             // signtool exit codes: 0 = success, 1 = failure, 2 = completed with warnings
             bool toolSucceeded = checkSignature.ExitCode == 0 || checkSignature.ExitCode == 2;
@@ -275,6 +276,7 @@ namespace VeldeVo
             List<string> unsignedfiles = CheckUnsignedFiles(path, signtoolPath);
 
             Console.Write("\n");
+            bool allSigned = true;
             foreach (string item in unsignedfiles)
             {
                 try
@@ -292,16 +294,22 @@ namespace VeldeVo
                     checkSignature.EnableRaisingEvents = true;
                     checkSignature.Start();
                     checkSignature.WaitForExit();
+                    if (checkSignature.ExitCode != 0)
+                        throw new Exception("signtool exit code " + checkSignature.ExitCode);
                     Console.Write("" + arguments + " was signed.\n");
                 }
                 catch
                 {
                     Console.ForegroundColor = ConsoleColor.Yellow;
                     Console.Write("" + item + " could not be signed");
+                    allSigned = false;
                     Console.ResetColor();
                 }
             }
-            Console.Write("\nAll unsigned files of type \".dll\" have been signed");
+            if (allSigned)
+                Console.Write("\nAll unsigned files of type \".dll\" have been signed");
+            else
+                Console.Write("\nSome unsigned files of type \".dll\" could not be signed");
         }
         public static bool CheckIfSigned(string path, string signtoolPath)
         {
@@ -334,6 +342,11 @@ namespace VeldeVo
                 checkSignature.EnableRaisingEvents = true;
                 checkSignature.Start();
                 checkSignature.WaitForExit();
+                if (checkSignature.ExitCode != 0)
+                {
+                    CommonHelpers.WriteLogLine("signtool exit code " + checkSignature.ExitCode, true, "", false);
+                    Console.WriteLine("Could not sign file: " + path);
+                }
             }
             catch (Exception eee)
             {
