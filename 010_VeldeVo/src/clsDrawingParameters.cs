@@ -66,8 +66,8 @@ namespace VeldeVo
         }
 
         /// <summary>
-        /// Layers and DrawingUnit are not copied; the clone keeps the fresh default layers and
-        /// millimetre unit from the constructor.
+        /// Layers and DrawingUnit are carried over; the clone gets its own layer dictionary holding
+        /// the same layer objects, and shares the drawing unit.
         /// </summary>
         public object Clone()
         {
@@ -82,7 +82,9 @@ namespace VeldeVo
                 IncludeChildren = IncludeChildren,
                 DimensionScale = DimensionScale,
                 ShowDimensions = ShowDimensions,
-                ShowBoltLabels = ShowBoltLabels
+                ShowBoltLabels = ShowBoltLabels,
+                DrawingUnit = DrawingUnit,
+                Layers = Layers == null ? null : new Dictionary<string, clsDrawingLayer>(Layers)
             };
         }
 
