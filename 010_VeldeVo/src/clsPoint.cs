@@ -242,7 +242,7 @@ namespace VeldeVo
 
             // Check projected distance to line (removes missed points) AND
             // check that point is on perpendicular projection (not on straight line).
-            if(distanceTo(oLine, ref dU) == 0.0d)
+            if(clsAccuracy.IsEqual(distanceTo(oLine, ref dU), 0.0d, 1e-07d))
             {
                 if(bMustBeOnSegment)
                 {
