@@ -7,8 +7,8 @@ namespace VeldeVo
 {
     /// <summary>
     /// 2D polygon as an ordered point list. The closing edge from the last point back to the first
-    /// is implied and never stored. The triangulation treats a positive cross product as a convex
-    /// corner, which assumes counter-clockwise order.
+    /// is implied and never stored. The triangulation treats a corner turning the same way as the
+    /// whole polygon as convex, so either order is accepted.
     /// </summary>
     public class clsPolygon2D
     {
@@ -164,6 +164,18 @@ namespace VeldeVo
                 this.Points.Add(oPoint);
             }
         }
+
+        private static double SignedArea(List<Point2D> lstPoints)
+        {
+            double dblArea = 0;
+            Point2D O = lstPoints[lstPoints.Count - 1];
+            foreach (Point2D P in lstPoints)
+            {
+                dblArea += O.m_x * P.m_y - P.m_x * O.m_y;
+                O = P;
+            }
+            return dblArea / 2;
+        }
         
         /// <summary>
         /// Gibt dieses Polygon als aus mehrere Dreiecken zurück.
@@ -190,20 +202,21 @@ namespace VeldeVo
                 return lstTriangles;
             }
 
+            double dblOrientation = Math.Sign(SignedArea(lstWorkingPoints));
             int i = 0;
             do
             {
-                // B and C are read at i+1 and i+2, so i restarts at 0 once it passes Count-3.
-                // Triplets that wrap from the end back to the start are never tested as ears.
-                if (i > lstWorkingPoints.Count - 3)
+                // B and C are read at i+1 and i+2, wrapping past the end, so i restarts at 0
+                // once it passes the last point.
+                if (i >= lstWorkingPoints.Count)
                 {
                     i = 0;
                 }
 
                 Point2D A = lstWorkingPoints[i];
-                Point2D B = lstWorkingPoints[i + 1];
+                Point2D B = lstWorkingPoints[(i + 1) % lstWorkingPoints.Count];
 
-                Point2D C = lstWorkingPoints[i + 2];
+                Point2D C = lstWorkingPoints[(i + 2) % lstWorkingPoints.Count];
 
                 double xa = B.m_x - A.m_x;
                 double ya = B.m_y - A.m_y;
@@ -212,9 +225,10 @@ namespace VeldeVo
                 double yb = C.m_y - B.m_y;
 
                 double dblCrossProduct = xa * yb - xb * ya;
-                // Only left turns (cross > 0) are ears for counter-clockwise input. Straight and
-                // right-turning corners are skipped until neighbouring removals change them.
-                if (dblCrossProduct > 0)
+                // Only turns in the polygon's own direction are ears (left turns for
+                // counter-clockwise input). Straight and opposite corners are skipped until
+                // neighbouring removals change them.
+                if (dblCrossProduct * dblOrientation > 0)
                 {
                     clsPolygon2D oCheckPolygon = new clsPolygon2D(new List<Point2D>());
                     oCheckPolygon.Points.Add(A);
@@ -248,7 +262,7 @@ namespace VeldeVo
                         lstTriangles.Add(oTriangle);
                         // Removing the middle vertex cuts the ear off. i is then incremented, so
                         // the next test starts one vertex further along.
-                        lstWorkingPoints.RemoveAt(i + 1);
+                        lstWorkingPoints.RemoveAt((i + 1) % lstWorkingPoints.Count);
                     }
                 }
                 i++;
@@ -337,7 +351,9 @@ namespace VeldeVo
                         Point2D oC = null;
 
                         // Walks the corners of the opening and takes the centroid of the first
-                        // left-turning corner triangle (O,P,Q) as an interior point oC.
+                        // corner triangle (O,P,Q) turning the same way as the opening as an
+                        // interior point oC.
+                        double dblOrientation = Math.Sign(SignedArea(oCuttingPolygon.Points));
                         Point2D O = oCuttingPolygon.Points[oCuttingPolygon.Points.Count - 1];
                         for (int j = 0; j < oCuttingPolygon.Points.Count; j++)
                         {
@@ -351,7 +367,7 @@ namespace VeldeVo
                             double yq = Q.m_y - P.m_y;
 
                             double dblCrossProduct = xp * yq - xq * yp;
-                            if (dblCrossProduct > 0)
+                            if (dblCrossProduct * dblOrientation > 0)
                             {
                                 oC = (O + P + Q) / 3.0;
                                 break;
