@@ -20,7 +20,7 @@ namespace VeldeVo
         /// </summary>
         public void ReadUnitsFromLibrary()
         {
-            string sPath = "";
+            string sPath = System.IO.Path.GetDirectoryName(new Uri(typeof(clsUnitDictionary).Assembly.CodeBase).LocalPath);
             if (!sPath.EndsWith("\\")) sPath += "\\";
 
             XmlDocument oDoc = new XmlDocument();
