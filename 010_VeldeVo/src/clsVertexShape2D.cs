@@ -234,6 +234,7 @@ namespace VeldeVo
                             lstCurrentSegmentShape.Add( oCandidateSegment );
                             oNextCorner = oCandidateSegment.EndVertex;
                             lstCommonSegmentsB.RemoveAt( i );
+                            bFoundPoint = true;
                             break;
 
                         }
@@ -242,9 +243,15 @@ namespace VeldeVo
                             lstCurrentSegmentShape.Add( oCandidateSegment );
                             oNextCorner = oCandidateSegment.StartVertex;
                             lstCommonSegmentsB.RemoveAt( i );
+                            bFoundPoint = true;
                             break;
                         }
                     }
+                }
+
+                if ( !bFoundPoint )
+                {
+                    break;
                 }
 
                 if ( oNextCorner.Point == oVertexLineSegment.StartVertex.Point )
