@@ -17,11 +17,11 @@ namespace SolriTia.ClientUI
 				return 0;
 			}
 
-			// When both Index values are null this still returns -1, so the result does not flip
+			// When both Index values are null the rows count as equal, so the result stays consistent
 			// when x and y are swapped.
 			if (x.IsIndexNull())
 			{
-				return -1;
+				return y.IsIndexNull() ? 0 : -1;
 			}
 			if (y.IsIndexNull())
 			{
@@ -42,7 +42,7 @@ namespace SolriTia.ClientUI
 
 			if (x.IsIndexNull())
 			{
-				return -1;
+				return y.IsIndexNull() ? 0 : -1;
 			}
 			if (y.IsIndexNull())
 			{
