@@ -254,11 +254,12 @@ namespace SolriTia.ClientUI
             {
                 var outputList = SelectedSupplierWindow._supplierdataset.ValueListValues
                     .Where(v => (v.DisplayedValue.Contains("output")) && (v.DisplayedValue.Contains("=")))                    
-                    .ToList().Select(v => new { FinalValue = (v.ParameterValue.Contains("List") || v.ParameterValue.Contains("Float") ? (Convert.ToDouble(v.DisplayedValue.Split('=')[1])/100).ToString() : v.DisplayedValue.Split('=')[1]), FinalUnitName = Helpers.getUnitMultiplyer(v.DisplayedValue.Split('=')[1]).Item3 }).ToList().Distinct().ToList();
+                    .ToList().Select(v => new { FinalValue = (v.ParameterValue.Contains("List") || v.ParameterValue.Contains("Float") ? (Convert.ToDouble(v.DisplayedValue.Split('=')[1], CultureInfo.InvariantCulture)/100).ToString() : v.DisplayedValue.Split('=')[1]), FinalUnitName = Helpers.getUnitMultiplyer(v.DisplayedValue.Split('=')[1]).Item3 }).ToList().Distinct().ToList();
                 Dictionary<string, string> changeValuesDictionary = SelectedSupplierWindow._supplierdataset.ValueListValues
                     .Where(v => (v.DisplayedValue.Contains("output") == false) && (v.DisplayedValue.Contains("=")) && (v.ParameterValue.Contains("Float") == false) && (v.ParameterValue.Contains("List") == false))
-                    .Select(v => new { HashCode = Convert.ToDouble(v.DisplayedValue.Split('=')[1]).ToString(), DisplayedValue = v.ParameterValue }).Distinct()                    
-                    .ToDictionary(v => v.DisplayedValue, v => v.HashCode);
+                    .Select(v => new { HashCode = Convert.ToDouble(v.DisplayedValue.Split('=')[1], CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture), DisplayedValue = v.ParameterValue }).Distinct()                    
+                    .GroupBy(v => v.DisplayedValue)
+                    .ToDictionary(g => g.Key, g => g.First().HashCode);
                 foreach (List<PropertyValueInfo> propertyValueGroups in SelectedSupplierWindow._propertyValuesWithInfos)
                 {
                     foreach (PropertyValueInfo pvi in propertyValueGroups)
