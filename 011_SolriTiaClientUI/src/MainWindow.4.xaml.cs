@@ -158,8 +158,8 @@ namespace SolriTia.ClientUI
 					}
 
 				// This second pass adds the real properties after the generated booleans. Names
-				// must be unique across all used suppliers and the generated option names, because
-				// Dictionary.Add throws on a repeated key once the message has been shown.
+				// must be unique across all used suppliers and the generated option names. A
+				// repeated name is reported and the later property is skipped.
 				foreach (List<PropertyValueInfo> pvwis in supplierwindow._propertyValuesWithInfos)
 					foreach (PropertyValueInfo pvi in pvwis)
 					{
@@ -169,7 +169,8 @@ namespace SolriTia.ClientUI
 
 						if (propertyValues.ContainsKey(pvi.PropertyName))
 							MessageBox.Show("Property '" + pvi.PropertyName + "' is defined more than once");
-						propertyValues.Add(pvi.PropertyName, pvi);
+						else
+							propertyValues.Add(pvi.PropertyName, pvi);
 					}
 					
 			}

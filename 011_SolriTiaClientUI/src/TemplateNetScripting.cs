@@ -1785,12 +1785,15 @@ namespace SolriTia.ClientUI
                     }
 
                     // Names must be unique across all groups. A repeat is shown in a message box
-                    // and the Add below then throws ArgumentException.
+                    // and the later property is skipped.
                     if (retdic.ContainsKey(valueInfo.PropertyName))
                     {
                         System.Windows.MessageBox.Show("Property '" + valueInfo.PropertyName + "' is defined more than once");
                     }
-                    retdic.Add(valueInfo.PropertyName, valueInfo);
+                    else
+                    {
+                        retdic.Add(valueInfo.PropertyName, valueInfo);
+                    }
                 }
             }
             return retdic;
