@@ -141,7 +141,8 @@ namespace SolriTia.ClientUI
                 //language must match - if normally only other languages are specified set the '*' for all langugages
                 if (att.IsLanguagesNull() == false &&
                     att.Languages != "" &&
-                    !att.Languages.Replace("  ", "").Replace(" ", "").Split(',').Contains(_selectedlocalization)
+                    !att.Languages.Replace("  ", "").Replace(" ", "").Split(',').Contains(_selectedlocalization) &&
+                    !att.Languages.Replace("  ", "").Replace(" ", "").Split(',').Contains("*")
                     )
                     return true;
 

@@ -1593,11 +1593,12 @@ namespace SolriTia.ClientUI
                 // check language compatibility
                 if (!att.IsLanguagesNull() &&
                     att.Languages != "" &&
-                    !att.Languages.Replace("  ", "").Replace(" ", "").Split(',').Contains(MainWindow._selectedlocalization))
+                    !att.Languages.Replace("  ", "").Replace(" ", "").Split(',').Contains(MainWindow._selectedlocalization) &&
+                    !att.Languages.Replace("  ", "").Replace(" ", "").Split(',').Contains("*"))
                 {
                     // Reached when Languages is set and, with spaces removed, its comma list lacks
-                    // the selected localization code. A null or empty Languages keeps the
-                    // attachment for every language.
+                    // both the selected localization code and the all-languages '*'. A null or
+                    // empty Languages keeps the attachment for every language.
                     return true;
                 }
 
