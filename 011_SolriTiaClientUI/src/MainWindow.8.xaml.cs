@@ -482,11 +482,11 @@ namespace SolriTia.ClientUI
 
                         string fullpath = Helpers.GetFullFilePathOnDisk(supplierDataset, imageGUID);
 
-                        image = " data-image='" + fullpath.Replace("\\", "/") + "'";
+                        image = " data-image='" + escapeForHtmlInJs(fullpath.Replace("\\", "/")) + "'";
 
                         if (!valuerow.IsDataNull())
                         {
-                            description = " data-description='" + valuerow.Data + "'";
+                            description = " data-description='" + escapeForHtmlInJs(valuerow.Data) + "'";
                         }
 
                     }
@@ -502,10 +502,9 @@ namespace SolriTia.ClientUI
                         valueDisplayText = vs[1];
                     }
 
-                    // Values, paths and descriptions are concatenated into single-quoted HTML
-                    // inside a double-quoted JS string without escaping, so quote characters in
-                    // the data end those strings early.
-                    result += "<option value='" + valueTag + "'" + subvaluelistguid + image + description + " >" + getLocalizedText(valueDisplayText) + "</option>";
+                    // Values, paths and descriptions are escaped for single-quoted HTML inside a
+                    // double-quoted JS string.
+                    result += "<option value='" + escapeForHtmlInJs(valueTag) + "'" + subvaluelistguid + image + description + " >" + escapeForHtmlInJs(getLocalizedText(valueDisplayText)) + "</option>";
                 }
                 result += "</select>";
 
@@ -513,10 +512,14 @@ namespace SolriTia.ClientUI
             }
             // Each list entry is followed by a comma, so the last character here is that trailing
             // comma and is cut off. If the recursion found no sub lists, the result is only "var
-            // subvaluelists = {", and this removes its opening brace instead.
-            result = result.Substring(0, result.Length - 1);
+            // subvaluelists = {", and nothing is cut.
+            if (result.EndsWith(",")) result = result.Substring(0, result.Length - 1);
             result += "};\n";
             return result;
+        }
+        private static string escapeForHtmlInJs(string s)
+        {
+            return System.Net.WebUtility.HtmlEncode(s ?? "").Replace("\\", "\\\\").Replace("\r", "\\r").Replace("\n", "\\n");
         }
         private void getValueListOptionsRecursively(SupplierDataset supplierDataset, string valuelistGUID, Dictionary<string, LevelAndListGUIDs> valuelistguids, int level)
         {
@@ -531,11 +534,13 @@ namespace SolriTia.ClientUI
             {
                 if (!valuerow.IsSubValueListGUIDNull() && valuerow.SubValueListGUID != "" && valuerow.SubValueListGUID != "<none>")
                 {
-                    // A sub list keeps the level where it was first reached. The recursion still
-                    // descends again on later hits, and a list that refers back to itself recurses
-                    // without end.
-                    if (!valuelistguids.ContainsKey(valuerow.SubValueListGUID)) valuelistguids.Add(valuerow.SubValueListGUID, new LevelAndListGUIDs(level, valuerow.SubValueListGUID));
-                    getValueListOptionsRecursively(supplierDataset, valuerow.SubValueListGUID, valuelistguids, level + 1);
+                    // A sub list keeps the level where it was first reached. The recursion
+                    // descends only on the first hit.
+                    if (!valuelistguids.ContainsKey(valuerow.SubValueListGUID))
+                    {
+                        valuelistguids.Add(valuerow.SubValueListGUID, new LevelAndListGUIDs(level, valuerow.SubValueListGUID));
+                        getValueListOptionsRecursively(supplierDataset, valuerow.SubValueListGUID, valuelistguids, level + 1);
+                    }
                 }
 
             }
