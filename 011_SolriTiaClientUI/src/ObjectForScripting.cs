@@ -179,7 +179,7 @@ namespace SolriTia.ClientUI
 
         string getDllPath(string extensionname)
         {
-            var matchingRows = _supplierdataset.CADExtensions.Cast<SupplierDataset.CADExtensionsRow>().Where(row => row.Name == extensionname).OrderBy(row => row.SoftwareVersion);
+            var matchingRows = _supplierdataset.CADExtensions.Cast<SupplierDataset.CADExtensionsRow>().Where(row => row.Name == extensionname).OrderBy(row => row.IsSoftwareVersionNull() ? 0 : row.SoftwareVersion);
             if (matchingRows.Count() > 0)
             {
                 string guidOfFittedVersion = "";
