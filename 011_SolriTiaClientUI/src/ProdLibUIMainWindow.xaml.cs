@@ -104,10 +104,10 @@ namespace SolriTia.ClientUI
 
 
                     // Setzen Sie die neue Größe des Windows-Fensters
-                    this.Width = startSize.Width + xDelta;
-                    // Nothing stops the sum from being zero or negative when the grip is dragged
-                    // above or left of the start. Height or width would then be invalid.
-                    this.Height = startSize.Height + yDelta;
+                    this.Width = System.Math.Max(this.MinWidth, startSize.Width + xDelta);
+                    // The sum is kept at or above the minimum size when the grip is dragged
+                    // above or left of the start, so height and width stay valid.
+                    this.Height = System.Math.Max(this.MinHeight, startSize.Height + yDelta);
 
                 }
             }
