@@ -128,6 +128,7 @@ namespace SolriTia.ClientUI
                     _solritiaTreeView.myScrollViewer.Refresh();
                     var scrollViewer = _solritiaTreeView.myScrollViewer;
                     var pos = TranslatePoint(new System.Windows.Point(0,0), scrollViewer);
+                    pos.Y += scrollViewer.VerticalOffset;
                     var itemHeight = ActualHeight;
 
                     // If we are showing units that are larger than the actual viewable region, we just display the top item, as all of them cannot be displayed
