@@ -200,7 +200,7 @@ namespace SolriTia.ClientUI
               _objectForScripting.alternatives = alternativesFromObjectForScripting;
             }
             break;
-          case ActionInformation.Actions.csToPng: // TemplateNetScripting: a script attachment's drawing, written as a PNG where its image path points
+          case ActionInformation.Actions.csToPng: // TemplateNetScripting: a script or DXF attachment's drawing, written as a PNG where its image path points
             using (Stream png = GDIHelpers.GetShapePNGContents(((DrawingObjectDictionary)info.DataDict["drawing"]).Values.ToList(), (int)PlaceholderCanvas.Width, (int)PlaceholderCanvas.Height))
             using (FileStream file = File.Create((string)info.DataDict["target"]))
               png.CopyTo(file);

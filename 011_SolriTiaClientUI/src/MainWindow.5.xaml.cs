@@ -130,7 +130,7 @@ namespace SolriTia.ClientUI
                     //hide higher software versions
                     && (att.SoftwareVersion > _softwareVersion
                     //and hide lower ones if there is a valid alternative (with the same filename)
-                    || allattachments.Exists(att2 => att2.GUID != att.GUID && !att2.IsFileGUIDNull() &&
+                    || allattachments.Exists(att2 => att2.GUID != att.GUID && !att2.IsFileGUIDNull() && !att.IsFileGUIDNull() &&
                     getFileNameWithoutVersionTag(supplierWnd._supplierdataset.Files.FindByGUID(att2.FileGUID).Filename) == getFileNameWithoutVersionTag(supplierWnd._supplierdataset.Files.FindByGUID(att.FileGUID).Filename) &&
                     att2.SoftwareVersion > att.SoftwareVersion &&
                     att2.SoftwareVersion <= _softwareVersion)))
@@ -169,7 +169,7 @@ namespace SolriTia.ClientUI
                     // With a non-empty filter, the attachment is kept only if its file name
                     // matches, case-insensitively. With a non-empty filter and no FileGUID, it is
                     // removed. An empty filter keeps everything.
-                    if (!String.IsNullOrEmpty(att.FileGUID) && regexFiles.IsMatch(supplierWnd._supplierdataset.Files.FindByGUID(att.FileGUID).Filename))
+                    if (!att.IsFileGUIDNull() && !String.IsNullOrEmpty(att.FileGUID) && regexFiles.IsMatch(supplierWnd._supplierdataset.Files.FindByGUID(att.FileGUID).Filename))
                     {
                         //set file to supported
                         datasheetIsSupported = false;

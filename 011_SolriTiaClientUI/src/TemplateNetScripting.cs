@@ -58,6 +58,7 @@ namespace SolriTia.ClientUI
         private JavaScriptSerializer js = new JavaScriptSerializer() { MaxJsonLength = 86753090 };
         private String itemInProgress = "";
         private String _supplierGUID;
+        private readonly object alternativesLock = new object();
         /// <summary>
         /// Resolved once per instance.
         /// </summary>
@@ -134,7 +135,7 @@ namespace SolriTia.ClientUI
             // Switches supplier only for this lookup. Returns null when no window is found.
             using (new SupplierScope(this, supplierGUID_))
             {
-                SupplierWindow supWin = MainWindow.GetSupplierWindow(_supplierGUID);
+                SupplierWindow supWin = MainWindow.GetSupplierWindow(supplierGUID);
                 if (supWin != null) return supWin.SelectedItemGUID;
             }
 
@@ -165,7 +166,10 @@ namespace SolriTia.ClientUI
                 {
                     // Results go into the public alternatives list that pollAlternatives reads, in
                     // no set order.
-                    alternatives.AddRange(CreateAlternatives(supplierGUID, item.GUID, false, false, ""));
+                    lock (alternativesLock)
+                    {
+                        alternatives.AddRange(CreateAlternatives(supplierGUID, item.GUID, false, false, ""));
+                    }
                 }));
                 }
 
@@ -190,7 +194,10 @@ namespace SolriTia.ClientUI
                     {
                         foreach (SupplierDataset.ItemsRow item in itemlist)
                         {
-                            ats.AddRange(CreateAlternatives(supplierGUID, item.GUID, false, false, ""));
+                            lock (alternativesLock)
+                            {
+                                ats.AddRange(CreateAlternatives(supplierGUID, item.GUID, false, false, ""));
+                            }
                         }
                     }));
                 }
@@ -672,7 +679,7 @@ namespace SolriTia.ClientUI
         public string getPageDefinition()
         {
             string pagedeffilepath = Helpers.GetSupplierPageDefFile(supplierGUID, false);
-            if (!String.IsNullOrEmpty(pagedeffilepath))
+            if (!String.IsNullOrEmpty(pagedeffilepath) && File.Exists(pagedeffilepath))
             {
                 var pagedef = File.ReadAllText(pagedeffilepath);
                 if (!String.IsNullOrEmpty(pagedef)) return pagedef;
@@ -1420,7 +1427,7 @@ namespace SolriTia.ClientUI
                 ParentCategoryGUID = c.IsParentCategoryGUIDNull() ? "" : c.ParentCategoryGUID,
                 Index = c.Index,
                 CADPlatforms = c.CADPlatforms,
-                ExcludeFromWebView = c.IsExcludeFromNewUINull() ? false : c.ExcludeFromWebView,
+                ExcludeFromWebView = c.IsExcludeFromWebViewNull() ? false : c.ExcludeFromWebView,
                 DisplaySubItemsAsPage = c.IsDisplaySubItemsAsPageNull() ? false : c.DisplaySubItemsAsPage,
                 HtmlFileGUID = c.IsHTMLFileGUIDNull() ? "": c.HTMLFileGUID,
                 IsDivider = c.IsDivider,
@@ -1469,10 +1476,10 @@ namespace SolriTia.ClientUI
             {
                 GUID = p.GUID,
                 Name = p.Name,
-                PropertyTypeGUID = p.PropertyTypeGUID,
-                ValueTypeGUID = p.ValueTypeGUID,
-                UnitGUID = p.UnitGUID,
-                UnitTypeGUID = p.UnitTypeGUID,
+                PropertyTypeGUID = p.IsPropertyTypeGUIDNull() ? "" : p.PropertyTypeGUID,
+                ValueTypeGUID = p.IsValueTypeGUIDNull() ? "" : p.ValueTypeGUID,
+                UnitGUID = p.IsUnitGUIDNull() ? "" : p.UnitGUID,
+                UnitTypeGUID = p.IsUnitTypeGUIDNull() ? "" : p.UnitTypeGUID,
                 AutoCADPropertyName = p.IsAutoCADPropertyNameNull() ? "" : p.AutoCADPropertyName,
                 RevitPropertyName = p.IsRevitPropertyNameNull() ? "" : p.RevitPropertyName
             };
@@ -1582,6 +1589,7 @@ namespace SolriTia.ClientUI
                     {
                         return att2.GUID != att.GUID &&
                                !att2.IsFileGUIDNull() &&
+                               !att.IsFileGUIDNull() &&
                                getFileNameWithoutVersionTag(supplierWnd._supplierdataset.Files.FindByGUID(att2.FileGUID).Filename)
                                == getFileNameWithoutVersionTag(supplierWnd._supplierdataset.Files.FindByGUID(att.FileGUID).Filename) &&
                                att2.SoftwareVersion > att.SoftwareVersion
@@ -1631,7 +1639,7 @@ namespace SolriTia.ClientUI
                         // needs ^ and $ in the pattern.
                         var regex = new Regex(filenamePattern, RegexOptions.IgnoreCase);
 
-                        if (!String.IsNullOrEmpty(att.FileGUID))
+                        if (!att.IsFileGUIDNull() && !String.IsNullOrEmpty(att.FileGUID))
                         {
                             if (regex.IsMatch(supplierWnd._supplierdataset.Files.FindByGUID(att.FileGUID).Filename))
                             {
@@ -2025,6 +2033,10 @@ namespace SolriTia.ClientUI
             {
                 drawing.Add(dp);
             }
+            var d = new Dictionary<string, object>();
+            d.Add("drawing", drawing);
+            d.Add("target", target);
+            ThreadMessageHandler.MessageQueue.Enqueue(new ActionInformation(_ownerWindowGUID, ActionInformation.Actions.csToPng, d));
 
             return true;
         }

@@ -1853,6 +1853,10 @@ namespace ElreRia {
                 return this.IsNull(this.tableCategories.ShowAttachmentsColumn);
             }
             
+            public bool IsExcludeFromWebViewNull() {
+                return this.IsNull(this.tableCategories.ExcludeFromWebViewColumn);
+            }
+            
             public bool IsExcludeFromNewUINull() {
                 return this.IsNull(this.tableCategories.ExcludeFromNewUIColumn);
             }
@@ -5743,6 +5747,14 @@ namespace ElreRia {
             
             public bool IsValueTypeGUIDNull() {
                 return this.IsNull(this.tableProperties.ValueTypeGUIDColumn);
+            }
+            
+            public bool IsUnitGUIDNull() {
+                return this.IsNull(this.tableProperties.UnitGUIDColumn);
+            }
+            
+            public bool IsUnitTypeGUIDNull() {
+                return this.IsNull(this.tableProperties.UnitTypeGUIDColumn);
             }
             
             public bool IsAutoCADPropertyNameNull() {

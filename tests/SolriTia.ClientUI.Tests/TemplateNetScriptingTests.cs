@@ -99,6 +99,31 @@ namespace SolriTia.ClientUI.Tests
             }
         }
 
+        [Fact]
+        public void APageDefinitionFileThatIsMissingGivesAnEmptyPage()
+        {
+            Assert.False(File.Exists(Helpers.GetSupplierPageDefFile("sup2")));
+            Assert.Equal("", _tns.getPageDefinition());
+        }
+
+        [Fact]
+        public void APropertyWithoutUnitAndACategoryHiddenOnlyFromTheNewUIAreListed()
+        {
+            var ds = new SupplierDataset();
+            ds.ReadXml(new StringReader("<SupplierDataset>" +
+                "<Categories><GUID>cat_root</GUID><Name>cat_root</Name><Index>0</Index><CADPlatforms>0</CADPlatforms><IsDivider>false</IsDivider><ExcludeFromNewUI>true</ExcludeFromNewUI></Categories>" +
+                Item("item1", "cat_root") + Property("prop_w", "Width") + Value("pv_w", "prop_w", (int)ConstsAndEnums.VisualiseProperty.EditEnabled) +
+                "</SupplierDataset>"));
+            var solritia = new SolriTiaDataset();
+            solritia.PropertyTypes.Rows.Add("pt_dim", "Dimensions", 1);
+            _tns.setSupplierDataset(ds);
+            _tns.setSolriTiaDataset(solritia);
+
+            Assert.False(new JavaScriptSerializer().Deserialize<CategoryTemplate>(_tns.getSupplierFrontpage()).ChildCategories.Single().ExcludeFromWebView);
+            var width = new JavaScriptSerializer().Deserialize<ItemTemplate>(_tns.getSupplierItem("item1", true, true)).Properties.Single();
+            Assert.Equal(new[] { "Width", "", "" }, new[] { width.Name, width.UnitGUID, width.UnitTypeGUID });
+        }
+
         static string Property(string guid, string name)
         {
             return "<Properties><GUID>" + guid + "</GUID><Name>" + name + "</Name><PropertyTypeGUID>pt_dim</PropertyTypeGUID><ValueTypeGUID>valuetype_string</ValueTypeGUID></Properties>";
