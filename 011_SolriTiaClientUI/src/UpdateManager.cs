@@ -107,7 +107,15 @@ namespace SolriTia.ClientUI
                     {
                         string downloadUrl = UPDATE_URL + "standalone_file_updater_version/getfile.php?filepath=" + Uri.EscapeDataString(file.path);
                         System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(pathOnDisk));
-                        Client.DownloadFile(downloadUrl, pathOnDisk);
+                        try
+                        {
+                            Client.DownloadFile(downloadUrl, pathOnDisk);
+                        }
+                        catch (WebException ex)
+                        {
+                            _log.Error("Could not download webUI file: " + ex.Message);
+                            return false;
+                        }
                     }
                 }
             }
@@ -123,7 +131,15 @@ namespace SolriTia.ClientUI
                         continue;
                     }
                     System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(pathOnDisk));
-                    Client.DownloadFile(downloadUrl, pathOnDisk);
+                    try
+                    {
+                        Client.DownloadFile(downloadUrl, pathOnDisk);
+                    }
+                    catch (WebException ex)
+                    {
+                        _log.Error("Could not download webUI file: " + ex.Message);
+                        return false;
+                    }
                 }
             }
             return true;
