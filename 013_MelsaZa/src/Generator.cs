@@ -121,10 +121,14 @@ namespace MelsaZa
                             SupplierList groupedTabItem = new SupplierList(tabSettings);
                             returnList.Add(groupedTabItem);
 
-                            // Add throws if a supplier is in more than one group. The empty catch
-                            // below then drops the rest of the group processing, while tabs
-                            // already added stay in returnList.
-                            members.ForEach(x => suppliersTab_GroupMembers.Add(x.SupplierGUID_Column.ToString(), groupedTabItem));
+                            // A supplier listed in more than one group stays in the first group
+                            // that lists it.
+                            members.ForEach(x =>
+                            {
+                                var memberGuid = x.SupplierGUID_Column.ToString();
+                                if (!suppliersTab_GroupMembers.ContainsKey(memberGuid))
+                                    suppliersTab_GroupMembers.Add(memberGuid, groupedTabItem);
+                            });
                         }
                     }
                 }

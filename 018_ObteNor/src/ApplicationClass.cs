@@ -160,7 +160,8 @@ namespace ObteNor
                                         groupsIndex++;
                                         userGroup.ForEach(x => 
                                         { 
-                                            ribbonPanels_GroupMembers.Add(x.SupplierGUID_Column.ToString(), newPanel);
+                                            if (!ribbonPanels_GroupMembers.ContainsKey(x.SupplierGUID_Column.ToString()))
+                                                ribbonPanels_GroupMembers.Add(x.SupplierGUID_Column.ToString(), newPanel);
                                         });
                                     }
                                 }

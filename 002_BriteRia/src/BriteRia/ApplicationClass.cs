@@ -221,9 +221,8 @@ namespace BriteRia
             else
             {
                 // Group panels are created only at startup, when app is not null. Each
-                // Revit-enabled supplier GUID in a group maps to that group's panel. A GUID listed
-                // in two groups makes Dictionary.Add throw, and the empty catch then ends the
-                // whole group setup, leaving the remaining groups uncreated.
+                // Revit-enabled supplier GUID in a group maps to that group's panel; a GUID listed
+                // in two groups stays in the first.
                 if (app != null)
                 {
                     var settingspath = Helpers.GetUserSettingsDatasetPath();
@@ -248,7 +247,8 @@ namespace BriteRia
                                         count++;
                                         filterMember.ForEach(x =>
                                         {
-                                            ribbonPanels_GroupMembers.Add(x.SupplierGUID_Column.ToString(), newPanel);
+                                            if (!ribbonPanels_GroupMembers.ContainsKey(x.SupplierGUID_Column.ToString()))
+                                                ribbonPanels_GroupMembers.Add(x.SupplierGUID_Column.ToString(), newPanel);
                                         });
                                     }
                                 }
