@@ -158,7 +158,14 @@ namespace ProdLib_AcadExtension
 				var prodlibDataset = new SolriTiaDataset();
 				if (File.Exists(prodlibDatasetPath))
 				{
-					prodlibDataset.SafeReadXml(prodlibDatasetPath, ReadXmlExtension.Mode.IgnoreSchema | ReadXmlExtension.Mode.SortColumns);
+					try
+					{
+						prodlibDataset.SafeReadXml(prodlibDatasetPath, ReadXmlExtension.Mode.IgnoreSchema | ReadXmlExtension.Mode.SortColumns);
+					}
+					catch
+					{
+						MessageBox.Show("Error: " + prodlibDatasetPath + " is not a valid xml-file", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+					}
 
 					List<SolriTiaDataset.SuppliersRow> suppliersRows = new List<SolriTiaDataset.SuppliersRow>();
 

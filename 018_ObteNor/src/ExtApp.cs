@@ -180,7 +180,11 @@ namespace ObteNor
                     var solriTiaDS = new ElreRia.SolriTiaDataset();
                     if (System.IO.File.Exists(path))
                     {
-                        solriTiaDS.SafeReadXml(path, ElreRia.ReadXmlExtension.Mode.IncrementalRead);
+                        try
+                        {
+                            solriTiaDS.SafeReadXml(path, ElreRia.ReadXmlExtension.Mode.IncrementalRead);
+                        }
+                        catch { }
                         var filteredList = new System.Collections.Generic.List<ElreRia.SolriTiaDataset.SuppliersRow>();
                         foreach (var row in newDS.InstalledSuppliers)
                         {
