@@ -1118,6 +1118,10 @@ namespace CalneNor
                                 var rKey = skKey.OpenSubKey("Applications", true);
                                 if (rKey == null)
                                 {
+                                    rKey = skKey.CreateSubKey("Applications");
+                                }
+                                if (rKey == null)
+                                {
                                     WriteInstallLog("No Applications subkey in " + skKey.Name, true);
                                 }
                                 else

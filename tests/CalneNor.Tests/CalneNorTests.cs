@@ -125,6 +125,17 @@ namespace CalneNor.Tests
         }
 
         [Fact]
+        public void InstallZwcadCreatesTheApplicationsKeyOfALanguageThatHasNone()
+        {
+            const string zwcad = @"SOFTWARE\ZWSOFT\ZWCAD\2024\";
+            CreateKeys(zwcad + "fr-FR");
+
+            Run("/installzwcad");
+
+            Assert.Equal(Path.Combine(Machine.Dir, "ObteNor_2021.dll"), Value(zwcad + @"fr-FR\Applications\SolriTia", "LOADER"));
+        }
+
+        [Fact]
         public void UninstallRemovesTheCADRegistrationsAndTheArchiCADAddOn()
         {
             const string bcad = @"Software\Bricsys\BricsCAD\V23x64\en_US\Applications";
