@@ -915,7 +915,7 @@ namespace SolriTia.ClientUI
             if (File.Exists(settingsPath))
             {
                 settings.SafeReadXml(settingsPath, ElreRia.ReadXmlExtension.Mode.MStreamEncoded);
-                useCentralizedDataPath = settings.Singles[0].UseCentralizedDataPath;
+                useCentralizedDataPath = !settings.Singles[0].IsUseCentralizedDataPathNull() && settings.Singles[0].UseCentralizedDataPath;
             }
 
             string pathInstalledSuppliersCustom = ElreRia.Helpers.GetCustomInstalledSuppliersDatasetPath(true);

@@ -226,7 +226,7 @@ namespace MelsaZa
                 {
                     clientSettings.SafeReadXml(clientSettingsPath, ReadXmlExtension.Mode.CorrectSchema);
                     // The recursive call passes true, which stops further recursion.
-                    if (!useLocalCustomLibPath && clientSettings.Singles.Count > 0 && clientSettings.Singles[0].UseCentralizedDataPath)
+                    if (!useLocalCustomLibPath && clientSettings.Singles.Count > 0 && !clientSettings.Singles[0].IsUseCentralizedDataPathNull() && clientSettings.Singles[0].UseCentralizedDataPath)
                     {
                         GenerateMyLibrariesPanel(true, defaultThemeColor, cadSoft, ref panelList);
                     }

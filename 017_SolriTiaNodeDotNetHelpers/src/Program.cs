@@ -250,7 +250,7 @@ namespace SolriTia.NodeDotNetHelpers
                 ReadXmlExtension.SafeReadXml(dataset, settingsPath, ReadXmlExtension.Mode.FromFile);
                 // This branch checks only the UseCentralizedDataPath flag, not the stored path, so
                 // its condition differs from isUseCentralizedStorage.
-                if (dataset.Singles.Count > 0 && dataset.Singles[0].UseCentralizedDataPath)
+                if (dataset.Singles.Count > 0 && !dataset.Singles[0].IsUseCentralizedDataPathNull() && dataset.Singles[0].UseCentralizedDataPath)
                 {
                     // Пути к файлам
                     customInstalledSuppliersPath = ElreRia.Helpers.GetCustomInstalledSuppliersDatasetPath(false);

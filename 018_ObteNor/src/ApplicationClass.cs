@@ -314,7 +314,7 @@ namespace ObteNor
                 if (File.Exists(clientSettingsDatasetPath))
                 {
                     clientSettingDataSet.SafeReadXml(clientSettingsDatasetPath, ReadXmlExtension.Mode.LatestVersion);
-                    if (!useLocalCustomLibPath && clientSettingDataSet.Singles.Count > 0 && clientSettingDataSet.Singles[0].UseCentralizedDataPath)
+                    if (!useLocalCustomLibPath && clientSettingDataSet.Singles.Count > 0 && !clientSettingDataSet.Singles[0].IsUseCentralizedDataPathNull() && clientSettingDataSet.Singles[0].UseCentralizedDataPath)
                     {
                         createOrUpdateCustomRibbonButtons(true);
                     }
@@ -1273,7 +1273,7 @@ namespace ObteNor
                 if (File.Exists(ElreRia.Helpers.GetClientSettingsDatasetPath()))
                 {
                     clientSettingDataSet.SafeReadXml(ElreRia.Helpers.GetClientSettingsDatasetPath());
-                    if (clientSettingDataSet.Singles[0].UseCentralizedDataPath)
+                    if (!clientSettingDataSet.Singles[0].IsUseCentralizedDataPathNull() && clientSettingDataSet.Singles[0].UseCentralizedDataPath)
                     {
                         useCentralizedDataPath = true;
                     }

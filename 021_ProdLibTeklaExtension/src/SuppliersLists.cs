@@ -109,7 +109,7 @@ namespace ProdLib_TeklaExtension
                     clientSettingsCentralized.SafeReadXml(Helpers.GetClientSettingsDatasetPath(),
                    ReadXmlExtension.Mode.CentralizedDataPathCheck);
 
-                    if (clientSettingsCentralized.Singles.Count > 0 && clientSettingsCentralized.Singles[0].UseCentralizedDataPath)
+                    if (clientSettingsCentralized.Singles.Count > 0 && !clientSettingsCentralized.Singles[0].IsUseCentralizedDataPathNull() && clientSettingsCentralized.Singles[0].UseCentralizedDataPath)
                     {
                         isCentralized = true;
                     }

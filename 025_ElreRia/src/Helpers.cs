@@ -969,7 +969,7 @@ namespace ElreRia
 
                 // Singles[0] is read whenever the settings file exists, so the file must contain a
                 // Singles row.
-                if(clientSettings.Singles[0].UseCentralizedDataPath)
+                if(!clientSettings.Singles[0].IsUseCentralizedDataPathNull() && clientSettings.Singles[0].UseCentralizedDataPath)
                 {
                     string centralizedDataPath = clientSettings.Singles[0].CentralizedDataPath;
                     string customInstalledPath = FileHelpers.PathCombine(centralizedDataPath, "CustomInstalledSuppliersData.xml");

@@ -116,6 +116,26 @@ namespace SolriTia.NodeDotNetHelpers.Tests
         }
 
         [Fact]
+        public void GetMyLibsListsTheLocalLibrariesWhenTheSettingsLeaveCentralStorageUnset()
+        {
+            InstallTemplates();
+            string guid = (string)Run("CreateMyLib", new { path = Lib, name = "Mine" })["Message"];
+            // The settings beside the program name a central folder but do not switch it on.
+            string settings = Path.Combine(Bin, "ClientSettings.xml");
+            File.WriteAllText(settings, "<ClientSettings><Singles><CentralizedDataPath>" + root + "</CentralizedDataPath></Singles></ClientSettings>");
+            try
+            {
+                var listed = Run("GetMyLibs");
+                Assert.Equal(3, Status(listed)); // OK
+                Assert.Equal(guid, Assert.Single(Json.Deserialize<List<Dictionary<string, object>>>((string)listed["Message"]))["guid"]);
+            }
+            finally
+            {
+                File.Delete(settings);
+            }
+        }
+
+        [Fact]
         public void MissingFoldersAndFilesAreReported()
         {
             var noTemplates = Run("CreateMyLib", new { path = Lib, name = "Mine" });

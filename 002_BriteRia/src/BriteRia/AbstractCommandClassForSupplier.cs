@@ -137,7 +137,7 @@ namespace BriteRia
             if (File.Exists(settingspath))
             {
                 ReadXmlExtension.SafeReadXml(settings, settingspath);
-                centralizedlibraries = settings.Singles[0].UseCentralizedDataPath;
+                centralizedlibraries = !settings.Singles[0].IsUseCentralizedDataPathNull() && settings.Singles[0].UseCentralizedDataPath;
             }
 
 
