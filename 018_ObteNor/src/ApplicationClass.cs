@@ -538,7 +538,12 @@ namespace ObteNor
 
         private void ComponentManager_ItemInitialized(object sender, RibbonItemEventArgs e)
         {
-            createOrUpdateRibbonButtons();
+            // Builds the tab once the ribbon is there, and again only when the ribbon has lost it
+            // (e.g. after a workspace switch), not for every item the ribbon sets up.
+            if (ComponentManager.Ribbon != null && (ribbonTab == null || !ComponentManager.Ribbon.Tabs.Contains(ribbonTab)))
+            {
+                createOrUpdateRibbonButtons();
+            }
         }
 
         [CommandMethod("SOLRITIA_MAIN", "SOLRITIA_SHOWUI", CommandFlags.Transparent)]
@@ -1032,7 +1037,7 @@ namespace ObteNor
                                 if (menuGroup.Menus.Count == 1)
                                 {
                                     var popupMenu = menuGroup.Menus.Item(0);
-                                    for (int i = 1; i < popupMenu.Count + 1; i++)
+                                    for (int i = 0; i < popupMenu.Count; i++)
                                     {
                                         var item = popupMenu.Item(i);
                                         if (item.Type == 0)
