@@ -237,8 +237,8 @@ namespace ObteNor
     }
 
     /// <summary>
-    /// Minimal XML builder. Attribute values and content are written verbatim without escaping, so
-    /// characters such as &amp; or &lt; in names produce invalid XML.
+    /// Minimal XML builder. Attribute values and content are escaped when written, so characters
+    /// such as &amp; or &lt; in names stay valid XML.
     /// </summary>
     class SimpleTag
     {
@@ -309,7 +309,7 @@ namespace ObteNor
             {
                 foreach (var attr in _attrs)
                 {
-                    full += " " + attr.Item1 + "=\"" + attr.Item2 + "\"";
+                    full += " " + attr.Item1 + "=\"" + System.Security.SecurityElement.Escape(attr.Item2) + "\"";
                 }
             }
             
@@ -317,7 +317,7 @@ namespace ObteNor
 
             if (_content != null)
             {
-                full += _content;
+                full += System.Security.SecurityElement.Escape(_content);
             }
 
             if (_children != null)

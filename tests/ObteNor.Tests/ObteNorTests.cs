@@ -48,6 +48,45 @@ namespace ObteNor.Tests
             }
         }
 
+        /// <summary>An entry of a loaded menu, as the host's menu objects give it.</summary>
+        public class MenuEntry
+        {
+            public int Type { get; set; }
+            public string Label { get; set; }
+        }
+
+        [Fact]
+        public void Menu_LoadedEarlierIsRewrittenWhenASupplierIsRenamed()
+        {
+            var groups = ((ComApplication)Application.ZcadApplication).MenuGroups;
+            MenuGroup earlier = groups.Cast<MenuGroup>().Single();
+            // The host has the menu loaded as it was written before the supplier got its new name.
+            earlier.Name = "SolriTia";
+            earlier.Menus.Add(new ItemList { new MenuEntry { Label = "Manager" }, new MenuEntry { Label = "Acme\nSteel Doors" } });
+            string data = Helpers.GetSolriTiaDatasetPath();
+            string before = File.ReadAllText(data);
+            File.WriteAllText(data, before.Replace("Acme Steel Doors", "Smith &amp; Sons"));
+            try
+            {
+                _session.App.CreateOrUpdateMenu();
+
+                MenuGroup rewritten = groups.Cast<MenuGroup>().Single();
+                Assert.NotSame(earlier, rewritten);
+                using (ZipArchive cuix = ZipFile.OpenRead(rewritten.MenuFileName))
+                {
+                    XDocument popMenu = XDocument.Load(cuix.GetEntry("PopMenuRoot.cui").Open());
+                    Assert.Equal(new[] { "Manager", "Smith\n& Sons" }, popMenu.Descendants("NameRef").Select(n => n.Value));
+                }
+            }
+            finally
+            {
+                File.WriteAllText(data, before);
+                List<MenuGroup> left = groups.Cast<MenuGroup>().ToList();
+                _session.App.CreateOrUpdateMenu();
+                left.ForEach(g => g.Unload());
+            }
+        }
+
         [Fact]
         public void Insert_PutsTheDrawingAsABlockAtThePickedPointWithXDataThatCopiesLog()
         {
