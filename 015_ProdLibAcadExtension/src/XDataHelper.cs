@@ -15,7 +15,7 @@ namespace ProdLib_AcadExtension
 
 			try
 			{
-				ResultBuffer prodlib_data = obj.XData;
+				ResultBuffer prodlib_data = obj.GetXDataForApplication("ProdLib");
 				if (prodlib_data != null)
 				{
 					int index = 0;

@@ -31,7 +31,7 @@ namespace ObteNor
                 // This transaction is never committed; it only reads.
                 using (Transaction tr = doc.TransactionManager.StartTransaction())
                 {
-                    using (ResultBuffer rb = tr.GetObject(objId, OpenMode.ForRead).XData)
+                    using (ResultBuffer rb = tr.GetObject(objId, OpenMode.ForRead).GetXDataForApplication("SolriTia"))
                     {
                         if (rb != null)
                         {

@@ -89,6 +89,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
             set { _xdata = value == null ? null : new List<TypedValue>(value.values); }
         }
 
+        /// <summary>The named application's part of the extended data: its name entry and the values up to
+        /// the next application name (null when it has none).</summary>
+        public ResultBuffer GetXDataForApplication(string applicationName)
+        {
+            TypedValue[] values = (_xdata ?? new List<TypedValue>())
+                .SkipWhile(v => v.TypeCode != (int)DxfCode.ExtendedDataRegAppName || !Equals(v.Value, applicationName))
+                .TakeWhile((v, i) => i == 0 || v.TypeCode != (int)DxfCode.ExtendedDataRegAppName).ToArray();
+            return values.Length == 0 ? null : new ResultBuffer(values);
+        }
+
         /// <summary>A copy that is in no database yet, with the same values and extended data.</summary>
         internal virtual DBObject Copy()
         {

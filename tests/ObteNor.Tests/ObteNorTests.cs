@@ -151,5 +151,24 @@ namespace ObteNor.Tests
             Assert.False(XDataHelper.GetXData(id, out string supplier, out _, out _));
             Assert.Equal("", supplier);
         }
+
+        [Fact]
+        public void XData_IsReadBehindAnotherApplicationsXData()
+        {
+            Database db = _session.Document.Database;
+            ObjectId id;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var space = (BlockTableRecord)tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite);
+                var both = new BlockReference(new Point3d(0, 0, 0), db.CurrentSpaceId);
+                both.XData = new ResultBuffer(new TypedValue((int)DxfCode.ExtendedDataRegAppName, "ProdLib"), new TypedValue((int)DxfCode.ExtendedDataAsciiString, "sup"),
+                    new TypedValue((int)DxfCode.ExtendedDataRegAppName, "SolriTia"), new TypedValue((int)DxfCode.ExtendedDataAsciiString, "sup-zw"),
+                    new TypedValue((int)DxfCode.ExtendedDataAsciiString, "item"), new TypedValue((int)DxfCode.ExtendedDataAsciiString, "door.dxf"));
+                id = space.AppendEntity(both);
+                tr.Commit();
+            }
+            Assert.True(XDataHelper.GetXData(id, out string supplier, out string item, out string path));
+            Assert.Equal(new[] { "sup-zw", "item", "door.dxf" }, new[] { supplier, item, path });
+        }
     }
 }

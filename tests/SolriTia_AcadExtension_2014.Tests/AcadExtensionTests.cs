@@ -121,5 +121,18 @@ namespace SolriTia_AcadExtension_2014.Tests
             Assert.False(XDataHelper.GetXData(other, out string supplier, out _, out _));
             Assert.Equal("", supplier);
         }
+
+        [Fact]
+        public void XData_IsReadBehindAnotherApplicationsXData()
+        {
+            var both = new BlockReference(new Point3d(0, 0, 0), new ObjectId())
+            {
+                XData = new ResultBuffer(new TypedValue((int)DxfCode.ExtendedDataRegAppName, "SolriTia"), new TypedValue((int)DxfCode.ExtendedDataAsciiString, "sup"),
+                    new TypedValue((int)DxfCode.ExtendedDataRegAppName, "ProdLib"), new TypedValue((int)DxfCode.ExtendedDataAsciiString, "sup-acad"),
+                    new TypedValue((int)DxfCode.ExtendedDataAsciiString, "item"), new TypedValue((int)DxfCode.ExtendedDataAsciiString, "door.dwg"))
+            };
+            Assert.True(XDataHelper.GetXData(both, out string supplier, out string item, out string path));
+            Assert.Equal(new[] { "sup-acad", "item", "door.dwg" }, new[] { supplier, item, path });
+        }
     }
 }
