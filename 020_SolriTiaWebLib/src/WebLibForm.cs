@@ -91,7 +91,7 @@ namespace SolriTia.WebLib
                 CachePath = ElreRia.Helpers.GetSolriTiaTempFolder(),
                 PersistSessionCookies = true,
                 PersistUserPreferences = true,
-                RemoteDebuggingPort = 1337
+                RemoteDebuggingPort = 0
             };
             Cef.EnableHighDPISupport();
             CefSharp.CefSharpSettings.WcfTimeout = TimeSpan.Zero;
@@ -130,10 +130,10 @@ namespace SolriTia.WebLib
             {
                 BrowserSettings =
                 {
-                    FileAccessFromFileUrls = CefState.Enabled,
-                    UniversalAccessFromFileUrls = CefState.Enabled,
+                    FileAccessFromFileUrls = CefState.Disabled,
+                    UniversalAccessFromFileUrls = CefState.Disabled,
                     Javascript = CefState.Enabled,
-                    WebSecurity = CefState.Disabled,
+                    WebSecurity = CefState.Enabled,
                     RemoteFonts = CefState.Enabled,
                     WebGl = CefState.Enabled,
                     JavascriptCloseWindows = CefState.Enabled,
@@ -291,9 +291,19 @@ namespace SolriTia.WebLib
             {
                 client.BaseAddress = new Uri(Properties.Settings.Default.WebAddress);
 
-                var response = await client.GetAsync($"api/v1/suppliers/{_insertReqArgs.SupplierGUID}/items/{_insertReqArgs.ItemGUID}");
+                HttpResponseMessage response = null;
+                try
+                {
+                    response = await client.GetAsync($"api/v1/suppliers/{_insertReqArgs.SupplierGUID}/items/{_insertReqArgs.ItemGUID}");
+                }
+                catch (HttpRequestException)
+                {
+                }
+                catch (TaskCanceledException)
+                {
+                }
 
-                if (response.IsSuccessStatusCode)
+                if (response != null && response.IsSuccessStatusCode)
                 {
                     try
                     {

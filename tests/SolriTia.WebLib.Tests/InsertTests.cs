@@ -155,6 +155,20 @@ namespace SolriTia.WebLib.Tests
             Assert.Equal("Width", info.AutoCADPropertyName);
             Assert.Equal("Bredde", info.RevitPropertyName);
             File.Delete(inserted.FullFilename);
+
+            // With the web service gone, the next attachment is still inserted, without a type name.
+            _server.Kill(); _server.WaitForExit(); _server = null;
+            done.Reset();
+            string attachment = Path.Combine(folder, "door.rfa");
+            download = new Download(new Uri(attachment).AbsoluteUri);
+            await Task.Run(() =>
+            {
+                browser.DownloadHandler.OnBeforeDownload(browser, null, new DownloadItem { SuggestedFileName = "door.rfa" }, download);
+                browser.DownloadHandler.OnDownloadUpdated(browser, null, new DownloadItem { IsComplete = true, FullPath = download.Path }, null);
+            });
+            Assert.True(done.Wait(30000));
+            Assert.Equal("", inserted.TypeName);
+            File.Delete(inserted.FullFilename);
         }
 
         static int FreePort()
