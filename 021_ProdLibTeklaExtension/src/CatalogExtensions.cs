@@ -73,7 +73,7 @@ namespace ProdLib_TeklaExtension
 
                 // Everything from the first PROPERTY_NAME to the end of the file is kept.
                 index = tslfiledata.IndexOf("\nPROPERTY_NAME = ");
-                string dataproperty = tslfiledata.Substring(index);
+                string dataproperty = index != -1 ? tslfiledata.Substring(index) : "";
 
 
                 StringBuilder sb = new StringBuilder();

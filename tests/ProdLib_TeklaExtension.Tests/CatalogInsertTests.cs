@@ -70,6 +70,19 @@ namespace ProdLib_TeklaExtension.Tests
         }
 
         [Fact]
+        public void ProfileIsAddedFromAFileWithoutProperties()
+        {
+            var e = ProfileRequest("hea.lis", ConstsAndEnums.StructuralTypes.Pile, Property("TeklaProfileName", "HEA300"));
+            File.WriteAllText(e.FullFilename, Profiles.Substring(0, Profiles.IndexOf("PROPERTY_NAME")));
+            TeklaStructuresHost.Picks.Enqueue(new Point(0, 0, 0));
+
+            Insert(e);
+
+            Assert.Equal(new[] { "HEA300" }, TeklaStructuresHost.ProfileItems.Cast<LibraryProfileItem>().Select(p => p.ProfileName));
+            Assert.Equal("HEA300", Assert.IsType<Beam>(Assert.Single(TeklaStructuresHost.ModelObjects)).Profile.ProfileString);
+        }
+
+        [Fact]
         public void RulesFileAddsAllItsProfilesAndInsertsNothing()
         {
             var e = ProfileRequest("hea_rules.lis", ConstsAndEnums.StructuralTypes.Beam);
