@@ -77,7 +77,6 @@ namespace ProdLib_TeklaExtension
 					position.Y -= height;
 					break;
 				case TextAlignment.TopCenter:
-				case TextAlignment.Middle:
 				case TextAlignment.Fit:
 					position.Y -= height;
 					position.X -= width / 2.0;
@@ -89,6 +88,7 @@ namespace ProdLib_TeklaExtension
 				case TextAlignment.MiddleLeft:
 					position.Y -= height / 2.0;
 					break;
+				case TextAlignment.Middle:
 				case TextAlignment.MiddleCenter:
 					position.Y -= height / 2.0;
 					position.X -= width / 2.0;
@@ -113,9 +113,9 @@ namespace ProdLib_TeklaExtension
 				foreach (var pt in outlines1)
 				{
 					var nPts = pt.Count();
-					// Stops one short of the last point, so the closing edge from the last point
-					// back to the first is not drawn; the modulo never wraps inside this loop.
-					for (int i = 0; i < (nPts - 1); i++)
+					// The modulo wraps the last point back to the first, so the closing edge of
+					// each contour is drawn as well.
+					for (int i = 0; i < nPts; i++)
 					{
 						var startPoint1 = pt[i];
 						var endPoint1    = pt[(i+1) % nPts];

@@ -89,5 +89,28 @@ namespace ProdLib_TeklaExtension.Tests
                 Assert.Equal(300 + halfWidth, Math.Max(l.X1, l.X2), 1);
             }
         }
+
+        [Fact]
+        public void TextOutlinesAreClosedAndMiddleTextIsCentredAsMiddleCenter()
+        {
+            var dxf = new DxfDocument();
+            dxf.AddEntity(new Text { Value = "I", Position = new Vector3(0, 0, 0), Height = 10, Alignment = TextAlignment.Middle });
+            dxf.AddEntity(new Text { Value = "I", Position = new Vector3(1000, 0, 0), Height = 10, Alignment = TextAlignment.MiddleCenter });
+            string path = NewFile("text.dxf", "");
+            dxf.Save(path, false);
+            Program._pluginType = Program.TeklaPluginType.Model;
+            TeklaStructuresHost.Picks.Enqueue(new Point(0, 0, 0));
+
+            Insert(new InsertRequestEventArgs { FullFilename = path });
+
+            var lines = TeklaStructuresHost.ModelObjects.Cast<ControlLine>().Select(c => c.Line).ToList();
+            Func<Point, double, string> at = (p, dx) => Math.Round(p.X - dx, 3) + " " + Math.Round(p.Y, 3);
+            // Each contour is closed: every line ends where another one starts.
+            Assert.Equal(lines.Select(l => at(l.Point1, 0)).OrderBy(p => p), lines.Select(l => at(l.Point2, 0)).OrderBy(p => p));
+            var middle = lines.Where(l => l.Point1.X < 500).Select(l => at(l.Point1, 0) + " " + at(l.Point2, 0));
+            var middleCenter = lines.Where(l => l.Point1.X > 500).Select(l => at(l.Point1, 1000) + " " + at(l.Point2, 1000));
+            Assert.NotEmpty(middle);
+            Assert.Equal(middleCenter, middle);
+        }
     }
 }
