@@ -64,6 +64,7 @@ namespace ProdLib_TeklaExtension
 		/// </summary>
 		public static void checkTeklaCOnnection(object sender, EventArgs e)
 		{
+			if (_app == null) return;
 			Model m = new Model();
 			if (m == null || !m.GetConnectionStatus())
 			{
@@ -88,8 +89,8 @@ namespace ProdLib_TeklaExtension
         {
             try
             {
-				// The timer starts before any startup checks, but its ticks are only handled once
-				// the message loop is running inside _app.Run.
+				// The timer starts before any startup checks; a message box shown before _app.Run
+				// already handles its ticks, so the handler waits for _app.
 				timer.Tick += new EventHandler(checkTeklaCOnnection);
 				timer.Interval = 2000;
 				timer.Start();
