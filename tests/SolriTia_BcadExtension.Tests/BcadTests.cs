@@ -102,6 +102,34 @@ namespace SolriTia_BcadExtension.Tests
         }
 
         [Fact]
+        public void Menu_StaysValidXmlWhenASupplierNameHoldsAnAmpersand()
+        {
+            string datasetPath = Helpers.GetSolriTiaDatasetPath();
+            string dataset = File.ReadAllText(datasetPath);
+            // The host names a loaded group as its file does, so the plug-in unloads it before it loads the new one.
+            Action reload = () =>
+            {
+                foreach (MenuGroup group in ((ComApplication)Application.AcadApplication).MenuGroups)
+                    group.Name = "ProdLib";
+                _session.App.CreateOrUpdateMenu();
+            };
+            try
+            {
+                File.WriteAllText(datasetPath, dataset.Replace("Acme Steel Doors", "Smith &amp; Sons"));
+                reload();
+                XDocument cui = XDocument.Load(Path.Combine(Helpers.GetPublicDMDFolderPath(), "prodlib4bcad.cui"));
+                Assert.Equal("Launch Smith & Sons User Interface", cui.Descendants("HelpString").Single().Value);
+                Assert.Equal("Smith\n& Sons", cui.Descendants("NameRef").Single().Value);
+                Assert.Equal((string)cui.Descendants("MenuMacro").Single().Attribute("UID"), (string)cui.Descendants("MacroRef").Single().Attribute("MenuMacroID"));
+            }
+            finally
+            {
+                File.WriteAllText(datasetPath, dataset);
+                reload();
+            }
+        }
+
+        [Fact]
         public void ShowUI_StartsTheIPCProcessForTheMainWindowOfThisHost()
         {
             _session.Document.Editor.Input.Enqueue("sup-b");

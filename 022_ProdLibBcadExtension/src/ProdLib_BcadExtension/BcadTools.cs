@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Resources;
+using System.Security;
 using Application = Bricscad.ApplicationServices.Application;
 using Bricscad_App = Bricscad.ApplicationServices.Application;
 
@@ -101,21 +102,21 @@ namespace ProdLib_BcadExtension
                 return;
             // The macro UID comes from the lowercased name, so two suppliers whose names differ
             // only by case or by space versus underscore end up with the same UID.
-            string macroId = AsId("prodlib_" + name.ToLower());
+            string macroId = SecurityElement.Escape(AsId("prodlib_" + name.ToLower()));
             SimpleTag menuMacro =
                 SimpleTag.NewTag("MenuMacro")
                     .AddAttr("UID", macroId)
                     .AddChild(
                         SimpleTag.NewTag("Macro")
-                        .AddChild(SimpleTag.NewTag("Name", ApplicationClass.FixName(name)))
+                        .AddChild(SimpleTag.NewTag("Name", SecurityElement.Escape(ApplicationClass.FixName(name))))
                         .AddChild(SimpleTag.NewTag("Command", "^c^c_" + command))
-                        .AddChild(SimpleTag.NewTag("HelpString", description))
-                        .AddChild(SimpleTag.NewTag("Image", description).AddAttr("ID", imgPath))
+                        .AddChild(SimpleTag.NewTag("HelpString", SecurityElement.Escape(description)))
+                        .AddChild(SimpleTag.NewTag("Image", SecurityElement.Escape(description)).AddAttr("ID", imgPath))
                     );
 
             SimpleTag popMenuItem =
                 SimpleTag.NewTag("PopMenuItem")
-                    .AddChild(SimpleTag.NewTag("NameRef", ApplicationClass.FixName(name)))
+                    .AddChild(SimpleTag.NewTag("NameRef", SecurityElement.Escape(ApplicationClass.FixName(name))))
                     .AddChild(SimpleTag.NewTag("MenuItem"));
 
             popMenuItem.Child().AddChild(SimpleTag.NewTag("MacroRef").AddAttr("MenuMacroID", macroId));
