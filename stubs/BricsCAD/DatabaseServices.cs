@@ -79,6 +79,16 @@ namespace Teigha.DatabaseServices
             get { return _xdata == null ? null : new ResultBuffer(_xdata.ToArray()); }
             set { _xdata = value == null ? null : new List<TypedValue>(value.values); }
         }
+
+        /// <summary>One application's extended data: its name and the values up to the next one's (null when none).</summary>
+        public ResultBuffer GetXDataForApplication(string applicationName)
+        {
+            int start = _xdata == null ? -1 : _xdata.FindIndex(v => v.TypeCode == (int)DxfCode.ExtendedDataRegAppName && string.Equals((string)v.Value, applicationName, StringComparison.OrdinalIgnoreCase));
+            if (start == -1)
+                return null;
+            int end = _xdata.FindIndex(start + 1, v => v.TypeCode == (int)DxfCode.ExtendedDataRegAppName);
+            return new ResultBuffer(_xdata.GetRange(start, (end == -1 ? _xdata.Count : end) - start).ToArray());
+        }
     }
 
     public class Entity : DBObject

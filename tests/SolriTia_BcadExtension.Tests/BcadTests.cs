@@ -130,6 +130,19 @@ namespace SolriTia_BcadExtension.Tests
         }
 
         [Fact]
+        public void XData_IsReadAfterAnotherApplicationsXData()
+        {
+            var reference = new BlockReference(new Point3d(0, 0, 0), new ObjectId())
+            {
+                XData = new ResultBuffer(new TypedValue((int)DxfCode.ExtendedDataRegAppName, "Other"), new TypedValue((int)DxfCode.ExtendedDataAsciiString, "x"),
+                    new TypedValue((int)DxfCode.ExtendedDataRegAppName, "ProdLib"), new TypedValue((int)DxfCode.ExtendedDataAsciiString, "sup-b"),
+                    new TypedValue((int)DxfCode.ExtendedDataAsciiString, "item-1"), new TypedValue((int)DxfCode.ExtendedDataAsciiString, "Door.dxf"))
+            };
+            Assert.True(XDataHelper.GetXData(reference, out string supplier, out string item, out string path));
+            Assert.Equal(new[] { "sup-b", "item-1", "Door.dxf" }, new[] { supplier, item, path });
+        }
+
+        [Fact]
         public void ShowUI_StartsTheIPCProcessForTheMainWindowOfThisHost()
         {
             _session.Document.Editor.Input.Enqueue("sup-b");

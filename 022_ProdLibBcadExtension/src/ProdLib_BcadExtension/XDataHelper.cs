@@ -21,7 +21,7 @@ namespace ProdLib_BcadExtension
 
             try
             {
-                ResultBuffer buffer = obj.XData;
+                ResultBuffer buffer = obj.GetXDataForApplication(REG_APP_NAME);
                 if (buffer != null)
                 {
                     int idx = 0;
