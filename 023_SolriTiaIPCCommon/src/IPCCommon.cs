@@ -407,7 +407,7 @@ namespace SolriTia.IPCCommon
                     parent = Instances[i];
                     type = parent.GetType();
                 }
-                if (type != null && type.Name == call.Type)
+                if (type != null && (i == -1 || type.Name == call.Type))
                 {
                     MethodInfo method = type.GetMethod(call.Member);
                     ParameterInfo[] methodParameters = null;
@@ -427,7 +427,7 @@ namespace SolriTia.IPCCommon
                                 {
                                     args2[j] = Convert(args[j], methodParameters[j].ParameterType);
 
-                                    if (methodParameters[j].ParameterType != args2[j].GetType())
+                                    if (args2[j] != null && !methodParameters[j].ParameterType.IsAssignableFrom(args2[j].GetType()))
                                     {
                                         canCallNow = false;
                                     }

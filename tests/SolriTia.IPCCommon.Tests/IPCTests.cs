@@ -95,6 +95,19 @@ namespace SolriTia.IPCCommon.Tests
         }
 
         [Fact]
+        public void ACallWithANullArgumentReachesTheMethod()
+        {
+            var invoker = new IPCGenericInvoker();
+            invoker.Instances.Add(new RemoteWindow());
+
+            // As UpdateExtensionCallData sends an extension's result, which may be null.
+            IPCResponse answer = invoker.Invoke(new IPCCall("RemoteWindow", "Describe", new IPCValues().Push(null).Push(3L).Push(false)));
+
+            Assert.Equal(IPCResponse.StatusCode.OK, answer.Status);
+            Assert.Equal(" x3", answer.Value.AsString());
+        }
+
+        [Fact]
         public void ServerProcessStartsTheChildProgramAndStopsIt()
         {
             // The child program: SolriTia.IPCProcess.exe next to this library, here a script that notes its arguments.
