@@ -265,10 +265,10 @@ namespace ElreRia
                     if (!overriderow.IsOverriddenQuantityNull() && overriderow.OverriddenQuantity != "") { quantitystring = overriderow.OverriddenQuantity; }
                     if (!overriderow.IsOverriddenMaterialGUIDNull() && overriderow.OverriddenMaterialGUID != "") { materialguidstring = overriderow.OverriddenMaterialGUID; }
                 }
-                if (itemrow.IsNameNull()) itemrow.Name = "";
+                if (itemrow != null && itemrow.IsNameNull()) itemrow.Name = "";
 
                 string unitName = "";
-                if (!itemrow.IsUnitGUIDNull() && itemrow.UnitGUID != "")
+                if (itemrow != null && !itemrow.IsUnitGUIDNull() && itemrow.UnitGUID != "")
                 {
                     SolriTiaDataset.UnitsRow unitrow = solritiadataset.Units.FindByGUID(itemrow.UnitGUID);
                     if (unitrow != null)
@@ -277,7 +277,7 @@ namespace ElreRia
                     }
                 }
 
-                SubItemValues values = new SubItemValues(itemrow.Name, indexstring, quantitystring, materialguidstring, unitName);
+                SubItemValues values = new SubItemValues(itemrow != null ? itemrow.Name : "", indexstring, quantitystring, materialguidstring, unitName);
                 // Keys are sub-item row GUIDs. The input list has to be free of duplicate GUIDs,
                 // as the inherited list is, or Add throws.
                 resultlist.Add(row.GUID, values);
@@ -1105,10 +1105,12 @@ namespace ElreRia
                     System.Windows.Forms.MessageBox.Show("Image " + path + " not found!");
                 }
             }
-            var img = System.Drawing.Image.FromFile(path);
-            // Copying into a new Bitmap produces an image that does not depend on the file loaded
-            // by FromFile.
-            return new System.Drawing.Bitmap(img);
+            using (var img = System.Drawing.Image.FromFile(path))
+            {
+                // Copying into a new Bitmap produces an image that does not depend on the file loaded
+                // by FromFile.
+                return new System.Drawing.Bitmap(img);
+            }
         }
 
         public static string GetSupplierIcoFilePath(SupplierDataset supplierdataset)

@@ -99,6 +99,26 @@ namespace ElreRia.Tests
         }
 
         [Fact]
+        public void ASubItemWhoseItemIsMissingKeepsItsValues()
+        {
+            using (var lib = new Library())
+            {
+                var ds = lib.Read();
+                var row = ds.SubItems.NewRow();
+                row["GUID"] = "si3"; row["ParentGUID"] = "item1"; row["ItemGUID"] = "gone"; row["Index"] = "3"; row["Quantity"] = "4";
+                ds.SubItems.Rows.Add(row);
+
+                var subitems = Helpers.GetAllSubItems(ds, "item1", true);
+                var values = Helpers.GetSubItemsFinalValues(ds, lib.ReadSolriTia(), subitems, "item1");
+
+                // Callers look up every sub-item they listed.
+                Assert.Equal(subitems.Select(s => s.GUID).OrderBy(g => g), values.Keys.OrderBy(g => g));
+                Assert.Equal("", values["si3"].Name);
+                Assert.Equal("4", values["si3"].Quantity);
+            }
+        }
+
+        [Fact]
         public void InheritanceStopsWhereTheLibraryBlocksIt()
         {
             using (var lib = new Library())
