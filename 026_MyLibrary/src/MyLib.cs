@@ -226,9 +226,8 @@ namespace MyLibrary
             int newIndex = 0;
             // Picks the supplier's display index from 1 to 999. For a new library, it takes the
             // lowest index no other supplier holds. Example: with indexes {1, 2, 5} taken, it gets
-            // 3. For an update, the break leaves only the inner loop, so the outer loop keeps
-            // running. newIndex ends as the highest index in use, which is 5 in the same example,
-            // or 0 if no supplier has an index in range.
+            // 3. For an update, newIndex keeps the index this supplier already holds, or 0 if it
+            // holds none in range.
             for (int i = 1; i < 1000; i++)
             {
                 bool additem = true;
@@ -236,7 +235,7 @@ namespace MyLibrary
                 {
                     if (item.Index == i)
                     {
-                        if (isupdate)
+                        if (isupdate && item.GUID == supplierguid)
                         {
                             newIndex = i;
                             break;

@@ -136,6 +136,21 @@ namespace SolriTia.NodeDotNetHelpers.Tests
         }
 
         [Fact]
+        public void AnUpdatedMyLibKeepsItsIndex()
+        {
+            InstallTemplates();
+            string first = Path.Combine(root, "first"), second = Path.Combine(root, "second");
+            string guid = (string)Run("CreateMyLib", new { path = first, name = "First" })["Message"];
+            Run("CreateMyLib", new { path = second, name = "Second" });
+
+            File.WriteAllText(Path.Combine(first, "a.dwg"), "x");
+            Assert.Equal(0, Status(Run("UpdateMyLib", new { path = first, name = "First", guid })));
+
+            var suppliers = XElement.Load(Directory.GetFiles(Data, "CustomSolriTiaData.xml", SearchOption.AllDirectories).Single()).Elements("Suppliers");
+            Assert.Equal(new[] { "First 1", "Second 2" }, suppliers.Select(x => x.Element("Name").Value + " " + x.Element("Index").Value).OrderBy(x => x));
+        }
+
+        [Fact]
         public void MissingFoldersAndFilesAreReported()
         {
             var noTemplates = Run("CreateMyLib", new { path = Lib, name = "Mine" });
