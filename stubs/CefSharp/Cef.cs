@@ -1,5 +1,5 @@
 // Plain stand-in for CefSharp's engine start-up (Cef, CefSharpSettings), written from this project's calls
-// (011 MainWindow.2/.9, 020 WebLibForm). There is no Chromium here: Initialize starts nothing and only
+// (011 MainWindow.Browsers/.ScriptsAndWindowEvents, 020 WebLibForm). There is no Chromium here: Initialize starts nothing and only
 // marks the engine as initialized; Shutdown undoes that.
 using System;
 using CefSharp.WinForms;

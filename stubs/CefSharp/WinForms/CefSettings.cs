@@ -1,4 +1,4 @@
-// Plain stand-in for CefSharp.WinForms.CefSettings, written from this project's calls (011 MainWindow.2,
+// Plain stand-in for CefSharp.WinForms.CefSettings, written from this project's calls (011 MainWindow.Browsers,
 // 020 WebLibForm): it keeps the values set on it.
 using System.Collections.Generic;
 
