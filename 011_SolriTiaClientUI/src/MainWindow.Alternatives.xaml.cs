@@ -32,7 +32,7 @@ namespace SolriTia.ClientUI
 {
     public partial class MainWindow : Window
     {
-		public List<Alternative> CreateAlternatives( string supplierGUID, string itemOrCatGUID, bool alwaysHideAlternatives, string alternativenamefilter = "", string translation = "" ,bool isInitialShow = true , bool recomputeDORDADEX = false )
+		public List<Alternative> CreateAlternatives( string supplierGUID, string itemOrCatGUID, bool alwaysHideAlternatives, string alternativenamefilter = "", string translation = "" ,bool isInitialShow = true , bool recomputeDMD = false )
         {
             SupplierWindow supplierWindow = GetSupplierWindow(supplierGUID);
             if (supplierWindow == null)
@@ -125,14 +125,14 @@ namespace SolriTia.ClientUI
 
 
 
-            if (alternatives.Any(x=>x.Filetype == "dordadex"))
+            if (alternatives.Any(x=>x.Filetype == "dmd"))
             {
 
                 var alternatives2 = new List<Alternative>();
                 foreach (var alternative in alternatives)
                 {
 
-                    if (alternative.Filetype == "dordadex")
+                    if (alternative.Filetype == "dmd")
                     {
                         if (this.DMDNotInitialized)
                         {
@@ -178,7 +178,7 @@ namespace SolriTia.ClientUI
                                 getAlternativeTypesWithFileTypeGUID("Filetype_" + alternative2.Filetype, ref alternative2);
                                 alternative2.setAlternativeFunctionality(CadSoftware, SoftwareVersion);
 
-                                if (recomputeDORDADEX)
+                                if (recomputeDMD)
                                 {
                                     if (alternative2.AlternativeType == Alternative.AlternativeTypes.File2d)
                                     {
@@ -204,14 +204,14 @@ namespace SolriTia.ClientUI
                                 {
                                     // Without recomputation no thumbnails are rendered; the
                                     // loading icon stays until CreateAlternatives runs again with
-                                    // recomputeDORDADEX.
+                                    // recomputeDMD.
                                     alternative2.ImagePath = FileHelpers.PathCombine(Helpers.GetPublicSolritiaDataFolderPath(), "webUI\\resources\\icons\\solritia_loadingicon_transparent.gif");
                                 }
 
                                 alternative2.AttachmentGUID = "";
                                 // Without recomputation the path is left empty, so the entry
-                                // cannot be opened until it is rebuilt with recomputeDORDADEX set.
-                                alternative2.FilePath = recomputeDORDADEX ? file : "";
+                                // cannot be opened until it is rebuilt with recomputeDMD set.
+                                alternative2.FilePath = recomputeDMD ? file : "";
                                 alternative2.ItemGUID = alternative.ItemGUID;
                                 // Every file exported from one generated design shares the source
                                 // entry's Index. They stay together in the sort, though not in a
@@ -341,7 +341,7 @@ namespace SolriTia.ClientUI
 
 
             // Sorting happens last, so the offsets added above and the Index values copied onto
-            // expanded dordadex entries decide the final order. Entries with equal Index may come
+            // expanded dmd entries decide the final order. Entries with equal Index may come
             // out in any order, because List.Sort is not stable.
             alternatives.Sort((a, b) => a.Index.CompareTo(b.Index));
 
@@ -403,7 +403,7 @@ namespace SolriTia.ClientUI
                 form2dFiletypes.Add("Filetype_csharp");
                 form2dFiletypes.Add("Filetype_vb");
                 form2dFiletypes.Add("Filetype_dxf");
-                form2dFiletypes.Add("Filetype_dordadex");
+                form2dFiletypes.Add("Filetype_dmd");
             }
             if (cadSoftware.HasFlag(ConstsAndEnums.CADSoftware.Revit))
             {
