@@ -1131,7 +1131,7 @@ namespace SolriTia.ClientUI
                     try
                     {
                         SupplierDataset.ItemsRow items = SelectedSupplierWindow._supplierdataset.Items.Where(i=>{return((i.IsHugePreviewNull() == false) && (i.HugePreview == true));}).First();
-                        SupplierDataset.AttachmentsRow f = SelectedSupplierWindow._supplierdataset.Attachments.Where(d => { return ((d.ParentGUID == items.GUID) && d.RelationshipTypeGUID == ln.rel_htmlattachment_html); }).First();
+                        SupplierDataset.AttachmentsRow f = SelectedSupplierWindow._supplierdataset.Attachments.Where(d => { return ((d.ParentGUID == items.GUID) && d.RelationshipTypeGUID == RelationshipTypes.rel_htmlattachment_html); }).First();
                         string webgl = string.Join(".", Helpers.GetFullFilePathOnDisk(SelectedSupplierWindow._supplierdataset, f.FileGUID).Split('\\').Last().Split('.').First()) + ".html";
                         string hugepreviewPath = Helpers.GetPublicDMDFolderPath() + "\\" + webgl;
                         html = html.Replace("<%prodlib-productwebgl%>", hugepreviewPath);
