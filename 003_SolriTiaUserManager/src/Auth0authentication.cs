@@ -235,8 +235,7 @@ namespace SolriTia.UserManager
                     secrets.Add(item.Type, "sssss");
             }
 
-            var r = JsonConvert.SerializeObject(secrets, Formatting.Indented);
-            return r;
+            return JsonConvert.SerializeObject(secrets, Formatting.Indented);
         }
 
         /// <summary>

@@ -45,8 +45,7 @@ namespace VeldeVo
 
         public List<Point2D> AsPointList()
         {
-            var list = new List<Point2D> { P1, P2, P3 };
-            return list;
+            return new List<Point2D> { P1, P2, P3 };
         }
 
         public clsPolygon2D AsPolygon()

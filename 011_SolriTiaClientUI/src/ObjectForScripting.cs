@@ -2224,32 +2224,27 @@ namespace SolriTia.ClientUI
 
         public int getUserConfigurationsCount()
         {
-            int count = UserConfigurationManager.GetConfigurationsCount();
-            return count;
+            return UserConfigurationManager.GetConfigurationsCount();
         }
 
         public string createUserConfigurationsFolder(string folderName, string parentFolderGuid)
         {
-            string guid = UserConfigurationManager.CreateFolder(folderName, parentFolderGuid);
-            return guid;
+            return UserConfigurationManager.CreateFolder(folderName, parentFolderGuid);
         }
 
         public bool removeUserConfigurationOrFolder(string guid)
         {
-            bool ok = UserConfigurationManager.Delete(guid);
-            return ok;
+            return UserConfigurationManager.Delete(guid);
         }
 
         public string renameUserConfigurationOrFolder(string newName, string guid)
         {
-            string realNam = UserConfigurationManager.Rename(newName, guid);
-            return realNam;
+            return UserConfigurationManager.Rename(newName, guid);
         }
 
         public bool moveUserConfiguration(string confGuid, string folderGuid)
         {
-            bool ok = UserConfigurationManager.Move(confGuid, folderGuid);
-            return ok;
+            return UserConfigurationManager.Move(confGuid, folderGuid);
         }
 
         public bool saveUserConfigurationForCurrentNode(string name, string folderGuid)

@@ -716,8 +716,7 @@ namespace SolriTia.ClientUI
                 var pagedef = File.ReadAllText(pagedeffilepath);
                 if (!String.IsNullOrEmpty(pagedef))
                 {
-                    var lt = js.Deserialize<TemplateEngine.Models.LibraryTemplate>(pagedef);
-                    return lt;
+                    return js.Deserialize<TemplateEngine.Models.LibraryTemplate>(pagedef);
                 }
                 else
                     return new TemplateEngine.Models.LibraryTemplate();

@@ -1271,8 +1271,7 @@ namespace CalneNor
             if (envDir) key_label = "EnvDir";
 
             // A setup key without the requested value makes ToString throw.
-            string path = key1.GetValue(key_label).ToString();
-            return path;
+            return key1.GetValue(key_label).ToString();
         }
 
         static string GetTeklaBitmapsDir(string version)

@@ -27,8 +27,7 @@ namespace ProdLib_TeklaExtension
                 // is taken from it.
                 string codeBase = System.Reflection.Assembly.GetExecutingAssembly().CodeBase;
                 string path = new Uri(codeBase).LocalPath;
-                string result = Path.GetDirectoryName(path);
-                return result;
+                return Path.GetDirectoryName(path);
             }
         }
 

@@ -1070,8 +1070,7 @@ namespace SolriTia.IPCCommon
         protected static IPCResponse MakeCallManyArgs(string appId, string remoteTypeName, string member, IPCValues values, bool waitForResponse = false)
         {
             IPCCall call = new IPCCall(remoteTypeName, member, values);
-            IPCResponse response = IPCManager.GetClientServer(appId).Send(call, waitForResponse);
-            return response;
+            return IPCManager.GetClientServer(appId).Send(call, waitForResponse);
         }
 
         protected static IPCResponse MakeCallOneArg(string appId, string remoteTypeName, string member, IPCValue value, bool waitForResponse = false)

@@ -611,8 +611,7 @@ namespace SolriTia.CADTools
                     PatternDefLine.DashPattern.AddRange(DrawingHatchPatternLineDef.DashPattern);
                 dxfpattern.LineDefinitions.Add(PatternDefLine);
             }
-            Hatch dxfhatch = new Hatch(dxfpattern, newpaths, false);
-            return dxfhatch;
+            return new Hatch(dxfpattern, newpaths, false);
         }
         #endregion
 

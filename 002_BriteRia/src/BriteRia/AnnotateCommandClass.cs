@@ -159,8 +159,7 @@ namespace BriteRia
     {
         public bool IsCommandAvailable(UIApplication uiApp, CategorySet catSet)
         {
-            bool temp_result = true;
-            return temp_result;
+            return true;
         }
     }
 }
