@@ -326,7 +326,7 @@ namespace SolriTia.ClientUI
                         List<SupplierDataset.ItemsRow> prepareItemList = new List<SupplierDataset.ItemsRow>();
                         foreach(SupplierDataset.ItemsRow ir in itemsInThisCategory)
                         {
-                            if(ir.IsCADPlatformsNull()==false && ((int)ir.CADPlatforms & (int)RelatedCadSoftware) != 0)
+                            if(ir.IsCADPlatformsNull()==false && (ir.CADPlatforms & (int)RelatedCadSoftware) != 0)
                             {
                                 if(ir.IsExcludeFromLanguagesNull()==true  || ir.ExcludeFromLanguages.Trim().Equals("") )
                                 {
@@ -423,7 +423,7 @@ namespace SolriTia.ClientUI
                             var peekHere = itemsSubCategories.GetEnumerator();                            
                             while(peekHere.MoveNext())
                             {
-                                if(peekHere.Current.CategoriesRow == null || peekHere.Current.CategoriesRow.IsCADPlatformsNull() || ((int)peekHere.Current.CategoriesRow.CADPlatforms & (int)RelatedCadSoftware) != 0)
+                                if(peekHere.Current.CategoriesRow == null || peekHere.Current.CategoriesRow.IsCADPlatformsNull() || (peekHere.Current.CategoriesRow.CADPlatforms & (int)RelatedCadSoftware) != 0)
                                 {
                                     if (peekHere.Current.ItemsRows.FirstOrDefault(f => f.GUID == ii.SelectedItemGUID) == null) break;
                                     currentlySelectedItem = ii.SelectedItemGUID;
@@ -435,7 +435,7 @@ namespace SolriTia.ClientUI
 
                         foreach (var cap in itemsSubCategories)
                         {                            
-                            if(cap.CategoriesRow == null || cap.CategoriesRow.IsCADPlatformsNull() || ((int)cap.CategoriesRow.CADPlatforms & (int)RelatedCadSoftware) != 0)
+                            if(cap.CategoriesRow == null || cap.CategoriesRow.IsCADPlatformsNull() || (cap.CategoriesRow.CADPlatforms & (int)RelatedCadSoftware) != 0)
                             {
                                 if ((cap.CategoriesRow != null) && (cap.CategoriesRow.IsDescriptionNull() == false))
                                 {                                
@@ -448,7 +448,7 @@ namespace SolriTia.ClientUI
                                 int currentItemOnCallCount = 0;
                                 foreach (SupplierDataset.ItemsRow itemsrow in cap.ItemsRows)
                                 {
-                                    if (itemsrow.IsCADPlatformsNull() || (((int)itemsrow.CADPlatforms & (int)RelatedCadSoftware) != 0))
+                                    if (itemsrow.IsCADPlatformsNull() || ((itemsrow.CADPlatforms & (int)RelatedCadSoftware) != 0))
                                     {
                                         string sourcefilepathThumbnail = "";
                                         sourcefilepathThumbnail = getProductImagePath(SelectedSupplierWindow._supplierdataset, itemsrow.GUID);
