@@ -180,7 +180,7 @@ namespace ProdLib_AcadExtension
 					suppliersRows.Sort((SolriTiaDataset.SuppliersRow emp1, SolriTiaDataset.SuppliersRow emp2) => emp1.Name.CompareTo(emp2.Name));
 					foreach (SolriTiaDataset.SuppliersRow suppliersRow in suppliersRows)
 					{
-						if (suppliersRow.IsCADPlatformsNull() || (suppliersRow.CADPlatforms & 1) == 0)
+						if (suppliersRow.IsCADPlatformsNull() || (suppliersRow.CADPlatforms & (int)CADSoftware.AutoCAD) == 0)
 							continue;
 						ImageSource supplierSmallLogoBitmap = UIHelpers.ImageToImageSource(Helpers.GetSupplierSmallLogoImage(suppliersRow.GUID));
 
