@@ -741,10 +741,7 @@ namespace VeldeVo
                         foreach (var a in cutToCircle.ToPoints(-1))
                         {
 
-                            if (isclosed == true)
-                                temp.Add(a.ToIntPoint());
-                            else
-                                temp.Add(a.ToIntPoint());
+                            temp.Add(a.ToIntPoint());
                         }
                         subject_converted.Add(temp);
                     }
@@ -857,10 +854,7 @@ namespace VeldeVo
                         foreach (var a in cutToCircle.ToPoints(-1))
                         {
 
-                            if (isclosed == true)
-                                temp.Add(a.ToIntPoint());
-                            else
-                                temp.Add(a.ToIntPoint());
+                            temp.Add(a.ToIntPoint());
                         }
                         subject_converted.Add(temp);
                     }
