@@ -52,7 +52,7 @@ namespace VeldeVo
         /// <returns></returns>
         public static System.Drawing.Image Base64StringToImage(String base64string)
         {
-            Byte[] bytes = (Byte[])Convert.FromBase64String(base64string);
+            Byte[] bytes = Convert.FromBase64String(base64string);
             if (bytes.Length > 0)
             {
                 // The stream must stay open for the lifetime of the image
