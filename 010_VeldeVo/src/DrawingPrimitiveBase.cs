@@ -196,24 +196,12 @@ namespace VeldeVo
                 {
                     if (!IsPointInPolygon(regionCut, lineToCut.StartPoint) && !IsPointInPolygon(regionCut, lineToCut.EndPoint))
                     {
-                        double a = new Vector2D(lineToCut.StartPoint, storePoints[i]).Length();
-
-                        double b = new Vector2D(lineToCut.StartPoint, storePoints[i + 1]).Length();
-
-                        if (a > b)
-                        {
-                            resultNew.Add(new DrawingLine(lineToCut.StartPoint, storePoints[i + 1]));
-                            resultNew.Add(new DrawingLine(storePoints[i], lineToCut.EndPoint));
-                        }
-                        else
-                        {
-                            if (i == 0)
-                                resultNew.Add(new DrawingLine(lineToCut.StartPoint, storePoints[i]));
-                            if (i % 2 == 1)
-                                resultNew.Add(new DrawingLine(storePoints[i], storePoints[i + 1]));
-                            if (i == storePoints.Count() - 2)
-                                resultNew.Add(new DrawingLine(storePoints[i + 1], lineToCut.EndPoint));
-                        }
+                        if (i == 0)
+                            resultNew.Add(new DrawingLine(lineToCut.StartPoint, storePoints[i]));
+                        if (i % 2 == 1)
+                            resultNew.Add(new DrawingLine(storePoints[i], storePoints[i + 1]));
+                        if (i == storePoints.Count() - 2)
+                            resultNew.Add(new DrawingLine(storePoints[i + 1], lineToCut.EndPoint));
                     }
                 }
             }

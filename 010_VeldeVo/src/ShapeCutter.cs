@@ -89,21 +89,12 @@ namespace VeldeVo
                             // kept pieces run start to first crossing, between alternate inner
                             // crossings, and last crossing to end. Example: a line from (0,0) to
                             // (10,0) with crossings at x=7 and x=3 keeps (0,0)-(3,0) and (7,0)-(10,0).
-                            if (new Vector2D(lineToCut.StartPoint, cuttedPoints[i]).Length() >
-                                              new Vector2D(lineToCut.StartPoint, cuttedPoints[i + 1]).Length())
-                            {
-                                cuttedLine.Add(new DrawingLine(lineToCut.StartPoint, cuttedPoints[i + 1]));
-                                cuttedLine.Add(new DrawingLine(cuttedPoints[i], lineToCut.EndPoint));
-                            }
-                            else
-                            {
-                                if (i == 0)
-                                    cuttedLine.Add(new DrawingLine(lineToCut.StartPoint, cuttedPoints[i]));
-                                if (i % 2 == 1)
-                                    cuttedLine.Add(new DrawingLine(cuttedPoints[i], cuttedPoints[i + 1]));
-                                if (i == cuttedPoints.Count - 2)
-                                    cuttedLine.Add(new DrawingLine(cuttedPoints[i + 1], lineToCut.EndPoint));
-                            }
+                            if (i == 0)
+                                cuttedLine.Add(new DrawingLine(lineToCut.StartPoint, cuttedPoints[i]));
+                            if (i % 2 == 1)
+                                cuttedLine.Add(new DrawingLine(cuttedPoints[i], cuttedPoints[i + 1]));
+                            if (i == cuttedPoints.Count - 2)
+                                cuttedLine.Add(new DrawingLine(cuttedPoints[i + 1], lineToCut.EndPoint));
                         }
                     }
                 }
