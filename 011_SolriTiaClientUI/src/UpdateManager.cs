@@ -107,15 +107,8 @@ namespace SolriTia.ClientUI
                     {
                         string downloadUrl = UPDATE_URL + "standalone_file_updater_version/getfile.php?filepath=" + Uri.EscapeDataString(file.path);
                         System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(pathOnDisk));
-                        try
-                        {
-                            Client.DownloadFile(downloadUrl, pathOnDisk);
-                        }
-                        catch (WebException ex)
-                        {
-                            _log.Error("Could not download webUI file: " + ex.Message);
+                        if (!downloadWebUIFile(Client, downloadUrl, pathOnDisk))
                             return false;
-                        }
                     }
                 }
             }
@@ -131,18 +124,25 @@ namespace SolriTia.ClientUI
                         continue;
                     }
                     System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(pathOnDisk));
-                    try
-                    {
-                        Client.DownloadFile(downloadUrl, pathOnDisk);
-                    }
-                    catch (WebException ex)
-                    {
-                        _log.Error("Could not download webUI file: " + ex.Message);
+                    if (!downloadWebUIFile(Client, downloadUrl, pathOnDisk))
                         return false;
-                    }
                 }
             }
             return true;
+        }
+
+        private static bool downloadWebUIFile(WebClient client, string downloadUrl, string pathOnDisk)
+        {
+            try
+            {
+                client.DownloadFile(downloadUrl, pathOnDisk);
+                return true;
+            }
+            catch (WebException ex)
+            {
+                _log.Error("Could not download webUI file: " + ex.Message);
+                return false;
+            }
         }
 
         private static bool updateClassifications()
