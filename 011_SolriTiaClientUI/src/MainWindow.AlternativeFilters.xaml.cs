@@ -141,8 +141,7 @@ namespace SolriTia.ClientUI
                 //language must match - if normally only other languages are specified set the '*' for all langugages
                 if (att.IsLanguagesNull() == false &&
                     att.Languages != "" &&
-                    !att.Languages.Replace("  ", "").Replace(" ", "").Split(',').Contains(_selectedlocalization) &&
-                    !att.Languages.Replace("  ", "").Replace(" ", "").Split(',').Contains("*")
+                    !att.Languages.Replace("  ", "").Replace(" ", "").Split(',').Any(language => language == _selectedlocalization || language == "*")
                     )
                     return true;
 

@@ -1600,8 +1600,7 @@ namespace SolriTia.ClientUI
                 // check language compatibility
                 if (!att.IsLanguagesNull() &&
                     att.Languages != "" &&
-                    !att.Languages.Replace("  ", "").Replace(" ", "").Split(',').Contains(MainWindow._selectedlocalization) &&
-                    !att.Languages.Replace("  ", "").Replace(" ", "").Split(',').Contains("*"))
+                    !att.Languages.Replace("  ", "").Replace(" ", "").Split(',').Any(language => language == MainWindow._selectedlocalization || language == "*"))
                 {
                     // Reached when Languages is set and, with spaces removed, its comma list lacks
                     // both the selected localization code and the all-languages '*'. A null or
