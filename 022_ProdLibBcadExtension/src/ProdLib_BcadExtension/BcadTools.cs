@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Resources;
-using System.Security;
 using Application = Bricscad.ApplicationServices.Application;
 using Bricscad_App = Bricscad.ApplicationServices.Application;
 
@@ -102,21 +101,21 @@ namespace ProdLib_BcadExtension
                 return;
             // The macro UID comes from the lowercased name, so two suppliers whose names differ
             // only by case or by space versus underscore end up with the same UID.
-            string macroId = SecurityElement.Escape(AsId("prodlib_" + name.ToLower()));
+            string macroId = AsId("prodlib_" + name.ToLower());
             SimpleTag menuMacro =
                 SimpleTag.NewTag("MenuMacro")
                     .AddAttr("UID", macroId)
                     .AddChild(
                         SimpleTag.NewTag("Macro")
-                        .AddChild(SimpleTag.NewTag("Name", SecurityElement.Escape(ApplicationClass.FixName(name))))
+                        .AddChild(SimpleTag.NewTag("Name", ApplicationClass.FixName(name)))
                         .AddChild(SimpleTag.NewTag("Command", "^c^c_" + command))
-                        .AddChild(SimpleTag.NewTag("HelpString", SecurityElement.Escape(description)))
-                        .AddChild(SimpleTag.NewTag("Image", SecurityElement.Escape(description)).AddAttr("ID", imgPath))
+                        .AddChild(SimpleTag.NewTag("HelpString", description))
+                        .AddChild(SimpleTag.NewTag("Image", description).AddAttr("ID", imgPath))
                     );
 
             SimpleTag popMenuItem =
                 SimpleTag.NewTag("PopMenuItem")
-                    .AddChild(SimpleTag.NewTag("NameRef", SecurityElement.Escape(ApplicationClass.FixName(name))))
+                    .AddChild(SimpleTag.NewTag("NameRef", ApplicationClass.FixName(name)))
                     .AddChild(SimpleTag.NewTag("MenuItem"));
 
             popMenuItem.Child().AddChild(SimpleTag.NewTag("MacroRef").AddAttr("MenuMacroID", macroId));
@@ -162,8 +161,8 @@ namespace ProdLib_BcadExtension
     }
 
     /// <summary>
-    /// A minimal XML writer: names, attributes and content are written verbatim, with no escaping,
-    /// so callers must pass text that is already valid XML.
+    /// A minimal XML writer: names are written verbatim; attribute values and content are escaped
+    /// when written, so characters such as &amp; or &lt; in them stay valid XML.
     /// </summary>
     class SimpleTag
     {
@@ -221,14 +220,14 @@ namespace ProdLib_BcadExtension
             {
                 foreach (var attr in _attrs)
                 {
-                    txt += " " + attr.Item1 + "=\"" + attr.Item2 + "\"";
+                    txt += " " + attr.Item1 + "=\"" + System.Security.SecurityElement.Escape(attr.Item2) + "\"";
                 }
             }
             txt += ">";
 
             if (_content != null)
             {
-                txt += _content;
+                txt += System.Security.SecurityElement.Escape(_content);
             }
 
             // The closing tag only goes on its own indented line when there are children, so leaf
