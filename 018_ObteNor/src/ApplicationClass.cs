@@ -738,7 +738,7 @@ namespace ObteNor
                             string errorlogfile = FileHelpers.PathCombine(Helpers.GetApplicationDataFolderPath("SolriTia", "SolriTia"), "TestDxfInLog.txt");
                             try
                             {
-                                acDb4.DxfIn(errorlogfile, path);
+                                acDb4.DxfIn(path, errorlogfile);
                             }
                             catch (ZwSoft.ZwCAD.Runtime.Exception e)
                             {
@@ -812,7 +812,7 @@ namespace ObteNor
                             }
                             catch (ZwSoft.ZwCAD.Runtime.Exception e)
                             {
-                                acDb4.DxfIn(errorlogfile, selectedDwgPath);
+                                acDb4.DxfIn(selectedDwgPath, errorlogfile);
                             }
 
                         }

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
 using ElreRia;
+using VeldeVo;
 using Xunit;
 using ZwSoft.Windows;
 using ZwSoft.ZwCAD.ApplicationServices;
@@ -122,6 +123,23 @@ namespace ObteNor.Tests
                 .Select(File.ReadAllText).Single(text => text.Contains(itemGuid));
             Assert.Matches("^" + itemGuid + ";.dxf;[A-Za-z]+;ZWCad 2021.0;Copy\n$", log);
             Assert.NotNull(ZwCADSession.StartedWith("SolriTia.Statistics.exe"));
+        }
+
+        [Fact]
+        public void Insert_OfADxfThatCannotBeReadFailsInsteadOfReadingTheImportLog()
+        {
+            string dxf = Path.Combine(_session.DataFolder, "Gone.dxf");
+            string importLog = FileHelpers.PathCombine(Helpers.GetApplicationDataFolderPath("SolriTia", "SolriTia"), "DxfInLog.txt").Replace('\\', Path.DirectorySeparatorChar);
+            File.WriteAllText(importLog, "an earlier import's log");
+            ApplicationClass.ProcessActions.Enqueue(new ActionInformation(null, ActionInformation.Actions.Insert, new InsertRequestEventArgs
+            {
+                FullFilename = dxf, SupplierGUID = "sup-zw", ItemGUID = "gone", PropertyValueInfos = new Dictionary<string, PropertyValueInfo>(), ReOpenUIAfterInsert = true
+            }));
+
+            Assert.Throws<ZwSoft.ZwCAD.Runtime.Exception>(() => Application.RaiseIdle());
+            Database db = _session.Document.Database;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+                Assert.False(((BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead)).Has("Gone"));
         }
 
         [Fact]
