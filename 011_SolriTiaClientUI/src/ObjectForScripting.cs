@@ -1753,7 +1753,12 @@ namespace SolriTia.ClientUI
 
         public void shellExecute(object path)
         {
-            Helpers.ShellExecute((string)path);
+            Uri uri;
+            if (Uri.TryCreate((string)path, UriKind.Absolute, out uri)
+                && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps || uri.Scheme == Uri.UriSchemeMailto))
+            {
+                Helpers.ShellExecute((string)path);
+            }
         }
 
         public void recomputeDMD()
