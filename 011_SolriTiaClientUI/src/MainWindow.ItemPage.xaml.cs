@@ -322,7 +322,7 @@ namespace SolriTia.ClientUI
                     if ((thisCategory != null) && (thisCategory.IsDisplaySubItemsAsPageNull() == false) && (thisCategory.DisplaySubItemsAsPage == true) && (supplierGUID != SystemExtension.BuildUpSupplierGUID))
                     {
                         displayItems = true;                        
-                        var itemsInThisCategory = SelectedSupplierWindow._supplierdataset.Items.Cast<SupplierDataset.ItemsRow>().Where(i =>i.IsHugePreviewNull()==false && i.HugePreview==false );
+                        var itemsInThisCategory = SelectedSupplierWindow._supplierdataset.Items.Cast<SupplierDataset.ItemsRow>().Where(i =>i.IsHugePreviewNull()==false && i.HugePreview==false && i.IsParentCategoryGUIDNull()==false && i.ParentCategoryGUID==thisCategory.GUID );
                         List<SupplierDataset.ItemsRow> prepareItemList = new List<SupplierDataset.ItemsRow>();
                         foreach(SupplierDataset.ItemsRow ir in itemsInThisCategory)
                         {
