@@ -443,9 +443,13 @@ namespace DaldeVo
                     }
                     else if (entity is DrawingPolyline)
                     {
-                        // Polylines are stored untransformed; DrawPolyline applies the insertion
-                        // point and rotation when it expands them.
-                        blockref.Children.Add(entity);
+                        // Each reference gets its own untransformed copy; DrawPolyline applies the
+                        // insertion point and rotation when it expands it.
+                        DrawingPolyline oldpolyline = (DrawingPolyline)entity;
+                        DrawingPolyline polyline = new DrawingPolyline(oldpolyline.Segments);
+                        polyline.IsClosed = oldpolyline.IsClosed;
+                        polyline.LineType = oldpolyline.LineType;
+                        blockref.Children.Add(polyline);
                     }
                     else if (entity is DrawingBlockReference)
                     {
