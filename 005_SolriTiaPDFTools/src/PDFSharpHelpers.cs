@@ -62,7 +62,7 @@ namespace SolriTia.PDFTools
         {
             _drawingPrimitives = drawingPrimitives;
             // With no extents, or zero width, the constructor returns before any document is
-            // created, so _doc stays null and Save or Dispose would then dereference it.
+            // created: _doc stays null, and Save then writes no file.
             if (!CalcContentSize(drawingPrimitives, out _contentOrigin, out _contentSize))
                 return;
 
@@ -99,8 +99,8 @@ namespace SolriTia.PDFTools
             _internalScale = XUnit.FromMillimeter(1) * Scale;
             XGraphics gfx = XGraphics.FromPdfPage(firstPage);
 
-            _pageOrigin = new XPoint(gfx.PageOrigin.X + MarginLeft * _internalScale, gfx.PageOrigin.Y + MarginTop * _internalScale);
-            _pageSize = new XSize(gfx.PageSize.Width - (MarginLeft + MarginRight) * _internalScale, gfx.PageSize.Height - (MarginTop + MarginBottom) * _internalScale);
+            _pageOrigin = new XPoint(gfx.PageOrigin.X + XUnit.FromMillimeter(MarginLeft), gfx.PageOrigin.Y + XUnit.FromMillimeter(MarginTop));
+            _pageSize = new XSize(gfx.PageSize.Width - XUnit.FromMillimeter(MarginLeft + MarginRight), gfx.PageSize.Height - XUnit.FromMillimeter(MarginTop + MarginBottom));
 
             //for calc page count
             int pageCount = (int)Math.Ceiling((_contentSize.Height * _internalScale - 0.01 * _pageSize.Height) / _pageSize.Height);
@@ -118,9 +118,9 @@ namespace SolriTia.PDFTools
                 //новая страница
                 PdfSharp.Pdf.PdfPage page = null;
 
-                // Template pages are reused only for indices below PageCount - 1. A template's
-                // last page is never reused, and every page beyond that is appended.
-                if (i < _doc.PageCount - 1)
+                // Template pages are reused while the template has them; every page beyond that is
+                // appended.
+                if (i < _doc.PageCount)
                     page = _doc.Pages[i];
                 else
                     page = _doc.AddPage();
@@ -140,17 +140,17 @@ namespace SolriTia.PDFTools
             //форматы А
             int[,] As = new int[,] { { 841, 1189 }, { 594, 841 }, { 420, 594 }, { 297, 420 }, { 210, 297 } };
 
-            // Integer millimetres at the final Scale, used to pick the sheet and to centre on it.
-            // The content is rounded first and the product is then truncated.
-            int w = (int)(Math.Round(_contentSize.Width) * Scale);
-            int h = (int)(Math.Round(_contentSize.Height) * Scale);
+            // Millimetres at the final Scale, used to pick the sheet and to centre on it.
+            double w = _contentSize.Width * Scale;
+            double h = _contentSize.Height * Scale;
 
             int selWidth = 0;
             int selHeight = 0;
 
             // Walks from the smallest sheet in the table (index 4) up to the largest and stops at
             // the first one that fits both sides. If none fits, the loop ends on index 0 and that
-            // largest sheet is used anyway, so the content overflows it.
+            // largest sheet is used anyway: taller content runs over several of its pages, wider
+            // content overflows it.
             for (int i = 4; i >= 0; i--)
             {
                 selWidth = As[i, 0];
@@ -166,7 +166,7 @@ namespace SolriTia.PDFTools
             {
                 MarginLeft = MarginRight = (selWidth - w) / 2.0;
 
-                double marginTB = (selHeight - h) / 2.0;
+                double marginTB = Math.Max(0.0, (selHeight - h) / 2.0);
 
                 // When the vertical slack is large, the top margin is pinned to the larger of 10
                 // mm and the side margin, and all remaining slack goes to the bottom. The drawing
@@ -202,6 +202,8 @@ namespace SolriTia.PDFTools
 
         public void SetDocumentInfo(string title, string author, string subject, string keywords)
         {
+            if (_doc == null)
+                return;
             _doc.Info.Title = title;
             _doc.Info.Author = author;
             _doc.Info.Subject = subject;
@@ -215,14 +217,14 @@ namespace SolriTia.PDFTools
 
         public void Save(string filePath)
         {
-            _doc.Save(filePath);
+            _doc?.Save(filePath);
         }
 
         public void Dispose()
         {
             foreach (XGraphics g in _pages)
                 g.Dispose();
-            _doc.Dispose();
+            _doc?.Dispose();
         }
 
         XPoint SourceToCanvas(Point2D p, int pageNo)
@@ -424,6 +426,10 @@ namespace SolriTia.PDFTools
 
             double start = drawingArc.StartAngle * 180.0 / Math.PI;
             double sweep = (drawingArc.EndAngle - drawingArc.StartAngle) * 180.0 / Math.PI;
+            // An end angle below the start crosses zero degrees: a full turn keeps the sweep
+            // counter-clockwise.
+            if (sweep < 0)
+                sweep += 360;
 
             // Angles are negated because the y axis is flipped, which turns counter-clockwise
             // source sweeps into PDF sweeps. Example: from 0 to π/2 becomes start 0 and sweep

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.Content;
 using PdfSharp.Pdf.Content.Objects;
@@ -52,6 +53,17 @@ namespace SolriTia.PDFTools.Tests
             };
         }
 
+        // 500 x 2000 mm at scale 0.1 fits no sheet: A0 is used, and the drawing runs over two pages.
+        static List<DrawingPrimitiveBase> TallDrawing(string top, string bottom, double x = 500)
+        {
+            return new List<DrawingPrimitiveBase> { new DrawingLine(new Point2D(0, 0), new Point2D(5000, 20000)), Text(top, x, 19500), Text(bottom, x, 500) };
+        }
+
+        static double Operand(COperator op, int i)
+        {
+            return op.Operands[i] is CReal r ? r.Value : ((CInteger)op.Operands[i]).Value;
+        }
+
         [Fact]
         public void ExportPDFFile_DrawsOnTheSmallestSheetThatFits()
         {
@@ -88,6 +100,60 @@ namespace SolriTia.PDFTools.Tests
         }
 
         [Fact]
+        public void ExportPDFFile_DrawsOnEachPageOfATemplateAsLongAsTheDrawing()
+        {
+            // The template has two pages, as many as the tall drawing takes.
+            string template = TempFile("template2.pdf");
+            PDFSharpHelpers.ExportPDFFile(template, TallDrawing("First sheet", "Second sheet", 3000));
+
+            string pdf = TempFile("ontemplate2.pdf");
+            PDFSharpHelpers.ExportPDFFile(pdf, template, TallDrawing("Top note", "Bottom note"));
+
+            using (PdfDocument doc = PdfReader.Open(pdf, PdfDocumentOpenMode.Import))
+                Assert.Equal(2, doc.PageCount);
+            string text = PageText(pdf, 2);
+            Assert.Contains("Second sheet", text);
+            Assert.Contains("Bottom note", text);
+        }
+
+        [Fact]
+        public void ExportPDFFile_CentresTheDrawingOnItsSheet()
+        {
+            // 250 x 150 mm on A3 leaves 23.5 mm on either side.
+            string pdf = TempFile("centred.pdf");
+            PDFSharpHelpers.ExportPDFFile(pdf, new List<DrawingPrimitiveBase> { new DrawingLine(new Point2D(0, 0), new Point2D(2500, 1500)) });
+
+            using (PdfDocument doc = PdfReader.Open(pdf, PdfDocumentOpenMode.Import))
+            {
+                List<COperator> ops = ContentReader.ReadContent(doc.Pages[0]).OfType<COperator>().ToList();
+                Assert.Equal(23.5, XUnit.FromPoint(Operand(ops.Last(op => op.OpCode.OpCodeName == OpCodeName.m), 0)).Millimeter, 1);
+                Assert.Equal(273.5, XUnit.FromPoint(Operand(ops.Last(op => op.OpCode.OpCodeName == OpCodeName.l), 0)).Millimeter, 1);
+            }
+        }
+
+        [Fact]
+        public void ExportPDFFile_PutsASmallDrawingOnOnePage()
+        {
+            // 100 x 20.4 at scale 1.0: the page takes the drawing's whole height.
+            string pdf = TempFile("small.pdf");
+            PDFSharpHelpers.ExportPDFFile(pdf, new List<DrawingPrimitiveBase> { new DrawingLine(new Point2D(0, 0), new Point2D(100, 20.4)) });
+
+            using (PdfDocument doc = PdfReader.Open(pdf, PdfDocumentOpenMode.Import))
+                Assert.Equal(1, doc.PageCount);
+        }
+
+        [Fact]
+        public void ExportPDFFile_WritesNoFileWhenThereIsNothingToDraw()
+        {
+            // No primitives, and a drawing of zero width.
+            string pdf = TempFile("empty.pdf");
+            File.Delete(pdf);
+            PDFSharpHelpers.ExportPDFFile(pdf, new List<DrawingPrimitiveBase>());
+            PDFSharpHelpers.ExportPDFFile(pdf, new List<DrawingPrimitiveBase> { new DrawingLine(new Point2D(0, 0), new Point2D(0, 100)) });
+            Assert.False(File.Exists(pdf));
+        }
+
+        [Fact]
         public void ExportPDFFile_LeavesOutTheSheetsFrameButNotTheLinesStartingOnIt()
         {
             // A 100 x 100 frame, a horizontal and a vertical line starting on it, and a free line.
@@ -106,17 +172,33 @@ namespace SolriTia.PDFTools.Tests
         }
 
         [Fact]
-        public void ExportPDFFile_SplitsATallDrawingOverPagesOfTheLargestSheet()
+        public void ExportPDFFile_DrawsAnArcThatCrossesZeroDegreesOnTheRightOfItsCentre()
         {
-            // 500 x 2000 mm at scale 0.1 fits no sheet: A0 is used, and the drawing runs over two pages.
+            // From 270 to 30 degrees through 0, and a line through the centre to find it on the page.
             List<DrawingPrimitiveBase> drawing = new List<DrawingPrimitiveBase>
             {
-                new DrawingLine(new Point2D(0, 0), new Point2D(5000, 20000)),
-                Text("Top note", 500, 19500),
-                Text("Bottom note", 500, 500),
+                new DrawingArc { CenterPoint = new Point2D(0, 0), Radius = 1000, StartAngle = 3 * Math.PI / 2, EndAngle = Math.PI / 6 },
+                new DrawingLine(new Point2D(-2000, 0), new Point2D(2000, 0)),
             };
-            string pdf = TempFile("tall.pdf");
+            string pdf = TempFile("arc.pdf");
             PDFSharpHelpers.ExportPDFFile(pdf, drawing);
+
+            using (PdfDocument doc = PdfReader.Open(pdf, PdfDocumentOpenMode.Import))
+            {
+                List<COperator> ops = ContentReader.ReadContent(doc.Pages[0]).OfType<COperator>().ToList();
+                int line = ops.FindIndex(op => op.OpCode.OpCodeName == OpCodeName.l);
+                double centreX = (Operand(ops[line - 1], 0) + Operand(ops[line], 0)) / 2;
+                IEnumerable<double> arcX = ops.Where(op => op.OpCode.OpCodeName == OpCodeName.c).SelectMany(op => new[] { Operand(op, 0), Operand(op, 2), Operand(op, 4) });
+                Assert.NotEmpty(arcX);
+                Assert.True(arcX.Min() > centreX - 1, arcX.Min() + " < " + centreX);
+            }
+        }
+
+        [Fact]
+        public void ExportPDFFile_SplitsATallDrawingOverPagesOfTheLargestSheet()
+        {
+            string pdf = TempFile("tall.pdf");
+            PDFSharpHelpers.ExportPDFFile(pdf, TallDrawing("Top note", "Bottom note"));
 
             using (PdfDocument doc = PdfReader.Open(pdf, PdfDocumentOpenMode.Import))
             {
