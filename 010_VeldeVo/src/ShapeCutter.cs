@@ -269,9 +269,10 @@ namespace VeldeVo
                                 Point2D goodPoint = new Point2D();
                                 Vector2D point1 = new Vector2D(center, p1);
                                 Vector2D point2 = new Vector2D(center, p2);
-                                Vector2D reference = new Vector2D(center, new Point2D(center.x + radius, center.y)); ;
-                                // Negative angles are moved into 0..2π, so the two angles can be
+                                double nP1 = Math.Atan2(p1.y - center.y, p1.x - center.x);
+                                // Negative angles are moved into 0..2π, so the three angles can be
                                 // compared directly.
+                                nP1 = nP1 < 0 ? nP1 + 2 * Math.PI : nP1;
                                 double nSta = sTA < 0 ? sTA + 2 * Math.PI : sTA;
                                 double nEta = eTA < 0 ? eTA + 2 * Math.PI : eTA;
                                 // A start angle greater than the end angle means the arc passes
@@ -280,14 +281,14 @@ namespace VeldeVo
                                 {
                                     // Whichever of p1 and p2 fails the on-arc test, the other one
                                     // is used.
-                                    if (reference.AngleTo(point1) < nEta && reference.AngleTo(point1) + (2 * Math.PI) > nSta)
+                                    if (nP1 < nEta || nP1 > nSta)
                                         goodPoint = p1;
                                     else
                                         goodPoint = p2;
                                 }
                                 else
                                 {
-                                    if (reference.AngleTo(point1) > nSta && reference.AngleTo(point1) < nEta)
+                                    if (nP1 > nSta && nP1 < nEta)
                                         goodPoint = p1;
                                     else
                                         goodPoint = p2;

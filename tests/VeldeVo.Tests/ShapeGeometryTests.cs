@@ -115,6 +115,12 @@ namespace VeldeVo.Tests
             DrawingArc oKept = (DrawingArc)Assert.Single(oCutter.lineSplit(oSquare, new List<DrawingPrimitiveBase> { oArc }));
             Assert.Equal(Math.Atan2(1, -Math.Sqrt(8)), oKept.EndAngle, 6);
 
+            // An arc through angle 0 that leaves through the left edge below its centre, at an
+            // angle above its start angle, is cut there and not at the edge's other crossing.
+            DrawingArc oWrapped = new DrawingArc { CenterPoint = new Point2D(-1, 5), Radius = 3, StartAngle = 1.5 * Math.PI, EndAngle = Math.PI / 6 };
+            DrawingArc oWrappedKept = (DrawingArc)Assert.Single(oCutter.lineSplit(oSquare, new List<DrawingPrimitiveBase> { oWrapped }));
+            Assert.Equal(2 * Math.PI - Math.Atan2(Math.Sqrt(8), 1), oWrappedKept.EndAngle, 6);
+
             // An open circle inside the square is kept by the intersection (as its three chords).
             DrawingCircle oCircle = new DrawingCircle { CenterPoint = new Point2D(5, 5), Radius = 2 };
             List<DrawingPrimitiveBase> oInside = oCutter.Intersection(new List<List<DrawingPrimitiveBase>> { oSquare }, new List<List<DrawingPrimitiveBase>> { new List<DrawingPrimitiveBase> { oCircle } }, false);
