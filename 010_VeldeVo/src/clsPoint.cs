@@ -425,11 +425,20 @@ namespace VeldeVo
         #region "Operators"
 
         /// <summary>
-        /// There is no null check here, unlike Point2D, so comparing with null throws. The
-        /// tolerance is 1e-9.
+        /// Null is handled as in Point2D: it equals only null. The tolerance is 1e-9.
         /// </summary>
         public static bool operator ==(Point3D oPoint1, Point3D oPoint2)
         {
+            if(ReferenceEquals(oPoint1, oPoint2))
+            {
+                return true;
+            }
+
+            if((object)oPoint1 == null || (object)oPoint2 == null)
+            {
+                return false;
+            }
+
             if(!clsAccuracy.IsEqual(oPoint1.m_x, oPoint2.m_x, dIsEqualTolerance))
             {
                 return false;
@@ -450,6 +459,16 @@ namespace VeldeVo
 
         public static bool operator !=(Point3D oPoint1, Point3D oPoint2)
         {
+            if(ReferenceEquals(oPoint1, oPoint2))
+            {
+                return false;
+            }
+
+            if((object)oPoint1 == null || (object)oPoint2 == null)
+            {
+                return true;
+            }
+
             if(!clsAccuracy.IsEqual(oPoint1.m_x, oPoint2.m_x, dIsEqualTolerance))
             {
                 return true;

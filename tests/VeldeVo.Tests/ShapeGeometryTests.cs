@@ -73,6 +73,14 @@ namespace VeldeVo.Tests
         }
 
         [Fact]
+        public void A3DPointComparedWithNullIsNotEqual()
+        {
+            Point3D oPoint = new Point3D(1, 2, 3);
+            Assert.False(oPoint == null);
+            Assert.True(oPoint != null);
+        }
+
+        [Fact]
         public void ShapeCutterCutsIntersectsAndUnites()
         {
             ShapeCutter oCutter = new ShapeCutter();
