@@ -109,9 +109,16 @@ namespace VeldeVo
         /// <returns>True if the compared <c>clsPoint3D</c> are identical, otherwise false.</returns>
         public static bool operator ==(clsPoint3D oPoint1, clsPoint3D oPoint2)
         {
-            // Equality is per coordinate within dIsEqualTolerance (1e-9), not exact. Both operands
-            // are dereferenced, so neither may be null, and comparing with null through this
-            // operator fails. This tolerance is not transitive: a==b and b==c do not imply a==c.
+            // Equality is per coordinate within dIsEqualTolerance (1e-9), not exact; null equals
+            // only null. This tolerance is not transitive: a==b and b==c do not imply a==c.
+            if (ReferenceEquals(oPoint1, oPoint2))
+            {
+                return true;
+            }
+            if ((object)oPoint1 == null || (object)oPoint2 == null)
+            {
+                return false;
+            }
             if (!clsAccuracy.IsEqual(oPoint1.m_x, oPoint2.m_x, clsPoint3D.dIsEqualTolerance))
             {
                 return false;
@@ -137,6 +144,14 @@ namespace VeldeVo
         {
             // Must stay the exact negation of operator ==, with the same tolerance and coordinate
             // order.
+            if (ReferenceEquals(oPoint1, oPoint2))
+            {
+                return false;
+            }
+            if ((object)oPoint1 == null || (object)oPoint2 == null)
+            {
+                return true;
+            }
             if (!clsAccuracy.IsEqual(oPoint1.m_x, oPoint2.m_x, clsPoint3D.dIsEqualTolerance))
             {
                 return true;

@@ -78,6 +78,9 @@ namespace VeldeVo.Tests
             Point3D oPoint = new Point3D(1, 2, 3);
             Assert.False(oPoint == null);
             Assert.True(oPoint != null);
+            clsPoint3D oAsBase = oPoint;
+            Assert.False(oAsBase == null);
+            Assert.True(oAsBase != null);
         }
 
         [Fact]
