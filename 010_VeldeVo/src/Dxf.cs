@@ -242,9 +242,10 @@ namespace VeldeVo
             WriteDxfTag(30, "0", oFile);
 
             // The alignment point (codes 11/21) is one unit from the insertion point in the
-            // rotation direction. For example, at angle 0 it is at (x+1, y).
-            WriteDxfTag(11, (oText.InsertionPoint.x / oDrawingParameters.DrawingUnit.Factor + Math.Cos(oText.RotationAngle)).ToString(CultureInfo.InvariantCulture), oFile);
-            WriteDxfTag(21, (oText.InsertionPoint.y / oDrawingParameters.DrawingUnit.Factor + Math.Sin(oText.RotationAngle)).ToString(CultureInfo.InvariantCulture), oFile);
+            // rotation direction, which is given in degrees. For example, at angle 0 it is at
+            // (x+1, y).
+            WriteDxfTag(11, (oText.InsertionPoint.x / oDrawingParameters.DrawingUnit.Factor + Math.Cos(oText.RotationAngle * Math.PI / 180)).ToString(CultureInfo.InvariantCulture), oFile);
+            WriteDxfTag(21, (oText.InsertionPoint.y / oDrawingParameters.DrawingUnit.Factor + Math.Sin(oText.RotationAngle * Math.PI / 180)).ToString(CultureInfo.InvariantCulture), oFile);
             WriteDxfTag(31, "0", oFile);
 
             WriteDxfTag(1, getUnicodeText(oText.Text), oFile);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using VeldeVo;
@@ -35,6 +36,22 @@ namespace VeldeVo.Tests
             DrawingLine oSecond = (DrawingLine)colRead[1];
             Assert.Equal(2, oSecond.StartPoint.x, 9);
             Assert.Equal(1, oSecond.EndPoint.y, 9);
+        }
+
+        [Fact]
+        public void RotatedTextIsAlignedAlongItsAngleInDegrees()
+        {
+            string sFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dxf");
+            DrawingObjectDictionary dictObjects = new DrawingObjectDictionary();
+            dictObjects.Add(new DrawingText { Text = "Up", InsertionPoint = new Point2D(0, 0), FontSize = 10, RotationAngle = 90 });
+
+            new Dxf().ExportToDxf(sFile, dictObjects, new clsDrawingParameters { DrawingUnit = new clsUnit("mm", 1, 0, clsUnit.UnitTypes.Length) });
+
+            string[] asLines = File.ReadAllLines(sFile);
+            int nText = Array.IndexOf(asLines, "TEXT");
+            Assert.Equal(0, double.Parse(asLines[Array.IndexOf(asLines, " 11", nText) + 1], CultureInfo.InvariantCulture), 9);
+            Assert.Equal(1, double.Parse(asLines[Array.IndexOf(asLines, " 21", nText) + 1], CultureInfo.InvariantCulture), 9);
+            Assert.Equal("90", asLines[Array.IndexOf(asLines, " 50", nText) + 1]);
         }
 
         [Fact]
