@@ -82,6 +82,7 @@ namespace SolriTia.CADTools
             MemoryStream ms = new MemoryStream();
             dxfobjects.Save(ms, false);
             ms.Flush();
+            ms.Position = 0;
             return ms;
         }
 
@@ -124,6 +125,8 @@ namespace SolriTia.CADTools
         #region netDxf entities
         private static void insertAsnetDxfEntities(DxfDocument dxfdoc, List<DrawingPrimitiveBase> drawingobjects)
         {
+            linetypescollection = null;
+            layercollection = null;
             foreach (DrawingPrimitiveBase dpb in drawingobjects)
             {
                 if (dpb is DrawingLineTypesCollection)
@@ -355,14 +358,14 @@ namespace SolriTia.CADTools
                 nd.LineType = getLineType(dxfdoc, getLineTypeName(drawingline.LineType));
                 if (getLineTypeName(drawingline.LineType).ToLower().Equals("hidden"))
                 {
-                    if (getLineTypeFromDictionary("hidden").LineTypeScale > 0)
+                    if (getLineTypeFromDictionary("hidden")?.LineTypeScale > 0)
                         nd.LineTypeScale = (double)getLineTypeFromDictionary("hidden").LineTypeScale;
                     else
                         nd.LineTypeScale = 1;
                 }
                 else
                 {
-                    if (getLineTypeFromDictionary(getLineTypeName(drawingline.LineType)).LineTypeScale > 0)
+                    if (getLineTypeFromDictionary(getLineTypeName(drawingline.LineType))?.LineTypeScale > 0)
                         nd.LineTypeScale = (double)getLineTypeFromDictionary(getLineTypeName(drawingline.LineType)).LineTypeScale;
                     else
                         nd.LineTypeScale = 1;
@@ -400,6 +403,8 @@ namespace SolriTia.CADTools
 
         private static clsDrawingLineType getLineTypeFromDictionary(string linetypename)
         {
+            if (linetypescollection == null)
+                return null;
             foreach (KeyValuePair<string, clsDrawingLineType> kvp in linetypescollection.LineTypes)
             {
                 if (kvp.Key.ToLower() == linetypename.ToLower())

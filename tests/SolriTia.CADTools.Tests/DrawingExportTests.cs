@@ -87,6 +87,27 @@ namespace SolriTia.CADTools.Tests
         }
 
         [Fact]
+        public void ExportsADrawingWithoutLineTypesOrLayersOfItsOwn()
+        {
+            netDxfHelpers.ExportDXFFile(TempFile(".dxf"), MakeDrawing());
+            string file = TempFile(".dxf");
+            // A hidden line, as ShapeTools draws a dimension's extension lines, with no line type collection.
+            DrawingLine hidden = new DrawingLine(new Point2D(0, 0), new Point2D(10, 0)) { LineType = new clsDrawingLineType(clsDrawingLineType.LineTypes.Hidden) };
+
+            netDxfHelpers.ExportDXFFile(file, new List<DrawingPrimitiveBase> { hidden });
+
+            Assert.DoesNotContain("Walls", File.ReadAllLines(file));
+            Assert.Equal(10, netDxfHelpers.ImportDXFFile(file).OfType<DrawingLine>().Single().EndPoint.x, 9);
+        }
+
+        [Fact]
+        public void ExportsADxfStreamToReadFromItsStart()
+        {
+            using (Stream dxf = netDxfHelpers.ExportDXFStream(new List<DrawingPrimitiveBase> { new DrawingLine(new Point2D(0, 0), new Point2D(10, 0)) }))
+                Assert.Contains("LINE", new StreamReader(dxf).ReadToEnd());
+        }
+
+        [Fact]
         public void AddsALabelToADxfFile()
         {
             string file = TempFile(".dxf");
