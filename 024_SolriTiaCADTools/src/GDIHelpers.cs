@@ -30,10 +30,13 @@ namespace SolriTia.CADTools
 
 
             // Moves the box centre to the image centre; the Y term is positive because the Y axis
-            // is flipped next.
+            // is flipped below.
             graph.TranslateTransform((float)(0 - (centerpoint.X * scale)) + imagewidth / 2, (float)(centerpoint.Y * scale) + imageheight / 2f);
+            graph.ScaleTransform((float)scale, (float)scale);
+            // Text is drawn before the Y flip, so it is not mirrored.
+            IGraphicsHelpers.AddTextToGraph(shapePrimitives, graph);
             // Negative Y scale turns the image's downward Y axis into the drawing's upward Y axis.
-            graph.ScaleTransform((float)scale, (float)(0 - scale));
+            graph.ScaleTransform(1.0f, -1.0f);
 
 
             IGraphicsHelpers.AddDrawingPrimitivesToGraph(shapePrimitives, graph, xscale, yscale, centerpoint);

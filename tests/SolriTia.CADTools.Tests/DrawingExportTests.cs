@@ -161,5 +161,35 @@ namespace SolriTia.CADTools.Tests
                 Assert.InRange(drawn, 200, 200 * 120 / 4);
             }
         }
+
+        /// <summary>
+        /// The pixels that the PNG of the drawing draws on.
+        /// </summary>
+        private static List<Point> DrawnPixels(List<DrawingPrimitiveBase> drawing, int width, int height)
+        {
+            List<Point> drawn = new List<Point>();
+            using (Stream png = GDIHelpers.GetShapePNGContents(drawing, width, height))
+            using (Bitmap image = new Bitmap(png))
+            {
+                for (int x = 0; x < width; x++)
+                    for (int y = 0; y < height; y++)
+                        if (image.GetPixel(x, y).A > 0)
+                            drawn.Add(new Point(x, y));
+            }
+            return drawn;
+        }
+
+        [Fact]
+        public void DrawsTextInThePng()
+        {
+            // The line lies on the image's middle row (60); the text stands above it.
+            List<Point> drawn = DrawnPixels(new List<DrawingPrimitiveBase>
+            {
+                new DrawingLine(new Point2D(0, 0), new Point2D(100, 0)),
+                new DrawingText { Text = "Beam", InsertionPoint = new Point2D(50, 20), FontSize = 10 }
+            }, 200, 120);
+
+            Assert.Contains(drawn, p => p.Y < 50);
+        }
     }
 }
