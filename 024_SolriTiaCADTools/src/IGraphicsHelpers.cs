@@ -31,8 +31,11 @@ namespace SolriTia.CADTools
             // Angles are stored in radians; 57.2957... converts radians to degrees for the
             // graphics API.
             float arcStartAngle = (float)(primitive.StartAngle * 57.29577951308232);
-            // Sweep is end minus start, so an end angle below the start gives a negative sweep.
+            // Sweep is end minus start; an end angle below the start crosses zero degrees, so a full
+            // turn is added to keep the sweep counterclockwise.
             float arcSweepAngle = (float)(primitive.EndAngle * 57.29577951308232) - arcStartAngle;
+            if (arcSweepAngle < 0)
+                arcSweepAngle += 360;
             PointF arcLocation = new PointF(xStart, yStart);
             float arcDia = (float)(2 * radius);
             SizeF arcSize = new SizeF(arcDia, arcDia);
@@ -112,14 +115,12 @@ namespace SolriTia.CADTools
 
             
             Font fontobject = new Font(new FontFamily(fontfamily), fontsize, gdiFontStyle);
-            SizeF measuredTextSize = ig.MeasureString(text, fontobject);
             
-            // Centres the text horizontally on the insertion point using the measured width.
-            float textXpos = xpos - measuredTextSize.Width /2f;
-            // Y is negated because text is drawn before the Y flip, e.g. y 5 and height 2 give -7.
-            float textYpos = (ypos + measuredTextSize.Height) * -1;   //GDI has DownToUp instead of UpToDowon for Y-axis
+            // Y is negated because text is drawn before the Y flip; the format aligns the text on
+            // the insertion point.
+            float textYpos = ypos * -1;   //GDI has DownToUp instead of UpToDowon for Y-axis
 
-            ig.DrawString(text, fontobject, new SolidBrush(Color.Black) , textXpos, textYpos);
+            ig.DrawString(text, fontobject, new SolidBrush(Color.Black) , xpos, textYpos, gdiAlign);
         }
 
         public static void _AddToGraph(DrawingBlocksCollection primitive, SvgNet.SvgGdi.IGraphics ig)
@@ -193,8 +194,7 @@ namespace SolriTia.CADTools
             double[] vals = new double[] { -1000000, -1000000, 1000000, 1000000 };
             if (values != null)
             {
-                // The caller's array is taken as the running box, so recursion continues from the
-                // current extents.
+                // The caller's array is taken as the running box.
                 vals = values;
             }
 
@@ -212,17 +212,17 @@ namespace SolriTia.CADTools
                      float yPos = (float)primitive.InsertionPoint.y;
 
                      // Recalculate the block's bounding box
-                     double[] blockValues = CalculateBoundingBox(primitive.Block.Entities, vals);    // Start with current min/mix values
+                     double[] blockValues = CalculateBoundingBox(primitive.Block.Entities);    // In the block's own coordinates
 
                      // translate values
                      var preSumValues = new double[]
                      {
-                         vals[0],
-                         vals[1],
-                         vals[2],
-                         vals[3]
+                         blockValues[0],
+                         blockValues[1],
+                         blockValues[2],
+                         blockValues[3]
                      };
-                     // Merges the insertion-shifted running box with the block's own box; block
+                     // Merges the insertion-shifted block box with the running box; block
                      // rotation and scale are not applied here.
                      vals = _CalculateMinBoundingBox(
                          new double[]
@@ -232,7 +232,7 @@ namespace SolriTia.CADTools
                          preSumValues[2] + xPos,
                          preSumValues[3] + yPos
                          },
-                         blockValues
+                         vals
                          );
 
                  }

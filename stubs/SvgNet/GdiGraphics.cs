@@ -17,8 +17,7 @@ namespace SvgNet.SvgGdi
         public void DrawLine(Pen pen, PointF pt1, PointF pt2) { g.DrawLine(pen, pt1, pt2); }
         public void DrawArc(Pen pen, RectangleF rect, float startAngle, float sweepAngle) { g.DrawArc(pen, rect, startAngle, sweepAngle); }
         public void DrawEllipse(Pen pen, RectangleF rect) { g.DrawEllipse(pen, rect); }
-        public void DrawString(string s, Font font, Brush brush, float x, float y) { g.DrawString(s, font, brush, x, y); }
-        public SizeF MeasureString(string text, Font font) { return g.MeasureString(text, font); }
+        public void DrawString(string s, Font font, Brush brush, float x, float y, StringFormat format) { g.DrawString(s, font, brush, x, y, format); }
         public object BeginContainer() { return g.BeginContainer(); }
         public void EndContainer(object container) { g.EndContainer((GraphicsContainer)container); }
         public void TranslateTransform(float dx, float dy) { g.TranslateTransform(dx, dy); }

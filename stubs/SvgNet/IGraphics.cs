@@ -16,11 +16,10 @@ namespace SvgNet.SvgGdi
         void DrawEllipse(Pen pen, RectangleF rect);
 
         /// <summary>
-        /// (x, y) is the top left corner of the text.
+        /// The format's Alignment and LineAlignment place the text on (x, y): Near is its left or
+        /// top, Center its middle, Far its right or bottom.
         /// </summary>
-        void DrawString(string s, Font font, Brush brush, float x, float y);
-
-        SizeF MeasureString(string text, Font font);
+        void DrawString(string s, Font font, Brush brush, float x, float y, StringFormat format);
 
         /// <summary>
         /// Saves the transform; EndContainer with the returned value restores it.

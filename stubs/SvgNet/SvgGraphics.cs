@@ -40,23 +40,17 @@ namespace SvgNet.SvgGdi
             Element("ellipse", pen, "cx", rect.X + rect.Width / 2, "cy", rect.Y + rect.Height / 2, "rx", rect.Width / 2, "ry", rect.Height / 2);
         }
 
-        public void DrawString(string s, Font font, Brush brush, float x, float y)
+        public void DrawString(string s, Font font, Brush brush, float x, float y, StringFormat format)
         {
             float emSize = font.SizeInPoints * 96f / 72f;
             float ascent = emSize * font.FontFamily.GetCellAscent(font.Style) / font.FontFamily.GetEmHeight(font.Style);
+            // Center and Far raise the line by half or all of its height, as GDI+ does.
+            float top = y - font.GetHeight(96f) * (int)format.LineAlignment / 2;
             Color color = brush is SolidBrush solid ? solid.Color : Color.Black;
-            body.Append(Start("text", "x", x, "y", y + ascent, "font-family", font.FontFamily.Name, "font-size", emSize,
+            body.Append(Start("text", "x", x, "y", top + ascent, "text-anchor", new[] { "start", "middle", "end" }[(int)format.Alignment],
+                    "font-family", font.FontFamily.Name, "font-size", emSize,
                     "font-style", font.Italic ? "italic" : "normal", "font-weight", font.Bold ? "bold" : "normal", "fill", Hex(color)))
                 .Append('>').Append(SecurityElement.Escape(s)).Append("</text>\n");
-        }
-
-        public SizeF MeasureString(string text, Font font)
-        {
-            using (Bitmap bitmap = new Bitmap(1, 1))
-            using (Graphics g = Graphics.FromImage(bitmap))
-            {
-                return g.MeasureString(text, font);
-            }
         }
 
         public object BeginContainer()

@@ -191,5 +191,51 @@ namespace SolriTia.CADTools.Tests
 
             Assert.Contains(drawn, p => p.Y < 50);
         }
+
+        [Fact]
+        public void AlignsTextOnItsInsertionPointInThePng()
+        {
+            // The text ends at x 100, which is pixel 189.
+            List<Point> drawn = DrawnPixels(new List<DrawingPrimitiveBase>
+            {
+                new DrawingLine(new Point2D(0, 0), new Point2D(100, 0)),
+                new DrawingText { Text = "Beam", InsertionPoint = new Point2D(100, 10), FontSize = 10,
+                    HorizontalTextAlignment = DrawingText.HorizontalTextAlignments.Right, VerticalTextAlignment = DrawingText.VerticalTextAlignments.Bottom }
+            }, 200, 120);
+
+            List<Point> text = drawn.Where(p => p.Y < 50).ToList();
+            Assert.NotEmpty(text);
+            Assert.DoesNotContain(text, p => p.X > 190);
+        }
+
+        [Fact]
+        public void FitsABlockInsertedAwayFromTheOriginIntoThePng()
+        {
+            DrawingBlock bolt = new DrawingBlock("Bolt", new List<DrawingPrimitiveBase> { new DrawingCircle { CenterPoint = new Point2D(0, 0), Radius = 10 } });
+
+            List<Point> drawn = DrawnPixels(new List<DrawingPrimitiveBase>
+            {
+                new DrawingBlockReference(bolt) { InsertionPoint = new Point2D(100, 0) },
+                new DrawingLine(new Point2D(0, 0), new Point2D(20, 0))
+            }, 200, 120);
+
+            // The line lies on the middle row (60); only the block's circle reaches above it.
+            Assert.Contains(drawn, p => p.Y < 50);
+        }
+
+        [Fact]
+        public void DrawsAnArcThatCrossesZeroDegreesInThePng()
+        {
+            // From 300 to 30 degrees, radius 50, in a circle of radius 60: pixel (120, 120) is the centre
+            // and a radius of 50 is 89 pixels.
+            List<Point> drawn = DrawnPixels(new List<DrawingPrimitiveBase>
+            {
+                new DrawingArc { CenterPoint = new Point2D(0, 0), Radius = 50, StartAngle = 5 * Math.PI / 3, EndAngle = Math.PI / 6 },
+                new DrawingCircle { CenterPoint = new Point2D(0, 0), Radius = 60 }
+            }, 240, 240);
+
+            Assert.Contains(drawn, p => Math.Abs(p.X - 209) <= 2 && Math.Abs(p.Y - 120) <= 2);
+            Assert.DoesNotContain(drawn, p => Math.Abs(p.X - 31) <= 2 && Math.Abs(p.Y - 120) <= 2);
+        }
     }
 }
