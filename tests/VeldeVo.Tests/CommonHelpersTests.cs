@@ -6,6 +6,8 @@ using Microsoft.Win32;
 using VeldeVo;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace VeldeVo.Tests
 {
     public class CommonHelpersTests
