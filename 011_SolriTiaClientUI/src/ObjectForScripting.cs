@@ -1422,8 +1422,7 @@ namespace SolriTia.ClientUI
                 string s = System.Uri.UnescapeDataString(URL as string);
                 Uri uri;
                 if (!string.IsNullOrEmpty(s)
-                    && Uri.TryCreate(s, UriKind.Absolute, out uri)
-                    && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps || uri.Scheme == Uri.UriSchemeMailto))
+                    && isWebOrMailAddress(s, out uri))
                 {
                     try
                     {
@@ -1754,11 +1753,16 @@ namespace SolriTia.ClientUI
         public void shellExecute(object path)
         {
             Uri uri;
-            if (Uri.TryCreate((string)path, UriKind.Absolute, out uri)
-                && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps || uri.Scheme == Uri.UriSchemeMailto))
+            if (isWebOrMailAddress((string)path, out uri))
             {
                 Helpers.ShellExecute((string)path);
             }
+        }
+
+        private static bool isWebOrMailAddress(string address, out Uri uri)
+        {
+            return Uri.TryCreate(address, UriKind.Absolute, out uri)
+                && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps || uri.Scheme == Uri.UriSchemeMailto);
         }
 
         public void recomputeDMD()
