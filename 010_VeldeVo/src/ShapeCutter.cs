@@ -267,7 +267,6 @@ namespace VeldeVo
                             if (FindLineCircleIntersections(center.x, center.y, radius, lineP.StartPoint, lineP.EndPoint, out p1, out p2) == 2)
                             {
                                 Point2D goodPoint = new Point2D();
-                                Vector2D point1 = new Vector2D(center, p1);
                                 Vector2D point2 = new Vector2D(center, p2);
                                 double nP1 = Math.Atan2(p1.y - center.y, p1.x - center.x);
                                 // Negative angles are moved into 0..2π, so the three angles can be
