@@ -222,7 +222,11 @@ namespace SolriTia.CADTools
                 if (dpb is DrawingEllipse)
                     dxfdoc.AddEntity(getnetDxfEllipse(dpb as DrawingEllipse, dxfdoc));
                 if (dpb is DrawingBlockReference)
-                    dxfdoc.AddEntity(getnetDxfInsert(dpb as DrawingBlockReference, dxfdoc.Blocks, dxfdoc));
+                {
+                    var insert = getnetDxfInsert(dpb as DrawingBlockReference, dxfdoc.Blocks, dxfdoc);
+                    if (insert != null)
+                        dxfdoc.AddEntity(insert);
+                }
                 if (dpb is DrawingText)
                     dxfdoc.AddEntity(getnetDxfText(dpb as DrawingText, dxfdoc));
                 if (dpb is DrawingPolyline)
@@ -536,6 +540,9 @@ namespace SolriTia.CADTools
                     break;
                 }
             }
+            // As on import, a reference to a block that is not exported is left out.
+            if (block == null)
+                return null;
 
             Insert insert = new netDxf.Entities.Insert(block);
             insert.Rotation = drawingblockreference.Rotation / Math.PI * 180;

@@ -108,6 +108,19 @@ namespace SolriTia.CADTools.Tests
         }
 
         [Fact]
+        public void LeavesOutAReferenceToABlockThatIsNotExported()
+        {
+            DrawingBlock bolt = new DrawingBlock("Bolt", new List<DrawingPrimitiveBase> { new DrawingLine(new Point2D(0, 0), new Point2D(5, 0)) });
+
+            using (Stream dxf = netDxfHelpers.ExportDXFStream(new List<DrawingPrimitiveBase> { new DrawingLine(new Point2D(0, 0), new Point2D(10, 0)), new DrawingBlockReference(bolt) }))
+            {
+                string[] text = new StreamReader(dxf).ReadToEnd().Split('\n').Select(l => l.Trim()).ToArray();
+                Assert.Contains("LINE", text);
+                Assert.DoesNotContain("INSERT", text);
+            }
+        }
+
+        [Fact]
         public void AddsALabelToADxfFile()
         {
             string file = TempFile(".dxf");
